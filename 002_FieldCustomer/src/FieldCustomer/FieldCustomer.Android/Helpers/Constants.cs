@@ -1,0 +1,10 @@
+namespace FieldCustomer.Droid
+{
+    public static class Constants
+    {
+        public const string ListenConnectionString = "sb://notifications.example/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=<LISTEN_SHARED_ACCESS_KEY>";
+
+        public const string NotificationHubName = "sb://notifications.example/;SharedAccessKeyName=DefaultFullSharedAccessSignature;SharedAccessKey=<FULL_SHARED_ACCESS_KEY>";
+
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace FieldCustomer.Views
+{
+    public partial class Trasmissione : ContentPage
+    {
+    }
+}
