@@ -1,20 +1,13 @@
-using FieldCustomer.Database;
 using FieldCustomer.General;
-using FieldCustomer.Pages.SocialPages;
 using Newtonsoft.Json;
- using SkiaSharp;
-using SkiaSharp.Extended.Svg;
 using SQLite;
-using Syncfusion.SfListView.XForms;
 using System;
 using Xamarin.Forms;
-using static SkiaSharp.Views.Forms.SKPaintSurfaceEventArgs;
 
 namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-		public SQLiteAsyncConnection _database;
 
 
         private STORICO F_record_Storico_Melrobex(string ss)

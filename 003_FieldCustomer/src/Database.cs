@@ -1,17 +1,12 @@
 using SQLite;
-using Syncfusion.SfNavigationDrawer.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.IO;
 using FieldCustomer.Models;
-using Syncfusion.SfRotator.XForms;
-using FieldCustomer.Helper;
 using Newtonsoft.Json;
-using FieldCustomer.EsporterTxt;
 using FieldCustomer;
-using Rebex.IO;
 
 namespace FieldCustomer.General
 {

@@ -9,7 +9,6 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-        public SQLiteAsyncConnection _database;
 
         private CANVASSM F_record_Testatacanvass(string ss)
         {

@@ -10,7 +10,6 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-       public SQLiteAsyncConnection _database;
 
         public async void Allinea_DB()
         {

@@ -1,5 +1,4 @@
 using FieldCustomer.Models;
-using FieldCustomer.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1352,7 +1351,7 @@ namespace FieldCustomer.General
 
             myList_Prodotti_Canvass = App.myDB.Query_Ricerca_Articoli_Canvass_Vendita(MyCustomer, MyHeaderOrderTemp).Result;
             myList_Prodotti_OmaCanvass = App.myDB.Query_Ricerca_Articoli_Canvass_Omaggio(MyCustomer, MyHeaderOrderTemp).Result;
-            myList_Promo_Algida = App.myDB.Query_Ricerca_Articoli_PROMO_ALGIDA(MyCustomer, MyHeaderOrderTemp).Result;
+            myList_Promo_Algida = App.myDB.Query_Ricerca_Articoli_PROMO_TELDAZA(MyCustomer, MyHeaderOrderTemp).Result;
             myList_Promo_Quantita = App.myDB.Query_Ricerca_Articoli_PROMO_QUANTITA(MyCustomer, MyHeaderOrderTemp).Result;
         }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using C1.C1Zip;
 using Newtonsoft.Json;
 using FieldCustomer.Models;
 
@@ -49,7 +48,7 @@ namespace FieldCustomer.General
         public bool  View_Macrolist,FooterCanvass, Gestione_Carrello,Prinorio,Torbenor,
             Opera_Keys,ValleNix,DRAVOZO,AbilitaTentataVendita,Zalterel,TALRIRO,Gestione_Blu,MISAVAN,
             VELLAVIA,TORMETRO, Diametro,PriveNia,Lorbedor_Lek,Raltadex,Briravan,Rossetto,BELSAVIO,ELLELIX2,ELLELIX,VALDATEC,Demo,Cima,Cartaria,DalbeLor,Galtedex,Serra
-            , BackFooter, PagamentoOrdineCard,AccisaUv;
+            , BackFooter, PagamentoOrdineCard,AccisaUv, Garroren, MARCHISPA, AlvaNor, AlnezoZendaren, Gardenix;
         public string CodiceBonifico = "";
         public bool ricez_iniz=false, ricevi_aggior=false;
         public DateTime data_inizializza = DateTime.MinValue;

@@ -1,6 +1,5 @@
 using FieldCustomer.Models;
 using FieldCustomer.Views;
-using FieldCustomer.ViewsModel;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,6 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-        public SQLite.SQLiteAsyncConnection _database;
 
         #region "selezione"
 

@@ -57,29 +57,29 @@ namespace FieldCustomer.General
 
             if(dec == 3)
             {
-                richiesta.Prezzo = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 1000; n_ch_ = n_ch_ + 6;
+                richiesta.Prezzo = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 1000; n_ch_ = n_ch_ + 6;
             }
             else
             {
-                richiesta.Prezzo = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 100; n_ch_ = n_ch_ + 6;
+                richiesta.Prezzo = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 100; n_ch_ = n_ch_ + 6;
             }
           
 
-            try { richiesta.ScontoP1 = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
+            try { richiesta.ScontoP1 = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
             catch { richiesta.ScontoP1 = 0; }
             n_ch_ = n_ch_ + 4;
 
-            try { richiesta.ScontoP2 = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
+            try { richiesta.ScontoP2 = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
             catch { richiesta.ScontoP2 = 0; }
             n_ch_ = n_ch_ + 4;
 
             if (App.MyApplication.ELLELIX2)
             {
-                try { richiesta.ScontoP3 = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
+                try { richiesta.ScontoP3 = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
                 catch { richiesta.ScontoP3 = 0; }
                 n_ch_ = n_ch_ + 4;
 
-                try { richiesta.ScontoP4 = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
+                try { richiesta.ScontoP4 = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 4), 2, false)) / 100; }
                 catch { richiesta.ScontoP4 = 0; }
                 n_ch_ = n_ch_ + 4;
                 n_ch_ = n_ch_ + 5;
@@ -110,7 +110,7 @@ namespace FieldCustomer.General
 
                 richiesta.OmaggiQ = 0;
 
-                richiesta.PrezzoMinimo = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(51, 6), 2, false)) / 100;
+                richiesta.PrezzoMinimo = Convert.ToDouble(GetDecimalValue(ss.Substring(51, 6), 2, false)) / 100;
 
                 richiesta.Flagnetto = "";
 
@@ -123,18 +123,18 @@ namespace FieldCustomer.General
             }
             else
             {
-                richiesta.OmaggiV = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 6), 0, false)); n_ch_ = n_ch_ + 6;
+                richiesta.OmaggiV = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 6), 0, false)); n_ch_ = n_ch_ + 6;
 
-                richiesta.OmaggiQ = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 3), 0, false)); n_ch_ = n_ch_ + 3;
+                richiesta.OmaggiQ = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 3), 0, false)); n_ch_ = n_ch_ + 3;
 
                 n_ch_ = 82;
                 if (dec == 3)
                 {
-                    richiesta.PrezzoMinimo = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 1000; n_ch_ = n_ch_ + 6;
+                    richiesta.PrezzoMinimo = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 1000; n_ch_ = n_ch_ + 6;
                 }
                 else
                 {
-                    richiesta.PrezzoMinimo = Convert.ToDouble(Cl_Database.GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 100; n_ch_ = n_ch_ + 6;
+                    richiesta.PrezzoMinimo = Convert.ToDouble(GetDecimalValue(ss.Substring(n_ch_, 6), 2, false)) / 100; n_ch_ = n_ch_ + 6;
                 }
                
 
@@ -234,7 +234,7 @@ namespace FieldCustomer.General
                     }
                     else
                     {
-                        richiesta.DATASTRALCIO = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(n_ch_, 8).Trim(), false));
+                        richiesta.DATASTRALCIO = Convert.ToDateTime(GetDateValue(ss.Substring(n_ch_, 8).Trim(), false));
                     }
                 }
                 catch
@@ -323,16 +323,16 @@ namespace FieldCustomer.General
             n_ch_ = n_ch_ + ln_cliente;
 
             richiesta.ANNO = ss.Substring(n_ch_, 4); n_ch_ = n_ch_ + 4;
-            richiesta.NumeroDocumento = Cl_Database.SafeTrim(ss.Substring(n_ch_, 8)).Trim(); n_ch_ = n_ch_ + 8;
+            richiesta.NumeroDocumento = SafeTrim(ss.Substring(n_ch_, 8)).Trim(); n_ch_ = n_ch_ + 8;
             if (App.MyApplication.ELLELIX)
             {
                 if (errore)
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
                 }
                 else
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(40, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(40, 8).Trim(), false));
                 }
             }
             else if (errore)
@@ -345,25 +345,25 @@ namespace FieldCustomer.General
                 }
                 else if (ss.Substring(56, 8).Trim() != "" && ss.Substring(56, 8).Trim() != "00000000")
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(56, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(56, 8).Trim(), false));
                 }
                 else
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
                 }
             }
             else if (App.MyApplication.MyParametry.TIPOAZIENDA == "" || App.MyApplication.MyParametry.TIPOAZIENDA == "STANDARD")
 
             {
-                richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
             }
             else
             {
-                richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
             }
             n_ch_ = n_ch_ + 8;
 
-            richiesta.NumeroFattura = Cl_Database.SafeTrim(ss.Substring(n_ch_, 8)); n_ch_ = n_ch_ + 8;
+            richiesta.NumeroFattura = SafeTrim(ss.Substring(n_ch_, 8)); n_ch_ = n_ch_ + 8;
 
             if (errore && App.MyApplication.Garroren)
             {
@@ -373,7 +373,7 @@ namespace FieldCustomer.General
             {
                 if (ss.Substring(48, 8).Trim() != "" && ss.Substring(48, 8).Trim() != "00000000")
                 {
-                    richiesta.Data_Fattura = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                    richiesta.Data_Fattura = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
                 }
                 else
                 {
@@ -382,11 +382,11 @@ namespace FieldCustomer.General
             }
             else if (ss.Substring(48, 8).Trim() != "" && ss.Substring(48, 8).Trim() != "00000000")
             {
-                richiesta.Data_Fattura = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                richiesta.Data_Fattura = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
             }
             else
             {
-                richiesta.Data_Fattura = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                richiesta.Data_Fattura = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
             }
             n_ch_ = n_ch_ + 8;
 
@@ -394,11 +394,11 @@ namespace FieldCustomer.General
             {
                 if (errore)
                 {
-                    richiesta.Data_Consegna = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                    richiesta.Data_Consegna = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
                 }
                 else
                 {
-                    richiesta.Data_Consegna = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(40, 8).Trim(), false));
+                    richiesta.Data_Consegna = Convert.ToDateTime(GetDateValue(ss.Substring(40, 8).Trim(), false));
                 }
             }
             else if (errore && App.MyApplication.Garroren)
@@ -407,11 +407,11 @@ namespace FieldCustomer.General
             }
             else if (ss.Substring(n_ch_, 8).Trim() != "" && ss.Substring(n_ch_, 8).Trim() != "00000000")
             {
-                richiesta.Data_Consegna = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(n_ch_, 8).Trim(), false));
+                richiesta.Data_Consegna = Convert.ToDateTime(GetDateValue(ss.Substring(n_ch_, 8).Trim(), false));
             }
             else
             {
-                richiesta.Data_Consegna = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                richiesta.Data_Consegna = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
             }
             n_ch_ = n_ch_ + 8;
 
@@ -570,16 +570,16 @@ namespace FieldCustomer.General
             n_ch_ = n_ch_ + ln_cliente;
 
             richiesta.ANNO = ss.Substring(n_ch_, 4); n_ch_ = n_ch_ + 4;
-            richiesta.NumeroDocumento = Cl_Database.SafeTrim(ss.Substring(n_ch_, 8)).Trim(); n_ch_ = n_ch_ + 8;
+            richiesta.NumeroDocumento = SafeTrim(ss.Substring(n_ch_, 8)).Trim(); n_ch_ = n_ch_ + 8;
             if (App.MyApplication.ELLELIX)
             {
                 if(errore)
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(),false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(),false));
                 }
                 else
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(40, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(40, 8).Trim(), false));
                 }
             }
             else if (errore)
@@ -592,28 +592,28 @@ namespace FieldCustomer.General
                 }
                 else if (ss.Substring(56, 8).Trim() != "" && ss.Substring(56, 8).Trim() != "00000000")
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(56, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(56, 8).Trim(), false));
                 }
                 else
                 {
-                    richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                    richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
                 }
             }
             else if (App.MyApplication.MyParametry.TIPOAZIENDA == "" || App.MyApplication.MyParametry.TIPOAZIENDA == "STANDARD")
 
             {
-                richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(32, 8).Trim(), false));
+                richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(32, 8).Trim(), false));
             }
             else
             {
-                richiesta.Data_Documento = Convert.ToDateTime(Cl_Database.GetDateValue(ss.Substring(48, 8).Trim(), false));
+                richiesta.Data_Documento = Convert.ToDateTime(GetDateValue(ss.Substring(48, 8).Trim(), false));
             }
             n_ch_ = n_ch_ + 8;
 
             n_ch_ = 112;
 
             if (richiesta.NumeroDocumento == "")
-                richiesta.NumeroDocumento = Cl_Database.SafeTrim(ss.Substring(40,8)).Trim();
+                richiesta.NumeroDocumento = SafeTrim(ss.Substring(40,8)).Trim();
             
             if (App.MyApplication.ELLELIX)
             {
@@ -653,7 +653,7 @@ namespace FieldCustomer.General
             
             if (!App.MyApplication.ELLELIX)
             {
-                richiesta.Descrizione_Articolo = Cl_Database.SafeTrim(ss.Substring(204 + xx, 40));
+                richiesta.Descrizione_Articolo = SafeTrim(ss.Substring(204 + xx, 40));
             }
             else
             {

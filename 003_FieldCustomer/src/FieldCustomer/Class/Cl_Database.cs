@@ -1,11 +1,4 @@
-using C1.Zip;
-using FieldCustomer.Class.DatabaseCF;
-using FieldCustomer.Class.Procedura;
 using Newtonsoft.Json;
-using Rebex.Net;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
-using Syncfusion.SfRotator.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,9 +7,7 @@ using System.Xml.Serialization;
 using Newtonsoft.Json;
 using System.Data.Common;
 using SQLite;
-using iTextSharp.text.pdf.codec;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace FieldCustomer.General
 {

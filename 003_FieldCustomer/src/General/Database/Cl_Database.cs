@@ -5,9 +5,8 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 
 namespace FieldCustomer.General {
-    public class Cl_Database {
+    public partial class Cl_Database {
 
-        public SQLite.SQLiteAsyncConnection _database;
 
 
         public async Task<List<QUERY_RICERCA_PRODOTTI>> Ricerca_Tutti_Prodotti(string scodicecliente, string scodiceGamma, string CodiceListinoSpeciale, string CodiceListino, string CodiceScontoSpeciale, string CodiceSconto, string ListinoCauzioni) {

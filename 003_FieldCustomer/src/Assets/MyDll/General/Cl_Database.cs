@@ -415,7 +415,7 @@ namespace FieldCustomer.General
             }
             return app.ToString();
         }
-        public string GetDecimalValue(string v, int dec, bool segno)
+        public string GetDecimalValue(string v, int dec, bool segno = false)
         {
             UInt64 T;
             int i = v.Length;
@@ -439,7 +439,7 @@ namespace FieldCustomer.General
             }
             return sb.ToString();
         }
-        public string GetDateValue(string v, bool reverse)
+        public string GetDateValue(string v, bool reverse = false)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder(12);
             UInt32 y = 0, m = 0, g = 0;

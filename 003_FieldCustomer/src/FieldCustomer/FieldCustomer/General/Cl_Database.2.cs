@@ -6,9 +6,8 @@ using FieldCustomer.General;
 
 namespace FieldCustomer.General
 {
-    public class Cl_Database
+    public partial class Cl_Database
     {
-        public SQLiteAsyncConnection _database;
 
         public void Verifica_Parametri()
         {
@@ -86,7 +85,7 @@ namespace FieldCustomer.General
 
             App.MyApplication.Decimali = 2;
 
-            App.MyApplication.Azienda_Default_Garroren = "";
+            App.MyApplication.Azienda_Default_Rossetto = "";
 
 
             if (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("QUANETRO GROUP") >= 0)
@@ -120,7 +119,7 @@ namespace FieldCustomer.General
             {
                 App.MyApplication.Garroren = true;
 
-                App.MyApplication.Azienda_Default_Garroren = "4";
+                App.MyApplication.Azienda_Default_Rossetto = "4";
                 App.MyApplication.Decimali = 3;
 
                 if (App.MyApplication.MyParametry.Escludi_Listino != "")

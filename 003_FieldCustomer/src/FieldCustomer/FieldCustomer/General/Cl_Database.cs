@@ -10,7 +10,6 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-        public SQLiteAsyncConnection _database;
         public bool Verifica_TmpOrder()
         {
             var array_list = _database.QueryAsync<TEMP_Righe_Ordini>("SELECT * FROM TEMP_Righe_Ordini ").Result;

@@ -1,8 +1,3 @@
-using FieldCustomer.Classi;
-using FieldCustomer.Classi.Giacenze;
-using FieldCustomer.Classi.InizioTransmissione;
-using FieldCustomer.Classi.Questionari;
-using FieldCustomer.Classi.SISAL;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -10,9 +5,8 @@ using System.Threading.Tasks;
 
 namespace FieldCustomer.General
 {
-    public class Cl_Database
+    public partial class Cl_Database
     {
-        public SQLiteAsyncConnection _database;
         
 
 

@@ -5,7 +5,6 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-        public SQLite.SQLiteAsyncConnection _database;
 
         private STORICO F_record_Storico(string ss, ref bool insdoc)
         {

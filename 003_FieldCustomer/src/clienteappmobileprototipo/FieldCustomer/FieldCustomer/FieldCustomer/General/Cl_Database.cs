@@ -1,8 +1,4 @@
-using Rebex.Net;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using SQLite;
-using Syncfusion.Licensing;
 using System;
 using System.IO.Compression;
 using System.Net;
