@@ -1,5 +1,6 @@
 // Data models used by the first-commit files and written nowhere in the commit (tables and projections of the app's SQLite database).
 using System;
+using SQLite;
 
 namespace FieldCustomer.General
 {
@@ -226,6 +227,7 @@ namespace FieldCustomer.General
         public string Tutti_tes { get; set; }
     }
 
+    [Table("LANLENOR10PIUTRE")]
     public class DIECIPIUTRE
     {
         public string AGENTE { get; set; }
@@ -377,7 +379,7 @@ namespace FieldCustomer.General
         public double OmaggiQ5 { get; set; }
         public double OmaggiQ6 { get; set; }
         public double OmaggiQ7 { get; set; }
-        public int Prezzo { get; set; }
+        public double Prezzo { get; set; }
         public int Prezzonetto { get; set; }
         public double ScontoP1 { get; set; }
         public double ScontoP2 { get; set; }

@@ -38,7 +38,7 @@ namespace FieldCustomer.Models
         public string NOTA_CANVASS { get; set; }
         public string Obbligatorio { get; set; }
         public string Ok { get; set; }
-        public int Omaggi { get; set; }
+        public double Omaggi { get; set; }
         public string PREZZIIW { get; set; }
         public string PROGRESSIVO { get; set; }
         public int Sconto { get; set; }
@@ -265,7 +265,7 @@ namespace FieldCustomer.Models
         public double Ordinato { get; set; }
         public double PesoCartone { get; set; }
         public double PrBase { get; set; }
-        public int PREZZ_PUBBL_OPE { get; set; }
+        public double PREZZ_PUBBL_OPE { get; set; }
         public string PREZZIIW { get; set; }
         public double Prezzo { get; set; }
         public double Prezzo_Consigliato_Ordine { get; set; }
