@@ -20,7 +20,7 @@ namespace FieldCustomer.General
     {
         public string GetDevicePath()
         {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FieldCustomer");
+            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "FieldCustomer");
             Directory.CreateDirectory(Path.Combine(dir, "rx"));
             Directory.CreateDirectory(Path.Combine(dir, "tx"));
             return dir;
