@@ -1,8 +1,4 @@
-using FieldCustomer.Enums;
 using FieldCustomer.Models;
-using FieldCustomer.Services;
-using FieldCustomer.Webservice;
-using FieldCustomer.Webservice.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
