@@ -1,21 +1,78 @@
-// Stand-in for Xamarin.Forms: the application object, DependencyService (see README).
+// Stand-in for Xamarin.Forms: the application object, DependencyService, Device (on the text platform's main loop).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms.Platform.Text;
 
 namespace Xamarin.Forms
 {
-    public class Page { }
-
-    public class Application
+    public class Application : Element
     {
-        public static Application Current { get; set; }
-        public Page MainPage { get; set; }
-        public Application() { Current = this; }
-    }
+        static Application current;
+        Page mainPage;
+        ResourceDictionary resources;
+        internal readonly List<Page> Modals = new List<Page>();
+        internal readonly NavigationImpl Nav = new NavigationImpl(null);
+        internal bool Started;
 
-    public enum DependencyFetchTarget { GlobalInstance, NewInstance }
+        public Application()
+        {
+            MainLoop.Attach();
+            current = this;
+        }
+
+        public static Application Current { get => current; set => current = value; }
+
+        public Page MainPage
+        {
+            get => mainPage;
+            set
+            {
+                if (mainPage == value) return;
+                var old = mainPage;
+                if (old != null) { if (Started) old.SendDisappearing(); RemoveLogicalChild(old); }
+                mainPage = value;
+                AddLogicalChild(value);
+                if (Started && Modals.Count == 0) value?.SendAppearing();
+                OnPropertyChanged(nameof(MainPage));
+            }
+        }
+
+        public ResourceDictionary Resources
+        {
+            get => resources ?? (Resources = new ResourceDictionary());
+            set
+            {
+                if (resources != null) resources.Changed -= ApplyResources;
+                resources = value;
+                if (value != null) value.Changed += ApplyResources;
+                ApplyResources();
+            }
+        }
+        internal override ResourceDictionary OwnResources => resources;
+
+        public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+        public Task SavePropertiesAsync() => Task.CompletedTask;
+        public INavigation Navigation => Nav;
+
+        internal Page VisiblePage => Modals.Count > 0 ? Modals[Modals.Count - 1] : mainPage;
+
+        internal void SendStart()
+        {
+            if (Started) return;
+            Started = true;
+            OnStart();
+            VisiblePage?.SendAppearing();
+        }
+
+        internal void SendSleep() => OnSleep();
+        internal void SendResume() => OnResume();
+        protected virtual void OnStart() { }
+        protected virtual void OnSleep() { }
+        protected virtual void OnResume() { }
+    }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public class DependencyAttribute : Attribute
@@ -60,4 +117,42 @@ namespace Xamarin.Forms
             }
         }
     }
+
+    public static class Device
+    {
+        public const string iOS = "iOS", Android = "Android", UWP = "UWP", macOS = "macOS", GTK = "GTK", Tizen = "Tizen", WPF = "WPF";
+        public static string RuntimePlatform { get; set; } = Android;
+        public static TargetIdiom Idiom { get; set; } = TargetIdiom.Phone;
+        public static FlowDirection FlowDirection => FlowDirection.LeftToRight;
+        public static bool IsInvokeRequired => !MainLoop.IsMainThread;
+
+        public static void BeginInvokeOnMainThread(Action action) => MainLoop.Post(action);
+
+        public static Task InvokeOnMainThreadAsync(Action action) => InvokeOnMainThreadAsync(() => { action(); return true; });
+
+        public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func)
+        {
+            var tcs = new TaskCompletionSource<T>();
+            MainLoop.Post(() => { try { tcs.SetResult(func()); } catch (Exception e) { tcs.SetException(e); } });
+            return tcs.Task;
+        }
+
+        public static Task InvokeOnMainThreadAsync(Func<Task> funcTask) => InvokeOnMainThreadAsync(async () => { await funcTask(); return true; });
+
+        public static Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> funcTask)
+        {
+            var tcs = new TaskCompletionSource<T>();
+            MainLoop.Post(async () => { try { tcs.SetResult(await funcTask()); } catch (Exception e) { tcs.SetException(e); } });
+            return tcs.Task;
+        }
+
+        public static void StartTimer(TimeSpan interval, Func<bool> callback) => MainLoop.StartTimer(interval, callback);
+
+        public static double GetNamedSize(NamedSize size, Type targetElementType) => TypeConversion.NamedSize(size);
+        public static double GetNamedSize(NamedSize size, Element targetElement) => TypeConversion.NamedSize(size);
+
+        public static void OpenUri(Uri uri) => MainLoop.Log("open " + uri);
+    }
+
+    public enum FlowDirection { MatchParent, LeftToRight, RightToLeft }
 }
