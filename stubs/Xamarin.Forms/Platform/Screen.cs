@@ -65,7 +65,7 @@ namespace Xamarin.Forms.Platform.Text
             {
                 numbered.Add(e);
                 var name = string.IsNullOrEmpty(e.StyleId) ? "" : e.StyleId + " ";
-                sb.Append(' ', depth * 2).Append('#').Append(numbered.Count).Append(' ').Append(name).AppendLine(d);
+                sb.Append(' ', depth * 2).Append('#').Append(numbered.Count).Append(' ').Append(name).AppendLine(d.Replace("\r", "").Replace("\n", " | "));
                 depth++;
             }
             foreach (var c in e.ScreenChildren().ToList())

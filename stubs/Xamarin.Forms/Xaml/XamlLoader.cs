@@ -123,6 +123,8 @@ namespace Xamarin.Forms.Xaml
         {
             var n = XAttr(e, "Name");
             if (n == null) return;
+            if (o is VisualStateGroup g) { g.Name = n; return; }
+            if (o is VisualState vs) { vs.Name = n; return; }
             scope.RegisterName(n, o);
             if (o is Element el && el.StyleId == null) el.StyleId = n;
         }
@@ -258,7 +260,7 @@ namespace Xamarin.Forms.Xaml
             if (values.Count == 0 && !string.IsNullOrWhiteSpace(pe.Value)) values.Add(pe.Value.Trim());
             if (owner.IsInstanceOfType(target) || Property(target.GetType(), parts[1]) != null)
             {
-                if (values.Count == 1) { SetMember(target, parts[1], values[0], pe, true); return; }
+                if (values.Count == 1) { SetMember(target, parts[1], values[0], pe.Elements().FirstOrDefault() ?? pe, true); return; }
                 var coll = Property(target.GetType(), parts[1])?.GetValue(target) ?? throw Error(pe, $"{parts[1]} is not a collection");
                 for (int i = 0; i < values.Count; i++) AddToCollection(coll, values[i], pe.Elements().ElementAt(i));
                 return;
