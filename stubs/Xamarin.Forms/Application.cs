@@ -19,7 +19,7 @@ namespace Xamarin.Forms
 
         public Application()
         {
-            MainLoop.Attach();
+            MainLoop.Attach(true);
             current = this;
         }
 

@@ -209,9 +209,12 @@ namespace Xamarin.Forms
         public event EventHandler<FocusEventArgs> Focused, Unfocused;
         public event EventHandler SizeChanged;
 
+        static VisualElement focused;
         public bool Focus()
         {
             if (IsFocused) return true;
+            if (focused != this) focused?.Unfocus();
+            focused = this;
             SetValueCore(IsFocusedProperty, true, true, false);
             Focused?.Invoke(this, new FocusEventArgs(this, true));
             return true;

@@ -38,9 +38,16 @@ namespace Xamarin.Forms.Platform.Text
         public static readonly List<Exception> Errors = new List<Exception>();
         public static readonly List<string> Messages = new List<string>();
 
-        // Makes the calling thread the main thread and installs the loop as its SynchronizationContext.
-        public static void Attach()
+        // Makes the calling thread the main thread and installs the loop as its SynchronizationContext; reset drops what is left.
+        public static void Attach(bool reset = false)
         {
+            if (reset)
+            {
+                lock (queue) queue.Clear();
+                lock (timers) timers.Clear();
+                Volatile.Write(ref pendingOps, 0);
+                Alert.Reset();
+            }
             mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(context);
         }
@@ -145,6 +152,7 @@ namespace Xamarin.Forms.Platform.Text
         public IReadOnlyList<string> Buttons { get; private set; }
         public string Cancel { get; private set; }
 
+        internal static void Reset() { lock (open) open.Clear(); }
         public static Alert Current { get { lock (open) return open.FirstOrDefault(); } }
 
         static Task<string> Open(Alert a)

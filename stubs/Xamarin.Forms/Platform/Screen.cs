@@ -22,6 +22,7 @@ namespace Xamarin.Forms.Platform.Text
         public Screen(Application app)
         {
             this.app = app;
+            lock (overlays) overlays.Clear();
             MainLoop.Attach();
             Settle(() => app.SendStart());
         }
