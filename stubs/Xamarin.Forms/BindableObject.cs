@@ -58,6 +58,16 @@ namespace Xamarin.Forms
             return p;
         }
 
+        public static BindablePropertyKey CreateReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
+            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
+            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
+            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
+        {
+            var p = Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
+            p.IsReadOnly = true;
+            return new BindablePropertyKey(p);
+        }
+
         public static BindableProperty Create<TDeclarer, TPropertyType>(string propertyName, TPropertyType defaultValue = default)
             => Create(propertyName, typeof(TPropertyType), typeof(TDeclarer), defaultValue);
 
