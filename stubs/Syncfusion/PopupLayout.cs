@@ -1,0 +1,79 @@
+// Stand-in for Syncfusion's Xamarin.Forms controls: SfPopupLayout and PopupView (Syncfusion.XForms.PopupLayout).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace Syncfusion.XForms.PopupLayout
+{
+    public enum AppearanceMode { OneButton, TwoButton }
+    public enum AnimationMode { Zoom, Fade, SlideOnLeft, SlideOnRight, SlideOnTop, SlideOnBottom, None }
+
+    // The popup's box: while open its Content is the header, the content and the footer made from the templates.
+    public class PopupView : ContentView
+    {
+        public static readonly BindableProperty HeaderTitleProperty = Bp.Of<PopupView, string>("HeaderTitle", "Title", (v, o, n) => v.Rebuild());
+        public static readonly BindableProperty ContentTemplateProperty = Bp.Of<PopupView, DataTemplate>("ContentTemplate", changed: (v, o, n) => v.Rebuild());
+        public static readonly BindableProperty FooterTemplateProperty = Bp.Of<PopupView, DataTemplate>("FooterTemplate", changed: (v, o, n) => v.Rebuild());
+        public static readonly BindableProperty AppearanceModeProperty = Bp.Of<PopupView, AppearanceMode>("AppearanceMode");
+        public static readonly BindableProperty AnimationModeProperty = Bp.Of<PopupView, AnimationMode>("AnimationMode");
+
+        public string HeaderTitle { get => (string)GetValue(HeaderTitleProperty); set => SetValue(HeaderTitleProperty, value); }
+        public DataTemplate ContentTemplate { get => (DataTemplate)GetValue(ContentTemplateProperty); set => SetValue(ContentTemplateProperty, value); }
+        public DataTemplate FooterTemplate { get => (DataTemplate)GetValue(FooterTemplateProperty); set => SetValue(FooterTemplateProperty, value); }
+        public AppearanceMode AppearanceMode { get => (AppearanceMode)GetValue(AppearanceModeProperty); set => SetValue(AppearanceModeProperty, value); }
+        public AnimationMode AnimationMode { get => (AnimationMode)GetValue(AnimationModeProperty); set => SetValue(AnimationModeProperty, value); }
+
+        internal SfPopupLayout Owner { get; set; }
+
+        void Rebuild() { if (Owner?.IsOpen == true) Build(); }
+
+        internal void Build()
+        {
+            var box = new StackLayout();
+            box.Children.Add(new Label { Text = HeaderTitle, FontAttributes = FontAttributes.Bold });
+            var content = Bp.Create(ContentTemplate, null, this);
+            if (content != null) box.Children.Add(content);
+            box.Children.Add(Bp.Create(FooterTemplate, null, this) ?? AcceptButton());
+            Content = box;
+        }
+
+        // The footer of a popup without FooterTemplate: one button that closes it.
+        Button AcceptButton()
+        {
+            var button = new Button { Text = "ACCEPT" };
+            button.Clicked += (s, e) => Owner.IsOpen = false;
+            return button;
+        }
+    }
+
+    public class SfPopupLayout : ContentView
+    {
+        public static readonly BindableProperty IsOpenProperty = Bp.Of<SfPopupLayout, bool>("IsOpen", changed: (p, o, n) => p.OnIsOpen((bool)n), mode: BindingMode.TwoWay);
+        public static readonly BindableProperty PopupViewProperty = Bp.Of<SfPopupLayout, PopupView>("PopupView", changed: (p, o, n) => p.Adopt((PopupView)o, (PopupView)n));
+
+        public SfPopupLayout() { PopupView = new PopupView(); }
+
+        public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
+        public PopupView PopupView { get => (PopupView)GetValue(PopupViewProperty); set => SetValue(PopupViewProperty, value); }
+
+        void Adopt(PopupView old, PopupView view)
+        {
+            RemoveLogicalChild(old);
+            if (view != null) view.Owner = this;
+            AddLogicalChild(view);
+        }
+
+        // The screen shows the popup (header, content, footer) only while it is open.
+        public override string ScreenDescribe() => IsOpen ? "popup" : null;
+
+        public override IEnumerable<Element> ScreenChildren() =>
+            (IsOpen ? new View[] { PopupView, Content } : new[] { Content }).Where(v => v != null && v.IsVisible);
+
+        void OnIsOpen(bool open)
+        {
+            if (open) PopupView.Build();
+            else PopupView.Content = null;
+        }
+    }
+}
