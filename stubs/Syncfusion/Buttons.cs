@@ -44,7 +44,7 @@ namespace Syncfusion.XForms.Buttons
 
         public event EventHandler Clicked;
 
-        public override string ScreenDescribe() => $"[{Text}]";
+        public override string ScreenDescribe() => $"[{Text}]" + (IsEnabled ? "" : " (disabled)");
 
         public override bool ScreenTap()
         {
@@ -86,7 +86,7 @@ namespace Syncfusion.XForms.Buttons
 
         public event EventHandler<SwitchStateChangedEventArgs> StateChanged;
 
-        public override string ScreenDescribe() => IsOn == true ? "switch: on" : "switch: off";
+        public override string ScreenDescribe() => IsOn == true ? "SfSwitch [x]" : "SfSwitch [ ]";
 
         public override bool ScreenTap()
         {

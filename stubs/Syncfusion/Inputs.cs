@@ -49,18 +49,19 @@ namespace Syncfusion.SfNumericUpDown.XForms
 
         object Coerce(object value)
         {
-            if (value == null || value as string == "") return AllowNull ? null : (object)Math.Max(0d, Minimum);
-            var d = value is string s ? double.Parse(s.Replace(',', '.'), CultureInfo.InvariantCulture) : Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            if (value == null) return AllowNull ? null : (object)Math.Max(0d, Minimum);
+            var d = Convert.ToDouble(value, CultureInfo.InvariantCulture);
             if (MaximumDecimalDigits >= 0) d = Math.Round(d, Math.Min(MaximumDecimalDigits, 15), MidpointRounding.AwayFromZero);
             return Math.Min(Maximum, Math.Max(Minimum, d));
         }
 
-        public override string ScreenDescribe() => Value is double d ? d.ToString(FormatString == "n" ? "n" + MaximumDecimalDigits : FormatString) : $"({Watermark})";
+        public override string ScreenDescribe() =>
+            "SfNumericUpDown: " + (Value is double d ? d.ToString(FormatString == "n" ? "n" + MaximumDecimalDigits : FormatString) : $"({Watermark})");
 
         public override bool ScreenType(string value)
         {
-            if (!IsEnabled) return false;
-            Value = value;
+            if (!IsEnabled || !double.TryParse(value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d)) return false;
+            Value = d;
             return true;
         }
     }
@@ -103,7 +104,7 @@ namespace Syncfusion.XForms.ComboBox
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Value = item });
         }
 
-        public override string ScreenDescribe() => $"{Text} ({string.Join(" | ", Choices)})";
+        public override string ScreenDescribe() => $"SfComboBox: {Text} {{{string.Join("|", Choices)}}}";
 
         // `type NAME VALUE` picks the choice with that text, else the one at that index.
         public override bool ScreenType(string value)
@@ -112,12 +113,7 @@ namespace Syncfusion.XForms.ComboBox
             return ScreenSelect(i >= 0 ? i : int.TryParse(value, out var n) ? n : -1);
         }
 
-        public override bool ScreenSelect(int index)
-        {
-            if (!IsEnabled || index < 0 || index >= Choices.Count) return false;
-            SelectedIndex = index;
-            return true;
-        }
+        public override bool ScreenSelect(int index) => IsEnabled && Bp.Select(DataSource, index, i => SelectedIndex = i);
     }
 }
 
@@ -154,7 +150,7 @@ namespace Syncfusion.SfCalendar.XForms
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
         public override string ScreenDescribe() =>
-            $"calendar: {SelectedDate?.ToString("dd/MM/yyyy") ?? "no date"} (up to {MaxDate:dd/MM/yyyy}, {BlackoutDates?.Count ?? 0} blackout dates)";
+            $"SfCalendar: {SelectedDate?.ToString("dd/MM/yyyy") ?? "no date"} (up to {MaxDate:dd/MM/yyyy}, {BlackoutDates?.Count ?? 0} blackout dates)";
 
         // `type NAME dd/MM/yyyy` selects that date; a blackout date or one out of range is refused.
         public override bool ScreenType(string value)

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Syncfusion
 {
@@ -20,11 +21,14 @@ namespace Syncfusion
                 coerceValue: coerce == null ? null : (b, v) => coerce((TOwner)(object)b, v));
 
         // A template's content as a view (a ViewCell gives its View).
-        public static View Create(DataTemplate template, object item, BindableObject container)
+        public static View AsView(object content) => content is ViewCell cell ? cell.View : content as View;
+
+        // `tap NAME INDEX` on an items control: selects the item at index.
+        public static bool Select(IEnumerable source, int index, Action<int> select)
         {
-            if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, container);
-            var content = template?.CreateContent();
-            return content is ViewCell cell ? cell.View : content as View;
+            if (index < 0 || index >= (source?.Cast<object>().Count() ?? 0)) return false;
+            select(index);
+            return true;
         }
     }
 }
@@ -106,6 +110,7 @@ namespace Syncfusion.ListView.XForms
     {
         internal int Index;
         public override string ScreenDescribe() => $"[{Index}]";
+        public override bool ScreenTap() => ((SfListView)Parent).ScreenSelect(Index);
     }
 
     public class SelectionController
@@ -219,7 +224,7 @@ namespace Syncfusion.ListView.XForms
             ItemAppearing?.Invoke(this, new ItemAppearingEventArgs { ItemData = item });
             var row = new ListViewItem { BindingContext = item, Index = index };
             row.Parent = this;
-            row.Content = Bp.Create(ItemTemplate, item, this) ?? new Label { Text = item?.ToString() };
+            row.Content = Bp.AsView(ItemTemplate.CreateContent(item, this));
             return rows[index] = row;
         }
 

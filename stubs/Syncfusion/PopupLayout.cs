@@ -1,8 +1,8 @@
 // Stand-in for Syncfusion's Xamarin.Forms controls: SfPopupLayout and PopupView (Syncfusion.XForms.PopupLayout).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Text;
 
 namespace Syncfusion.XForms.PopupLayout
 {
@@ -32,9 +32,9 @@ namespace Syncfusion.XForms.PopupLayout
         {
             var box = new StackLayout();
             box.Children.Add(new Label { Text = HeaderTitle, FontAttributes = FontAttributes.Bold });
-            var content = Bp.Create(ContentTemplate, null, this);
+            var content = Bp.AsView(ContentTemplate?.CreateContent());
             if (content != null) box.Children.Add(content);
-            box.Children.Add(Bp.Create(FooterTemplate, null, this) ?? AcceptButton());
+            box.Children.Add(Bp.AsView(FooterTemplate?.CreateContent()) ?? AcceptButton());
             Content = box;
         }
 
@@ -64,16 +64,21 @@ namespace Syncfusion.XForms.PopupLayout
             AddLogicalChild(view);
         }
 
-        // The screen shows the popup (header, content, footer) only while it is open.
-        public override string ScreenDescribe() => IsOpen ? "popup" : null;
+        public override IEnumerable<Element> ScreenChildren() => base.ScreenChildren().Where(c => c != PopupView);
 
-        public override IEnumerable<Element> ScreenChildren() =>
-            (IsOpen ? new View[] { PopupView, Content } : new[] { Content }).Where(v => v != null && v.IsVisible);
-
+        // While open, the popup (header, content, footer) is on the screen over the page.
         void OnIsOpen(bool open)
         {
-            if (open) PopupView.Build();
-            else PopupView.Content = null;
+            if (open)
+            {
+                PopupView.Build();
+                Screen.OpenOverlay(PopupView);
+            }
+            else
+            {
+                Screen.CloseOverlay(PopupView);
+                PopupView.Content = null;
+            }
         }
     }
 }

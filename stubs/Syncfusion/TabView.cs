@@ -66,11 +66,6 @@ namespace Syncfusion.XForms.TabView
 
         public override IEnumerable<Element> ScreenChildren() => Items.Where((t, i) => i == SelectedIndex);
 
-        public override bool ScreenSelect(int index)
-        {
-            if (index < 0 || index >= Items.Count) return false;
-            SelectedIndex = index;
-            return true;
-        }
+        public override bool ScreenSelect(int index) => Bp.Select(Items, index, i => SelectedIndex = i);
     }
 }

@@ -7,28 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
-
-namespace Syncfusion
-{
-    // The views of an items control: one per item through ItemTemplate, the item as BindingContext; made again when the source changes.
-    internal class ItemViews
-    {
-        readonly View owner;
-        List<View> views;
-
-        public ItemViews(View owner) { this.owner = owner; }
-
-        public void Reset() => views = null;
-
-        public List<View> Get(IEnumerable source, DataTemplate template) => views ??= (source?.Cast<object>() ?? new object[0]).Select(item =>
-        {
-            var view = Bp.Create(template, item, owner) ?? new Label { Text = item?.ToString() };
-            view.BindingContext = item;
-            view.Parent = owner;
-            return view;
-        }).ToList();
-    }
-}
+using Xamarin.Forms.Platform.Text;
 
 namespace Syncfusion.SfCarousel.XForms
 {
@@ -39,14 +18,14 @@ namespace Syncfusion.SfCarousel.XForms
 
     public class SfCarousel : View
     {
-        internal readonly ItemViews Views;
+        readonly ScreenRows rows;
 
-        public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfCarousel, IEnumerable>("ItemsSource", changed: (c, o, n) => c.Views.Reset());
-        public static readonly BindableProperty ItemTemplateProperty = Bp.Of<SfCarousel, DataTemplate>("ItemTemplate", changed: (c, o, n) => c.Views.Reset());
+        public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfCarousel, IEnumerable>("ItemsSource");
+        public static readonly BindableProperty ItemTemplateProperty = Bp.Of<SfCarousel, DataTemplate>("ItemTemplate");
         public static readonly BindableProperty SelectedIndexProperty = Bp.Of<SfCarousel, int>("SelectedIndex", 0, (c, o, n) =>
             c.SelectionChanged?.Invoke(c, new SelectionChangedEventArgs { SelectedItem = c.ItemsSource?.Cast<object>().ElementAtOrDefault((int)n) }), BindingMode.TwoWay);
 
-        public SfCarousel() { Views = new ItemViews(this); }
+        public SfCarousel() { rows = new ScreenRows(this, () => ItemTemplate, i => SelectedIndex = i); }
 
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
@@ -55,14 +34,8 @@ namespace Syncfusion.SfCarousel.XForms
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
         public override string ScreenDescribe() => $"carousel, item {SelectedIndex} selected";
-        public override IEnumerable<Element> ScreenChildren() => Views.Get(ItemsSource, ItemTemplate);
-
-        public override bool ScreenSelect(int index)
-        {
-            if (index < 0 || index >= Views.Get(ItemsSource, ItemTemplate).Count) return false;
-            SelectedIndex = index;
-            return true;
-        }
+        public override IEnumerable<Element> ScreenChildren() => rows.Rows(ItemsSource);
+        public override bool ScreenSelect(int index) => Bp.Select(ItemsSource, index, i => SelectedIndex = i);
     }
 }
 
@@ -71,15 +44,15 @@ namespace Syncfusion.SfRotator.XForms
     // Shows one item at a time; with EnableAutoPlay it moves to the next one every few seconds.
     public class SfRotator : View
     {
-        internal readonly ItemViews Views;
+        readonly ScreenRows rows;
         bool playing;
 
-        public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfRotator, IEnumerable>("ItemsSource", changed: (r, o, n) => r.Views.Reset());
-        public static readonly BindableProperty ItemTemplateProperty = Bp.Of<SfRotator, DataTemplate>("ItemTemplate", changed: (r, o, n) => r.Views.Reset());
+        public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfRotator, IEnumerable>("ItemsSource");
+        public static readonly BindableProperty ItemTemplateProperty = Bp.Of<SfRotator, DataTemplate>("ItemTemplate");
         public static readonly BindableProperty SelectedIndexProperty = Bp.Of<SfRotator, int>("SelectedIndex", mode: BindingMode.TwoWay);
         public static readonly BindableProperty EnableAutoPlayProperty = Bp.Of<SfRotator, bool>("EnableAutoPlay", changed: (r, o, n) => r.Play());
 
-        public SfRotator() { Views = new ItemViews(this); }
+        public SfRotator() { rows = new ScreenRows(this, () => ItemTemplate, i => SelectedIndex = i); }
 
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
@@ -87,14 +60,8 @@ namespace Syncfusion.SfRotator.XForms
         public bool EnableAutoPlay { get => (bool)GetValue(EnableAutoPlayProperty); set => SetValue(EnableAutoPlayProperty, value); }
 
         public override string ScreenDescribe() => $"rotator, item {SelectedIndex} shown";
-        public override IEnumerable<Element> ScreenChildren() => Views.Get(ItemsSource, ItemTemplate);
-
-        public override bool ScreenSelect(int index)
-        {
-            if (index < 0 || index >= Views.Get(ItemsSource, ItemTemplate).Count) return false;
-            SelectedIndex = index;
-            return true;
-        }
+        public override IEnumerable<Element> ScreenChildren() => rows.Rows(ItemsSource);
+        public override bool ScreenSelect(int index) => Bp.Select(ItemsSource, index, i => SelectedIndex = i);
 
         void Play()
         {
@@ -112,14 +79,21 @@ namespace Syncfusion.SfRotator.XForms
 
 namespace Syncfusion.SfNavigationDrawer.XForms
 {
-    // Shows ContentView; while open, the drawer (DrawerHeaderView and DrawerContentView) over it.
+    // Shows ContentView; while open, the drawer (DrawerHeaderView and DrawerContentView) is on the screen over it.
     [ContentProperty("ContentView")]
     public class SfNavigationDrawer : View
     {
-        public static readonly BindableProperty IsOpenProperty = Bp.Of<SfNavigationDrawer, bool>("IsOpen", mode: BindingMode.TwoWay);
+        public static readonly BindableProperty IsOpenProperty = Bp.Of<SfNavigationDrawer, bool>("IsOpen", changed: (d, o, n) =>
+        {
+            if ((bool)n) Screen.OpenOverlay(d.panel); else Screen.CloseOverlay(d.panel);
+        }, mode: BindingMode.TwoWay);
         public static readonly BindableProperty ContentViewProperty = Bp.Of<SfNavigationDrawer, View>("ContentView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
         public static readonly BindableProperty DrawerContentViewProperty = Bp.Of<SfNavigationDrawer, View>("DrawerContentView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
         public static readonly BindableProperty DrawerHeaderViewProperty = Bp.Of<SfNavigationDrawer, View>("DrawerHeaderView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
+
+        readonly DrawerPanel panel;
+
+        public SfNavigationDrawer() { panel = new DrawerPanel(this); }
 
         public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
         public View ContentView { get => (View)GetValue(ContentViewProperty); set => SetValue(ContentViewProperty, value); }
@@ -130,15 +104,16 @@ namespace Syncfusion.SfNavigationDrawer.XForms
 
         void Adopt(View old, View view) { RemoveLogicalChild(old); AddLogicalChild(view); }
 
-        public override string ScreenDescribe() => IsOpen ? "drawer: open" : "drawer: closed";
+        public override IEnumerable<Element> ScreenChildren() => base.ScreenChildren().Where(c => c == ContentView);
 
-        public override IEnumerable<Element> ScreenChildren() =>
-            (IsOpen ? new[] { DrawerHeaderView, DrawerContentView } : new[] { ContentView }).Where(v => v != null && v.IsVisible);
-
-        public override bool ScreenTap()
+        // The open drawer on the screen: its header and content; tapping it closes the drawer.
+        sealed class DrawerPanel : Element
         {
-            ToggleDrawer();
-            return true;
+            readonly SfNavigationDrawer drawer;
+            public DrawerPanel(SfNavigationDrawer drawer) { this.drawer = drawer; }
+            public override string ScreenDescribe() => "drawer (tap to close)";
+            public override IEnumerable<Element> ScreenChildren() => new[] { drawer.DrawerHeaderView, drawer.DrawerContentView }.Where(v => v != null);
+            public override bool ScreenTap() { drawer.IsOpen = false; return true; }
         }
     }
 }
@@ -236,7 +211,5 @@ namespace Syncfusion.XForms.ProgressBar
         public StepStyle NotStartedStepStyle { get => (StepStyle)GetValue(NotStartedStepStyleProperty); set => SetValue(NotStartedStepStyleProperty, value); }
         public StepStyle InProgressStepStyle { get => (StepStyle)GetValue(InProgressStepStyleProperty); set => SetValue(InProgressStepStyleProperty, value); }
         public StepStyle CompletedStepStyle { get => (StepStyle)GetValue(CompletedStepStyleProperty); set => SetValue(CompletedStepStyleProperty, value); }
-
-        protected override void LayoutChildren(double x, double y, double width, double height) { }
     }
 }
