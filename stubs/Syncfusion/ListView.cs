@@ -109,9 +109,14 @@ namespace Syncfusion.ListView.XForms
     public class ListViewItem : ContentView
     {
         internal int Index;
+        internal SfListView List;
         public override string ScreenDescribe() => $"[{Index}]";
-        public override bool ScreenTap() => ((SfListView)Parent).ScreenSelect(Index);
+        public override bool ScreenTap() => List.ScreenSelect(Index);
     }
+
+    // Between a row and its list, as in Syncfusion's own tree: ListViewItem, VisualContainer, ExtendedScrollView, SfListView.
+    internal sealed class VisualContainer : View { }
+    internal sealed class ExtendedScrollView : View { }
 
     public class SelectionController
     {
@@ -150,6 +155,7 @@ namespace Syncfusion.ListView.XForms
     public class SfListView : View
     {
         readonly List<ListViewItem> rows = new List<ListViewItem>();
+        readonly VisualContainer container = new VisualContainer();
         SelectionController selectionController;
 
         public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfListView, IEnumerable>("ItemsSource", changed: (l, o, n) => l.DataSource.Source = (IEnumerable)n);
@@ -171,6 +177,7 @@ namespace Syncfusion.ListView.XForms
             DataSource = new DataSource();
             DataSource.Changed += (s, e) => { rows.Clear(); SelectedItems.Clear(); };
             selectionController = new SelectionController(this);
+            container.Parent = new ExtendedScrollView { Parent = this };
         }
 
         public DataSource DataSource { get; }
@@ -222,8 +229,8 @@ namespace Syncfusion.ListView.XForms
             if (rows[index] != null) return rows[index];
             var item = DataSource.DisplayItems[index];
             ItemAppearing?.Invoke(this, new ItemAppearingEventArgs { ItemData = item });
-            var row = new ListViewItem { BindingContext = item, Index = index };
-            row.Parent = this;
+            var row = new ListViewItem { BindingContext = item, Index = index, List = this };
+            row.Parent = container;
             row.Content = Bp.AsView(ItemTemplate.CreateContent(item, this));
             return rows[index] = row;
         }
