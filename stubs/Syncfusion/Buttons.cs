@@ -1,6 +1,8 @@
 // Stand-in for Syncfusion's Xamarin.Forms controls: SfBorder, SfButton, SfCheckBox, SfSwitch, SfAvatarView, SfBadgeView, SfEffectsView, gradients, orientation values.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -44,7 +46,8 @@ namespace Syncfusion.XForms.Buttons
 
         public event EventHandler Clicked;
 
-        public override string ScreenDescribe() => $"[{Text}]" + (IsEnabled ? "" : " (disabled)");
+        public override string ScreenDescribe() => $"[{(Content != null ? Content.ScreenDescribe() : Text)}]" + (IsEnabled ? "" : " (disabled)");
+        public override IEnumerable<Element> ScreenChildren() => Enumerable.Empty<Element>();
 
         public override bool ScreenTap()
         {

@@ -66,19 +66,30 @@ namespace Syncfusion.XForms.PopupLayout
 
         public override IEnumerable<Element> ScreenChildren() => base.ScreenChildren().Where(c => c != PopupView);
 
-        // While open, the popup (header, content, footer) is on the screen over the page.
+        // While open (and its page is shown), the popup (header, content, footer) is on the screen over the page.
         void OnIsOpen(bool open)
         {
-            if (open)
-            {
-                PopupView.Build();
-                Screen.OpenOverlay(PopupView);
-            }
-            else
-            {
-                Screen.CloseOverlay(PopupView);
-                PopupView.Content = null;
-            }
+            if (open) { PopupView.Build(); WatchPage(); }
+            else PopupView.Content = null;
+            Show(open);
+        }
+
+        void Show(bool on)
+        {
+            if (on) Screen.OpenOverlay(PopupView);
+            else Screen.CloseOverlay(PopupView);
+        }
+
+        Page page;
+
+        void WatchPage()
+        {
+            Element e = this;
+            while (e != null && !(e is Page)) e = e.Parent;
+            if (e == null || e == page) return;
+            page = (Page)e;
+            page.Appearing += (s, a) => Show(IsOpen);
+            page.Disappearing += (s, a) => Show(false);
         }
     }
 }
