@@ -15,11 +15,8 @@ namespace FieldCustomer.Tests
 
         public DataLayerTests()
         {
-            home = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
-            new App();
+            TestApp.Start();
+            home = TestApp.Home;
         }
 
         static int Conta(string sql) => App.myDB._database.ExecuteScalarAsync<int>(sql).Result;

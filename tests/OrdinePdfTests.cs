@@ -13,11 +13,7 @@ namespace FieldCustomer.Tests
     {
         public OrdinePdfTests()
         {
-            string home = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
-            new App();
+            TestApp.Start();
         }
 
         [Fact]

@@ -14,11 +14,7 @@ namespace FieldCustomer.Tests
     {
         public PagamentoTests()
         {
-            string home = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
-            new App();
+            TestApp.Start();
             App.myDB._database.InsertAsync(new DRANELIO { CLIENTE = "C1", EMAIL = "bar@example.com", PAGACARTA = true, TIPOMARKETPLACE = "http://127.0.0.1:8082/ClientService.asmx", USERMARKETPLACE = "M001" }).Wait();
             App.myDB.Verifica_Parametri();
         }

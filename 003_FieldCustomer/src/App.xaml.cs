@@ -14,12 +14,18 @@ namespace FieldCustomer
         {
             MyApplication = new Cl_Application();
             myDB = new Cl_Database();
-            myDB.Inizializza(MyApplication.DirApplication).Wait();
-            myDB.Verifica_Parametri();
-            MyApplication.LsCliart = myDB.Leggi_CliArt().Result;
-            MyApplication.List_Tuttiprodotti = myDB.Ricerca_Tutti_Prodotti(MyApplication.MyParametry.Cliente_Codice_Fittizio, MyApplication.CodiceGamma, MyApplication.CodiceListinoSpeciale, MyApplication.CodiceListinoRiferimento, MyApplication.CodiceScontoSpeciale, MyApplication.CodiceSconto, MyApplication.ListinoCauzioni).Result;
-            MyApplication.Lstestatacanvass = myDB.Leggi_Testata_Canvass().Result;
-            MyApplication.MacroEvents = myDB.Leggi_Macroreparti();
+            // the reload sequence runs on its own thread, as in Trasmissione (its queries await; the main thread would deadlock)
+            System.Threading.Thread t = new System.Threading.Thread(() =>
+            {
+                myDB.Inizializza(MyApplication.DirApplication).Wait();
+                myDB.Verifica_Parametri();
+                MyApplication.LsCliart = myDB.Leggi_CliArt().Result;
+                MyApplication.List_Tuttiprodotti = myDB.Ricerca_Tutti_Prodotti(MyApplication.MyParametry.Cliente_Codice_Fittizio, MyApplication.CodiceGamma, MyApplication.CodiceListinoSpeciale, MyApplication.CodiceListinoRiferimento, MyApplication.CodiceScontoSpeciale, MyApplication.CodiceSconto, MyApplication.ListinoCauzioni).Result;
+                MyApplication.Lstestatacanvass = myDB.Leggi_Testata_Canvass().Result;
+                MyApplication.MacroEvents = myDB.Leggi_Macroreparti();
+            });
+            t.Start();
+            t.Join();
             // MainPage: StartView (issue B)
         }
     }

@@ -81,7 +81,15 @@ namespace Xamarin.Forms.Platform.Text
         // Runs what is queued and the timers that are due; true if anything ran.
         public static bool RunPending()
         {
+            var caller = SynchronizationContext.Current;
             if (mainThread != Thread.CurrentThread) Attach();
+            SynchronizationContext.SetSynchronizationContext(context);
+            try { return RunQueued(); }
+            finally { SynchronizationContext.SetSynchronizationContext(caller); }
+        }
+
+        static bool RunQueued()
+        {
             bool any = false;
             while (true)
             {
