@@ -33,7 +33,7 @@ namespace FieldCustomer.Views
                 case Device.Android:
                     break;
                 case Device.iOS:
-                    Thickness safeAreaInsetsCarousel = base.On<iOS>().SafeAreaInsets();
+                    Thickness safeAreaInsetsCarousel = base.On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
                     safeAreaInsetsCarousel.Bottom = -50;
                     base.Padding = safeAreaInsetsCarousel;
                     break;

@@ -19,6 +19,12 @@ namespace FieldCustomer.Views
         private Editor edttelefono;
         private Editor edtemail;
 
+        public ProfilePage()
+        {
+            InitializeComponent();
+            BindingContext = App.myDB.Leggi_Cliente(App.MyApplication.MyParametry.Cliente_Codice_Fittizio);
+        }
+
         private void InitializeComponent()
         {
             var styles = new ResourceDictionary();
