@@ -1563,7 +1563,7 @@ namespace FieldCustomer.General
                     myrec.Descrizione_Provenienza = "";
                     myrec.PREZZ_PUBBL_OPE = 0;
                     myrec.Codice_Altezza = 0;
-                    List<PROMO_ARTICOLO_DETT> mylist_dett = App.myDB.f_ListaPromoAlgida(myrec.Codice, App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt);
+                    List<PROMO_ARTICOLO_DETT> mylist_dett = App.myDB.f_ListaPromoTeldaza(myrec.Codice, App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt);
                     if (mylist_dett.Count > 0)
                     {
                         PROMO_ARTICOLO_DETT myrec_Promo = mylist_dett[0];

@@ -155,6 +155,17 @@ namespace FieldCustomer.General
         public double VariazioneFatturato { get; set; }
         public string Vettore { get; set; }
         public string Zona { get; set; }
+        public double FatturatoTrimestre { get; set; }
+        public double FatturatoTrimestrePrec { get; set; }
+        public double FatturatoTotPrec { get; set; }
+        public double FatturatoTotPrecNow { get; set; }
+        public double FatturatoAnnoincorso { get; set; }
+        public string Corrispettivo { get; set; }
+        public double longitudine { get; set; }
+        public string ListinoFisso { get; set; }
+        public string ExCodiceGestione { get; set; }
+        public string ABILITA_SCONTOMIX { get; set; }
+        public double Valore_Metratura { get; set; }
     }
 
     public class CANVASSD

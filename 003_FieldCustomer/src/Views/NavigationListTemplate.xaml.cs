@@ -28,6 +28,10 @@ namespace FieldCustomer.Views
 
         }
 
+        public static readonly BindableProperty ParentBindingContextProperty = BindableProperty.Create("ParentBindingContext", typeof(object), typeof(NavigationListTemplate), null);
+        public static readonly BindableProperty ParentElementProperty = BindableProperty.Create("ParentElement", typeof(object), typeof(NavigationListTemplate), null);
+        public static readonly BindableProperty ChildElementProperty = BindableProperty.Create("ChildElement", typeof(object), typeof(NavigationListTemplate), null);
+
         public object ParentBindingContext
         {
             get { return (object)GetValue(ParentBindingContextProperty); }

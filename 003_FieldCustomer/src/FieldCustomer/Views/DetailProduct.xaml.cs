@@ -7,7 +7,6 @@ namespace FieldCustomer.Views
     using Xamarin.Essentials;
     using Xamarin.Forms;
 
-    [XamlFilePath("Views/DetailProduct.xaml")]
     public partial class DetailProduct : ContentPage
     {
         private DataTemplate CreateRotatorItemTemplate()

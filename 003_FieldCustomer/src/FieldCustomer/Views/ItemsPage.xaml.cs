@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using FieldCustomer.Models;
 using FieldCustomer.ViewModels;
-using FieldCustomer.Cells;
 using System;
 using Syncfusion.XForms.Buttons;
 

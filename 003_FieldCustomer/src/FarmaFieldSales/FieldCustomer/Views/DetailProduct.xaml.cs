@@ -7,7 +7,6 @@ using FieldCustomer.Models;
 
 namespace FieldCustomer.Views
 {
-    [XamlFilePath("Views/DetailProduct.xaml")]
     public partial class DetailProduct : ContentPage
     {
         List<TableArticoli> ListProducts;

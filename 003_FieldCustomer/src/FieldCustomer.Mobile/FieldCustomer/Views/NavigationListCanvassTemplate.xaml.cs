@@ -1,7 +1,5 @@
 using FieldCustomer.ViewModels;
 using Newtonsoft.Json;
-using Syncfusion.Data;
-using Syncfusion.SfListView.XForms;
 using Syncfusion.SfNumericUpDown.XForms;
 using System;
 

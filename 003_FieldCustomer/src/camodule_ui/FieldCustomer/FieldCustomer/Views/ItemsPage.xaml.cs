@@ -4,10 +4,8 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.TabView;
 using FieldCustomer.General;
 using FieldCustomer.Models;
-using FieldCustomer.Enums;
 using FieldCustomer.ViewModels;
 using SQLite;
-using FieldCustomer.Database;
 using FieldCustomer.Controls;
 using Syncfusion.XForms.PopupLayout;
 
