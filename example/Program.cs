@@ -1,5 +1,6 @@
-// The host's part: starts the stand-in platform and creates the app.
+// The host's part: starts the stand-in platform, creates the app and runs the text screen on standard input/output.
 using System;
+using Xamarin.Forms.Platform.Text;
 
 namespace FieldCustomer.Example
 {
@@ -8,6 +9,7 @@ namespace FieldCustomer.Example
         public static int Main(string[] args)
         {
             var app = new FieldCustomer.App();
+            new Screen(app).Run(Console.In, Console.Out);
             return 0;
         }
     }

@@ -12,6 +12,7 @@ namespace FieldCustomer
 
         public App()
         {
+            InitializeComponent();
             MyApplication = new Cl_Application();
             myDB = new Cl_Database();
             // the reload sequence runs on its own thread, as in Trasmissione (its queries await; the main thread would deadlock)
@@ -26,7 +27,7 @@ namespace FieldCustomer
             });
             t.Start();
             t.Join();
-            // MainPage: StartView (issue B)
+            MainPage = new NavigationPage(new Views.StartView());
         }
     }
 }

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Syncfusion.SfCarousel.XForms;
 using FieldCustomer.Models;
-using FieldCustomer.SfNavigationDrawer;
 using FieldCustomer.General;
 
 namespace FieldCustomer.Views
@@ -29,6 +28,11 @@ namespace FieldCustomer.Views
         public StartView()
         {
             InitializeComponent();
+            popupLayout.PopupView.FooterTemplate = CreateCloseButtonTemplate();
+            popupLayoutLogout.PopupView.FooterTemplate = new DataTemplate(() => new LogoutButtonsTemplate { root = this }.LoadDataTemplate());
+            popupRecupera_Ordine.PopupView.FooterTemplate = new DataTemplate(LoadRecoveryButtonsTemplate);
+            rotator_marchi.ItemTemplate = CreateMarchiImageTemplate();
+            listamarchi.ItemTemplate = CreateCatalogItemTemplate();
 
             if (File.Exists(System.IO.Path.Combine(App.MyApplication.DirPhoto, "logo_azienda.100k.jpg")))
             {

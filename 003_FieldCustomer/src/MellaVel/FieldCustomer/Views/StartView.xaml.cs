@@ -1,6 +1,3 @@
-using FieldCustomer.Data;
-using FieldCustomer.Services;
-using FieldCustomer.Utilities;
 using FieldCustomer.ViewModels;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;

@@ -1,0 +1,21 @@
+// TEMPORARY: replaced when the page lands (branches c-ui/d/i/h); the owner removes this file at merge.
+// Empty pages with the constructors StartView (and its flyer carousel) call, so StartView builds before they are in.
+using System;
+using Xamarin.Forms;
+
+namespace FieldCustomer.Views
+{
+    public partial class Trasmissione : ContentPage { public event EventHandler<EventArgs> RefreshMenu { add { } remove { } } public Trasmissione(bool _aggiorna) { } }
+    public partial class Parametri : ContentPage { public Parametri() { } }
+    public partial class ItemsPage : ContentPage { public ItemsPage(string scodmacro) { } }
+    public partial class AboutPage : ContentPage { public AboutPage() { } }
+    public partial class OrdersHistory : ContentPage { public OrdersHistory() { } }
+    public partial class AccountProfile : ContentPage { public AccountProfile() { } }
+    public partial class PdfViewer : ContentPage { public PdfViewer(string snamefile, bool asset, int _numeroOrdine) { } }
+}
+
+namespace FieldCustomer.General
+{
+    // TEMPORARY: replaced when Cl_Trasmission (FieldAgentObbligo/App_Licenze.cs, branch c) lands.
+    public class Cl_Trasmission { public static bool Verifica_Se_Da_Ricevere() { return false; } }
+}
