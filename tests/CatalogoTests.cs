@@ -2,8 +2,6 @@
 using System.Linq;
 using System.Threading;
 using FieldCustomer.General;
-using FieldCustomer.Views;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.Text;
 using Xunit;
 
@@ -14,12 +12,12 @@ namespace FieldCustomer.Tests
     {
         static void InThread(System.Action a) { var t = new Thread(() => a()); t.Start(); t.Join(); }
 
-        // A customer with price list L1 and discount group S1; three articles in two macro-categories; then the order starts as StartView does.
+        // A customer with price list L1 and discount group S1; three articles in two macro-categories; then the order starts from the home page.
         static Screen Apri()
         {
             var app = TestApp.Start();
             var db = App.myDB._database;
-            db.ExecuteAsync("UPDATE PARAMETRI SET Cliente_Codice_Fittizio = 'C1', TIPOSCONTO1 = 'P', ModificaUV = 1").Wait();
+            db.ExecuteAsync("UPDATE PARAMETRI SET Cliente_Codice_Fittizio = 'C1', TIPOSCONTO1 = 'P', ModificaUV = 1, LOGIN_OK = 'OK'").Wait();
             db.InsertAsync(new DRANELIO { CLIENTE = "C1", CausaleOrdineDefault = "OR", VISUALIZZAPREZZONETTO = true }).Wait();
             db.InsertAsync(new AnagraficaClienti { Codice = "C1", CodiceFatt = "C1", RagioneSociale1 = "Bar Sport", CodiceListino = "L1", CodiceListinoSpeciale = "L2", CodiceSconto = "S1", IW = "" }).Wait();
             db.InsertAllAsync(new[] {
@@ -43,13 +41,12 @@ namespace FieldCustomer.Tests
                 App.myDB.Verifica_Parametri();
                 a.LsCliart = App.myDB.Leggi_CliArt().Result;
                 a.List_Tuttiprodotti = App.myDB.Ricerca_Tutti_Prodotti(a.MyParametry.Cliente_Codice_Fittizio, a.CodiceGamma, a.CodiceListinoSpeciale, a.CodiceListinoRiferimento, a.CodiceScontoSpeciale, a.CodiceSconto, a.ListinoCauzioni).Result;
-                a.MyOrder = new Cl_Order(31, 0, a.MyParametry.Cliente_Codice_Fittizio);
+                a.MacroEvents = App.myDB.Leggi_Macroreparti();
             });
-            var nav = new NavigationPage(new ContentPage { Title = "Home" });
-            app.MainPage = nav;
             var s = new Screen(app);
-            Device.BeginInvokeOnMainThread(async () => await nav.Navigation.PushAsync(new ItemsPage(""), false));
-            s.Do("show");
+            s.Do("tap \"Ordina\"");
+            s.Do("wait 1");
+            s.Do("tap tabView 0");
             return s;
         }
 
