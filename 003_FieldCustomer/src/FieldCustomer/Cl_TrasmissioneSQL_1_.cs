@@ -5,12 +5,9 @@ using System.Threading;
 using System.ComponentModel;
 using System.Data;
 using Xamarin.Forms;
-using SkiaSharp;
-using SkiaSharp.Extended.Svg;
 using System.Linq;
 using System.Xml.Serialization;
 using Syncfusion.SfRotator.XForms;
-using Rebex.IO.Compression;
 using FieldCustomer;
 using Newtonsoft.Json;
 
@@ -741,7 +738,7 @@ namespace FieldCustomer.General
 
                     if (singolo_Ordine == false)
                     {
-                        SetSteps(-2, null);
+                        SetSteps(-2);
                     }
                     if (dsfile_transfer != null)
                     {

@@ -1,16 +1,11 @@
 using System;
-using EvveDex.Finance.Soft;
 using System.Net.Sockets;
 using System.IO.Compression;
 using Xamarin.Forms;
-using Org.BouncyCastle.Asn1.X509;
 using Xamarin.Essentials;
-using static EvveDex.Finance.Soft.Cl_clsOjbVar;
 using FieldCustomer;
 using System.Net.NetworkInformation;
-using static FieldCustomer.Cl_clsVar;
 using FieldCustomer.ViewModels;
-using DataLogic;
 namespace FieldCustomer.General
 {
     public partial class Cl_TrasmissioneSQL : IDisposable

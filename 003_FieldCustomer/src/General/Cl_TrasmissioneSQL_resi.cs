@@ -10,8 +10,6 @@ using System.Linq;
 using System.Threading;
 using FieldCustomer;
 using SQLite;
-using FieldCustomer.DBClasses;
-using FieldCustomer.ServiceReferenceCultura;
 
 namespace FieldCustomer.General
 {

@@ -48,7 +48,7 @@ namespace FieldCustomer.General
         public bool  View_Macrolist,FooterCanvass, Gestione_Carrello,Prinorio,Torbenor,
             Opera_Keys,ValleNix,DRAVOZO,AbilitaTentataVendita,Zalterel,TALRIRO,Gestione_Blu,MISAVAN,
             VELLAVIA,TORMETRO, Diametro,PriveNia,Lorbedor_Lek,Raltadex,Briravan,Rossetto,BELSAVIO,ELLELIX2,ELLELIX,VALDATEC,Demo,Cima,Cartaria,DalbeLor,Galtedex,Serra
-            , BackFooter, PagamentoOrdineCard,AccisaUv, Garroren, MARCHISPA, AlvaNor, AlnezoZendaren, Gardenix;
+            , BackFooter, PagamentoOrdineCard,AccisaUv, Garroren, MARCHISPA, AlvaNor, AlnezoZendaren, Gardenix, Boma_Lek, CyteVan, MGDF, AGDistr;
         public string CodiceBonifico = "";
         public bool ricez_iniz=false, ricevi_aggior=false;
         public DateTime data_inizializza = DateTime.MinValue;

@@ -63,7 +63,7 @@ namespace FieldCustomer.General
         public string EMAIL_PEC { get; set; }
         public double ExtraFido { get; set; }
         public string Fax { get; set; }
-        public int FFIDO { get; set; }
+        public double FFIDO { get; set; }
         public int FidoGiorni { get; set; }
         public double FidoImporto { get; set; }
         public int FidoScoperti { get; set; }
@@ -155,6 +155,17 @@ namespace FieldCustomer.General
         public double VariazioneFatturato { get; set; }
         public string Vettore { get; set; }
         public string Zona { get; set; }
+        public double FatturatoTrimestre { get; set; }
+        public double FatturatoTrimestrePrec { get; set; }
+        public double FatturatoTotPrec { get; set; }
+        public double FatturatoTotPrecNow { get; set; }
+        public double FatturatoAnnoincorso { get; set; }
+        public string Corrispettivo { get; set; }
+        public double longitudine { get; set; }
+        public string ListinoFisso { get; set; }
+        public string ExCodiceGestione { get; set; }
+        public string ABILITA_SCONTOMIX { get; set; }
+        public double Valore_Metratura { get; set; }
     }
 
     public class CANVASSD
@@ -218,13 +229,15 @@ namespace FieldCustomer.General
         public int riga { get; set; }
         public double sconto { get; set; }
         public double sconto2 { get; set; }
-        public int Soglia_tes { get; set; }
+        public double Soglia_tes { get; set; }
         public string Sottocanale_tes { get; set; }
         public string Sottolinea { get; set; }
         public string Tipocliente_tes { get; set; }
         public string Tipologia_tes { get; set; }
         public string Tiposconto_tes { get; set; }
         public string Tutti_tes { get; set; }
+        public double Prezzonetto { get; set; }
+        public double Provvigione { get; set; }
     }
 
     [Table("LANLENOR10PIUTRE")]
@@ -246,6 +259,7 @@ namespace FieldCustomer.General
         public string BLOCCATO { get; set; }
         public DateTime DISPONIBILEDAL { get; set; }
         public string MAGAZZINO { get; set; }
+        public double CostoOrdine { get; set; }
     }
 
     public class DISPONIBILITA_INT
@@ -257,10 +271,11 @@ namespace FieldCustomer.General
         public string MAGAZZINO { get; set; }
         public DateTime PRIMA_SCADENZA_LOTTO { get; set; }
         public DateTime PROSSIMA_CONSEGNA_DATA { get; set; }
-        public int PROSSIMA_CONSEGNA_QTA { get; set; }
-        public int QUANTITA { get; set; }
-        public int QUANTITA_ALTERNATIVA { get; set; }
+        public double PROSSIMA_CONSEGNA_QTA { get; set; }
+        public double QUANTITA { get; set; }
+        public double QUANTITA_ALTERNATIVA { get; set; }
         public DateTime SCADENZA_ALTERNATIVA { get; set; }
+        public string BUSINESS_UNIT { get; set; }
     }
 
     public class GIRICONSEGNA
@@ -284,15 +299,16 @@ namespace FieldCustomer.General
         public double OmaggiQ { get; set; }
         public double OmaggiV { get; set; }
         public double Prezzo { get; set; }
-        public int Prezzoconsigliato { get; set; }
+        public double Prezzoconsigliato { get; set; }
         public double PrezzoMinimo { get; set; }
-        public int Prezzonetto { get; set; }
+        public double Prezzonetto { get; set; }
         public double Provvigione { get; set; }
         public double ScontoP1 { get; set; }
         public double ScontoP2 { get; set; }
         public double ScontoP3 { get; set; }
         public double ScontoP4 { get; set; }
         public string Tipo { get; set; }
+        public double ScontoPallet { get; set; }
     }
 
     public class PROMO_ATTIVE_CLIENTE
@@ -362,6 +378,18 @@ namespace FieldCustomer.General
         public double scontoP6 { get; set; }
         public double scontoP7 { get; set; }
         public string UV { get; set; }
+        public double Totale { get; set; }
+        public string IDPRENOTAZIONE { get; set; }
+        public double Qtaconsegnata { get; set; }
+        public string IDCANVASS { get; set; }
+        public string Flagsco1 { get; set; }
+        public string Flagsco2 { get; set; }
+        public string Flagsco3 { get; set; }
+        public string Flagsco4 { get; set; }
+        public string Flagsco5 { get; set; }
+        public string Flagsco6 { get; set; }
+        public string Flagsco7 { get; set; }
+        public double PesoPezzo { get; set; }
     }
 
     public class SCONTI
@@ -394,6 +422,8 @@ namespace FieldCustomer.General
         public double ScontoQ7 { get; set; }
         public double ScontoV { get; set; }
         public string Tipo { get; set; }
+        public double Provvigione { get; set; }
+        public double PrezzoConsigliato { get; set; }
     }
 
     public class SCONTI_KEY
@@ -477,9 +507,10 @@ namespace FieldCustomer.General
         public string ARTICOLO_ALT { get; set; }
         public DateTime DAL { get; set; }
         public string NOTA { get; set; }
-        public int QTA_MAX { get; set; }
-        public int QTA_MIN { get; set; }
+        public double QTA_MAX { get; set; }
+        public double QTA_MIN { get; set; }
         public string Tipo { get; set; }
+        public double PUNTEGGIOFIOCCO { get; set; }
     }
 
     public class SIASTRA
@@ -609,7 +640,7 @@ namespace FieldCustomer.General
         public DateTime Data_Consegna { get; set; }
         public DateTime Data_Documento { get; set; }
         public DateTime Data_Fattura { get; set; }
-        public int Imponibile { get; set; }
+        public double Imponibile { get; set; }
         public double IVA { get; set; }
         public string Nota { get; set; }
         public string NumeroDocumento { get; set; }
@@ -618,6 +649,8 @@ namespace FieldCustomer.General
         public double TOTALE { get; set; }
         public double TotCauzioniE { get; set; }
         public double TotCauzioniU { get; set; }
+        public string IDPRENOTAZIONE { get; set; }
+        public string STATO { get; set; }
     }
 
     public class PROMO_ARTICOLO_DETT
@@ -647,5 +680,229 @@ namespace FieldCustomer.General
 
     public class TableItem_Tabellevarie
     {
+    }
+
+    public class CALCOLO_DATE
+    {
+        public string CODICE { get; set; }
+        public int GIORNODAL { get; set; }
+        public int GIORNOAL { get; set; }
+        public int GIORNOADD { get; set; }
+        public int GIORNOTO { get; set; }
+        public DateTime ORADAL { get; set; }
+        public DateTime ORAAL { get; set; }
+    }
+
+    public class CODICIEAN
+    {
+        public string Articolo { get; set; }
+        public string CodiceEan { get; set; }
+    }
+
+    public class COSTI_ESPRESSI
+    {
+        public string CODICE { get; set; }
+        public double EuroKilo { get; set; }
+    }
+
+    public class FORNITORI_CONSIGLIATI
+    {
+        public string ARTICOLO { get; set; }
+        public string CANALE { get; set; }
+        public string CLIENTE { get; set; }
+        public string FORNITORE { get; set; }
+        public string INIZARTICOLO { get; set; }
+        public string INIZFORNITORE { get; set; }
+    }
+
+    public class GIRVIS
+    {
+        public string AGENTE { get; set; }
+        public string CLIENTE { get; set; }
+        public int GIORNO { get; set; }
+        public int PROGRESSIVO { get; set; }
+        public int SETTIMANA { get; set; }
+    }
+
+    public class ISPETTORI_AGENTI
+    {
+        public string AGENTE { get; set; }
+        public string ISPETTORE { get; set; }
+    }
+
+    public class LANLENOR_CLIORDINI
+    {
+        public string Agente { get; set; }
+        public string CodiceCliente { get; set; }
+        public string CodiceDestinazione { get; set; }
+        public string STATO { get; set; }
+        public int Numeroordine { get; set; }
+        public DateTime DataOrdine { get; set; }
+    }
+
+    public class LANLENOR_SCONTI_INT
+    {
+        public string Tipo { get; set; }
+        public string Codicearticolo { get; set; }
+        public string CodiceSconto { get; set; }
+        public string FlagSc1 { get; set; }
+        public string FlagSc2 { get; set; }
+        public string FlagSc3 { get; set; }
+        public string FlagSc4 { get; set; }
+        public string FlagSc5 { get; set; }
+        public string Fscia { get; set; }
+        public string Gruppo { get; set; }
+        public string Marchio { get; set; }
+        public DateTime DataInizio { get; set; }
+        public DateTime DataFine { get; set; }
+        public double Prezzo { get; set; }
+        public double ScontoP1 { get; set; }
+        public double ScontoP2 { get; set; }
+        public double ScontoP3 { get; set; }
+        public double ScontoP4 { get; set; }
+        public double ScontoP5 { get; set; }
+    }
+
+    public class LISTINIABILITATI
+    {
+        public string Agente { get; set; }
+        public string Codice { get; set; }
+    }
+
+    public class LISTINI_PRENOTAZIONI
+    {
+        public string CODICEARTICOLO { get; set; }
+        public string CODICELISTINO { get; set; }
+        public string CODICEPRENOTAZIONE { get; set; }
+        public string Flagnetto { get; set; }
+        public string FLAG_INCRE { get; set; }
+        public double OmaggiQ { get; set; }
+        public double OmaggiV { get; set; }
+        public double Prezzo { get; set; }
+        public double PREZZOCONSIGLIATO { get; set; }
+        public double PrezzoMinimo { get; set; }
+        public double Prezzonetto { get; set; }
+        public double PROVVIGIONE { get; set; }
+        public double ScontoP1 { get; set; }
+        public double ScontoP2 { get; set; }
+        public double ScontoP3 { get; set; }
+        public double ScontoP4 { get; set; }
+        public double ScontoPallet { get; set; }
+    }
+
+    public class NOTCLI
+    {
+        public string Cliente { get; set; }
+        public string Testo { get; set; }
+        public int riga { get; set; }
+    }
+
+    public class ORDSBLO
+    {
+        public string Terminale { get; set; }
+        public string Cliente { get; set; }
+        public string Articolo { get; set; }
+        public string Stato { get; set; }
+        public int NumeroOrdine { get; set; }
+        public DateTime Data { get; set; }
+        public double Quantita_Venduta { get; set; }
+    }
+
+    public class SCONTOMAX_MARCHI
+    {
+        public string BUSINESS_UNIT { get; set; }
+        public string GRUPPO { get; set; }
+        public string MARCHIO { get; set; }
+        public double SCONTOMAX { get; set; }
+    }
+
+    public class SIAALTERNATIVI
+    {
+        public string ARTICOLO { get; set; }
+        public string ARTICOLO_ALT { get; set; }
+    }
+
+    public class SIABORS
+    {
+        public string AGENTE { get; set; }
+        public string CATCLIENTE { get; set; }
+        public string CATPRODOTTO { get; set; }
+        public string ANNO { get; set; }
+        public string MESE { get; set; }
+        public string ABILITA_SC { get; set; }
+        public string ABILITA_OMA { get; set; }
+        public double FATTURATO { get; set; }
+        public double CONSFATTURATO { get; set; }
+        public double BUDGETFATTURATO { get; set; }
+        public double CONSOMAGGI { get; set; }
+        public double OMAGGI { get; set; }
+    }
+
+    public class SIADES
+    {
+        public string Cliente { get; set; }
+        public string Destinazione { get; set; }
+        public string Descrizione1 { get; set; }
+        public string Descrizione2 { get; set; }
+        public string Descrizione3 { get; set; }
+        public string Descrizione4 { get; set; }
+        public string Descrizione5 { get; set; }
+        public string Modificato { get; set; }
+    }
+
+    public class SIAGAMMA_INT
+    {
+        public string CODICEGAMMA { get; set; }
+        public string DESCRIZIONE_CONTRATTO { get; set; }
+        public string TIPO { get; set; }
+        public string VALUE1 { get; set; }
+        public string VALUE2 { get; set; }
+        public DateTime Al { get; set; }
+        public DateTime DAL { get; set; }
+        public int TIPO1 { get; set; }
+        public int TIPO2 { get; set; }
+    }
+
+    public class SIAPREDET
+    {
+        public string ARTICOLO { get; set; }
+        public string ID { get; set; }
+        public string Listino { get; set; }
+        public double Prezzo { get; set; }
+        public double sconto { get; set; }
+        public double sconto2 { get; set; }
+        public double sconto3 { get; set; }
+        public double sconto4 { get; set; }
+        public double Provvigione { get; set; }
+    }
+
+    public class SIASET
+    {
+        public string Codice_Articolo { get; set; }
+        public string Codice_Articolo2 { get; set; }
+        public string Descrizione { get; set; }
+        public double Quantita { get; set; }
+    }
+
+    public class STATISTICHE
+    {
+        public string Tiporecord { get; set; }
+        public string Agente { get; set; }
+        public string Cliente { get; set; }
+        public string Anno { get; set; }
+        public string Mese { get; set; }
+        public string Gruppo { get; set; }
+        public string Articolo { get; set; }
+        public string Nome_Cliente { get; set; }
+        public double Valore { get; set; }
+        public double Omaggi { get; set; }
+        public double Scontomedio { get; set; }
+        public double Ettolitri { get; set; }
+        public double Margine { get; set; }
+    }
+
+    public class TERMINALIAGENTI
+    {
+        public string Codice_agente { get; set; }
     }
 }

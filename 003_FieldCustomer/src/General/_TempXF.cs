@@ -1,2 +1,3 @@
-// TEMPORARY (branch a, delete at merge): stands for namespace FieldCustomer.Views until the views are built (`using FieldCustomer.Views;` in _obj/Cl_Database.cs).
+// TEMPORARY (branch a, delete at merge): stands for namespaces FieldCustomer.Views and FieldCustomer.ViewModels until they are built (`using`s in _obj/Cl_Database.cs, General/Cl_TrasmissioneSQL.cs).
 namespace FieldCustomer.Views { }
+namespace FieldCustomer.ViewModels { }

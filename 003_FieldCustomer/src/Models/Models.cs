@@ -41,13 +41,14 @@ namespace FieldCustomer.Models
         public double Omaggi { get; set; }
         public string PREZZIIW { get; set; }
         public string PROGRESSIVO { get; set; }
-        public int Sconto { get; set; }
-        public int Soglia { get; set; }
+        public double Sconto { get; set; }
+        public double Soglia { get; set; }
         public string Sottocanale { get; set; }
         public string Tipocliente { get; set; }
         public string Tipologia { get; set; }
         public string Tiposconto { get; set; }
         public string Tutti { get; set; }
+        public string BUSINESS_UNIT { get; set; }
     }
 
     public class MacroModel

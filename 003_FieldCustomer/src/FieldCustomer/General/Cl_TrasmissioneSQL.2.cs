@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using FieldCustomer.Progetto_SQL;
 using FieldCustomer.General;
 using System.Threading.Tasks;
 using Syncfusion.XForms.ProgressBar;
@@ -12,7 +11,6 @@ using C1.C1Zip;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.TabView;
 using System.Numerics;
-using FieldCustomer.GestioneDB;
 
 namespace FieldCustomer.General
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Timers;
 using System.Data;
-using FieldCustomer.SIASET;
 using Xamarin.Forms;
 
 namespace FieldCustomer.General

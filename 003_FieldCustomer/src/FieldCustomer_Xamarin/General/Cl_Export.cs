@@ -4,7 +4,6 @@ using System.Text;
 using SQLite;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using FieldCustomer.MyDataSetTableAdapters;
 
 namespace FieldCustomer.General
 {

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Converters;
 using FieldCustomer.Models;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using FieldCustomer.Resources;
 
 namespace FieldCustomer.General
 {

@@ -8,8 +8,6 @@ using System.IO ;
 using FieldCustomer.Models;
 using Syncfusion.XForms.ProgressBar;
 
-using C1.Zip;
-using C1.BaseLib;
 using System.Security.Cryptography.X509Certificates;
 using Rebex.Net;
 using System.Net.Security;

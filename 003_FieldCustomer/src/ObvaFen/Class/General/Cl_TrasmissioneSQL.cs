@@ -3,7 +3,6 @@ namespace FieldCustomer.General
     using Rebex.Net;
     using System;
     using System.Data;
-    using URL2SQL;
     public partial class Cl_TrasmissioneSQL : IDisposable
     {
         private static ARTICOLI F_record_Row_Articoli(DataRow dtrow)
