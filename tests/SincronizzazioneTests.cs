@@ -117,5 +117,59 @@ namespace FieldCustomer.Tests
             Assert.Equal("Impossibile connettersi al server", Sincronizza());
             Assert.False(File.Exists(Path.Combine(Dir, "rx", "appcustomer_C001.000")));
         }
+
+        [Fact]
+        public void Kept_order_is_exported_zipped_and_uploaded_to_the_server()
+        {
+            Directory.CreateDirectory(ftp.Percorso("rx"));
+            App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET RXTXFTP = 1").Wait();
+            App.myDB.Verifica_Parametri();
+            foreach (string sql in new[] { "INSERT INTO AnagraficaClienti (Codice, RagioneSociale1) VALUES ('C001', 'Bar Centrale')",
+                "INSERT INTO ARTICOLI (Codice, Descrizione) VALUES ('ART001', 'Acqua minerale')",
+                "INSERT INTO Testata_Ordine (NumeroOrdine, Data_Ordine, Data_Consegna, Codice_Cliente, Trasmetti) VALUES (101, date('now'), date('now', '+1 day'), 'C001', 'S')",
+                "INSERT INTO Righe_Ordini (NumeroOrdine, NumeroRiga, Codice_Articolo_ordine, Quantita_ordine, UV_ordine) VALUES (101, '1', 'ART001', 3, 'PZ')" })
+                App.myDB._database.ExecuteAsync(sql).Wait();
+
+            string msg = "";
+            Assert.True(SulThread(() => Cl_Trasmission.Trasmetti(ref msg, false, false, false, false, true, "")), msg);
+
+            string inviato = Directory.GetFiles(ftp.Percorso("rx"), "rxappcust_T01_C001.*").Single();
+            var files = SyncData.LeggiZip(inviato);
+            Assert.Contains("versione.C001", files.Keys);
+            string riga = files["ordini.C001"].Split("\r\n")[0];
+            Assert.StartsWith("010T01", riga);
+            Assert.Contains("C001      ART001", riga);
+            Assert.Contains("Bar Centrale", riga);
+            Assert.False(File.Exists(ftp.Percorso("rx", "UPLOAD.C001")));
+            Assert.Empty(Directory.GetFiles(Path.Combine(Dir, "tx"), "rxappcust_*"));
+        }
+
+        [Fact]
+        public void Catalogue_photos_listed_in_Foto_txt_are_downloaded()
+        {
+            File.WriteAllText(ftp.Percorso("Foto_01022024103000.txt"), "NART001.100k.jpg\r\nNART002.jpg\r\n");
+            File.WriteAllBytes(ftp.Percorso("foto", "ART001.100k.jpg"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(ftp.Percorso("foto", "ART002.jpg"), new byte[] { 4, 5 });
+
+            // Trasmissione.StartTrasmission_Catalogo: the lists, then each N line from the server's foto folder.
+            SulThread(() =>
+            {
+                string msg = "";
+                Rebex.Net.Ftp conn = null;
+                foreach (string lista in Cl_Trasmission.SincronizzaCatalogo(ref msg, false, ref conn))
+                    foreach (string riga in File.ReadAllLines(Path.Combine(App.MyApplication.DirPhoto, lista)).Where(r => r.StartsWith("N")))
+                    {
+                        conn.GetFile(riga.Substring(1), Path.Combine(App.MyApplication.DirPhoto, riga.Substring(1)));
+                        if (riga.IndexOf(".100k.") >= 0) App.myDB.insert_Foto_articoli(riga.Substring(1), riga.Substring(1), false);
+                    }
+                conn.Disconnect();
+                conn.Dispose();
+                return msg;
+            });
+
+            Assert.True(File.Exists(Path.Combine(App.MyApplication.DirPhoto, "Foto_20240201103000.txt")));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART001.100k.jpg")));
+            Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART002.jpg")));
+        }
     }
 }
