@@ -61,7 +61,9 @@ namespace Xamarin.Forms
             o.Stack.RemoveAt(o.Stack.Count - 1);
             o.Changed();
             if (o.IsShown) { page.SendDisappearing(); o.CurrentPage.SendAppearing(); }
-            o.RemoveLogicalChild(page);
+            // an animated pop lets go of the page after the animation: until then its Navigation still reaches this NavigationPage
+            if (animated) MainLoop.Post(() => { if (!o.Stack.Contains(page)) o.RemoveLogicalChild(page); });
+            else o.RemoveLogicalChild(page);
             o.SendPopped(page);
             return Task.FromResult(page);
         }

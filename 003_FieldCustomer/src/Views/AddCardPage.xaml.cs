@@ -1,6 +1,4 @@
 using FieldCustomer.Controls;
-using FieldCustomer.Converters;
-using FieldCustomer.Interfaces;
 using FieldCustomer.ViewModels;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
@@ -12,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FieldCustomer.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddCardPage : ContentPage
     {
         #region Popup Footer

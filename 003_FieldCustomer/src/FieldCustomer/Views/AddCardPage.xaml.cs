@@ -1,8 +1,6 @@
 using FieldCustomer.Controls;
 using FieldCustomer.General;
 using FieldCustomer.Models;
-using FieldCustomer.Themes;
-using Syncfusion.SfPopupLayout.XForms;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.ProgressBar;
 using System;
@@ -84,6 +82,7 @@ namespace FieldCustomer.Views
             popupLayout.PopupView.HeightRequest = 230;
             popupLayout.PopupView.HeaderTitle = "Attenzione";
             popupLayout.PopupView.ContentTemplate = ItemTemplate2;
+            popupLayout.PopupView.FooterTemplate = PopupOkButtonTemplate;
             popupLayout.PopupView.BackgroundColor = Color.White;
             popupLayout.IsOpen = true;
 
@@ -130,7 +129,7 @@ namespace FieldCustomer.Views
             var wp = new Cl_Pagamento(ListItems, "Mastercard",
                 cardNumberEntry.Text, cvvEntry.Text, CustomDatePicker.Date,
                 surnameEntry.Text, nameEntry.Text, App.MyApplication.MyParametryCustomer.EMAIL,
-                Convert.ToDecimal(App.MyApplication.MyOrder.MyHeaderOrderTemp.TOTALE) + totSpese + Convert.ToDecimal(App.MyApplication.MyOrder.MyHeaderOrderTemp.IVA) + totSpIva,
+                totSpese + totSpIva,
                 sOrdine);
 
             var r = wp.Call_Payment();
