@@ -1,5 +1,4 @@
 // The card page as FooterDocument opens it (PAGACARTA), through the screen, against the gateway stand-in.
-using System;
 using System.Collections.Generic;
 using FieldCustomer.Droid.n81_174_46_52;
 using FieldCustomer.General;
