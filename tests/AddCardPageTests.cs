@@ -1,4 +1,4 @@
-// The card page as FooterDocument opens it (PAGACARTA), through the screen, against the gateway stand-in.
+// The card page as FooterDocument opens it (PAGACARTA) on the app's NavigationPage, through the screen, against the gateway stand-in.
 using System.Collections.Generic;
 using FieldCustomer.Droid.n81_174_46_52;
 using FieldCustomer.General;
@@ -25,10 +25,8 @@ namespace FieldCustomer.Tests
             App.MyApplication.MyOrder = new Cl_Order(31, 0, App.MyApplication.MyParametry.Cliente_Codice_Fittizio);
             App.InTransaction = false;
             var righe = new List<TableArticoli> { new TableArticoli { Codice = "A1", Descrizione = "Acqua", QtaOrdinata = 3, PrNetto = 4.5, IVA = 22 } };
-            var carrello = new NavigationPage(new ContentPage { Title = "Carrello" });
-            app.MainPage = carrello;
             s = new Screen(app);
-            carrello.Navigation.PushAsync(new AddCardPage(righe), false);
+            app.MainPage.Navigation.PushAsync(new AddCardPage(righe), false);
         }
 
         string Carta(string numero)
@@ -60,7 +58,7 @@ namespace FieldCustomer.Tests
             try { Assert.Contains("Pagamento eseguito", Carta("5555-5555-5555-4444")); }
             finally { ClientService.Approva = false; }
             Assert.Equal(1, App.myDB._database.ExecuteScalarAsync<int>("SELECT count(*) FROM Testata_Ordine").Result);
-            Assert.Contains("Carrello", s.Do("tap \"Indietro\""));
+            Assert.Contains("Ordini aperti", s.Do("tap \"Indietro\""));
         }
     }
 }

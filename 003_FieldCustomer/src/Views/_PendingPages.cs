@@ -17,5 +17,5 @@ namespace FieldCustomer.Views
 namespace FieldCustomer.General
 {
     // TEMPORARY: replaced when Cl_Trasmission (FieldAgentObbligo/App_Licenze.cs, branch c) lands.
-    public class Cl_Trasmission { public static bool Verifica_Se_Da_Ricevere() { return false; } }
+    public class Cl_Trasmission { public static bool Verifica_Se_Da_Ricevere() { return false; } public static bool Trasmetti(ref string msg, bool wifi, bool solo_ordini, bool invia_DB, bool solo_incassi, bool invia_incassi, string snumeroord) => throw new NotImplementedException("Cl_Trasmission is on branch c"); }
 }
