@@ -12,8 +12,8 @@ namespace FieldCustomer.Tests
     {
         static void InThread(System.Action a) { var t = new Thread(() => a()); t.Start(); t.Join(); }
 
-        // A customer with price list L1 and discount group S1; three articles in two macro-categories; then the order starts from the home page.
-        static Screen Apri()
+        // A customer with price list L1 and discount group S1; three articles in two macro-categories; a sync (if given); then the order starts from the home page.
+        internal static Screen Apri(System.Action sincronizza = null)
         {
             var app = TestApp.Start();
             var db = App.myDB._database;
@@ -37,8 +37,10 @@ namespace FieldCustomer.Tests
             db.InsertAsync(new VENDITAARTICOLI { Articolo = "A2", Novita = true }).Wait();
             InThread(() =>
             {
+                sincronizza?.Invoke();
                 var a = App.MyApplication;
                 App.myDB.Verifica_Parametri();
+                a.Lstestatacanvass = App.myDB.Leggi_Testata_Canvass().Result;
                 a.LsCliart = App.myDB.Leggi_CliArt().Result;
                 a.List_Tuttiprodotti = App.myDB.Ricerca_Tutti_Prodotti(a.MyParametry.Cliente_Codice_Fittizio, a.CodiceGamma, a.CodiceListinoSpeciale, a.CodiceListinoRiferimento, a.CodiceScontoSpeciale, a.CodiceSconto, a.ListinoCauzioni).Result;
                 a.MacroEvents = App.myDB.Leggi_Macroreparti();

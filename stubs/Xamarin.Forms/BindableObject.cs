@@ -148,7 +148,7 @@ namespace Xamarin.Forms
             var s = GetSlot(property, true);
             if (fromStyle && s.IsSet && !s.FromStyle) return;
             var old = property == BindingContextProperty ? BindingContext : s.Value;
-            bool same = s.IsSet && Equals(old, value);
+            bool same = (s.IsSet || fromBinding) && Equals(old, value);
             s.IsSet = true;
             s.FromStyle = fromStyle;
             if (same) return;

@@ -4,8 +4,6 @@ using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms.Xaml;
 using FieldCustomer.ViewModels;
 using FieldCustomer.Models;
-using FieldCustomer.Models.ModelView;
-using FieldCustomer.Resources;
 using FieldCustomer.Controls;
 
 namespace FieldCustomer.Views

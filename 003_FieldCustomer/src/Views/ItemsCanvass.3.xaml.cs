@@ -12,7 +12,6 @@ using Syncfusion.XForms.ComboBox;
 
 namespace FieldCustomer.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 
     public partial class ItemsCanvass : CoolContentPage
     {

@@ -4,7 +4,6 @@ using FieldCustomer.ViewModels;
 using Newtonsoft.Json;
 using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
-using Syncfusion.SfComboBox.XForms;
 using Syncfusion.SfNumericUpDown.XForms;
 using System;
 using System.Collections.Generic;
@@ -195,6 +194,7 @@ namespace FieldCustomer.Views
             }
 
             (this.BindingContext as CanvassModel).Setting_ItemArticoli(itemTypeObject, "V");
+            itemTypeObject.VenditaVis = true;
 
         }
 

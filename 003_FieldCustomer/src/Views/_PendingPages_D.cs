@@ -6,12 +6,6 @@ using FieldCustomer.Models;
 
 namespace FieldCustomer.Views
 {
-    public partial class ItemsCanvass : CoolContentPage
-    {
-        public string IDCV, ProgCV;
-        public ItemsCanvass(List<TableArticoli> listV, List<TableArticoli> listO, CANVASSM cv, List<TableArticoli> all) { }
-    }
-
     public partial class FooterDocument : ContentPage
     {
         public FooterDocument(List<TableArticoli> items) { }

@@ -1,8 +1,5 @@
 using System;
 using System.Reflection;
-using PortableSFAConnector;
-using Syncfusion.Buttons.XForms;
-using Syncfusion.SfComboBox.XForms;
 using Syncfusion.SfNumericUpDown.XForms;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;

@@ -14,7 +14,7 @@ namespace FieldCustomer.Views {
         void Handle_ValueChanged (object sender, ValueEventArgs e) {
             if (App.MyApplication.FooterCanvass) {
                 (this.Parent.BindingContext as Models.TableArticoli).QtaOmaggio = Convert.ToDouble (e.Value);
-                (this.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent as ItemsCanvass).
+                (this.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent as ItemsCanvass).
                     Verifica_Canvass_Raggiunto ();
             }
         }
