@@ -35,8 +35,8 @@ namespace FieldCustomer.Tests
         public void Esplora()
         {
             var s = CatalogoTests.Apri(Sincronizza);
-            foreach (var c in new[] { "tap tabView 2", "tap Listcanvass 0", "type edtqta 4", "tap \"addcarrello.png\"", "tap \"Chiudi\"", "type #38 2", "tap #7 1", "type #10 1", "tap \"addcarrello.png\"", "tap \"Si\"", "show", "wait 1" })
-            { o.WriteLine("> " + c); o.WriteLine(s.Do(c)); }
+            foreach (var c in new[] { "tap tabView 2", "tap Listcanvass 0", "type edtqta 4", "type #38 2", "tap #7 1", "type edtqtaoma 2", "type edtqtaoma 1", "tap \"addcarrello.png\"", "tap \"Si\"", "tap Listcanvass 0", "tap #7 1", "tap \"cestino.png\"", "tap \"Si\"", "back" })
+            { o.WriteLine("> " + c); o.WriteLine(s.Do(c)); o.WriteLine(string.Join(", ", App.MyApplication.MyOrder.MyDetailOrderTemp.Select(r => r.Codice_Articolo_ordine + " " + r.Quantita_ordine + "+" + r.Quantita_Omaggio_ordine + " " + r.IDCanvass))); }
         }
     }
 }

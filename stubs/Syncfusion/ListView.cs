@@ -229,9 +229,11 @@ namespace Syncfusion.ListView.XForms
             if (rows[index] != null) return rows[index];
             var item = DataSource.DisplayItems[index];
             ItemAppearing?.Invoke(this, new ItemAppearingEventArgs { ItemData = item });
-            var row = new ListViewItem { BindingContext = item, Index = index, List = this };
+            var row = new ListViewItem { Index = index, List = this };
             row.Parent = container;
-            row.Content = Bp.AsView(ItemTemplate.CreateContent(item, this));
+            // the template's view joins the row first, then takes the item as BindingContext (handlers its bindings fire find their page)
+            row.Content = Bp.AsView(ItemTemplate?.SelectDataTemplate(item, this).CreateContent(null, this) ?? new Label { Text = item?.ToString() });
+            row.BindingContext = item;
             return rows[index] = row;
         }
 

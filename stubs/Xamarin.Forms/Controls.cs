@@ -659,7 +659,7 @@ namespace Xamarin.Forms.Internals
         public static object CreateContent(this DataTemplate self, object item, BindableObject container)
         {
             var o = self?.SelectDataTemplate(item, container)?.Build() ?? new Label { Text = item?.ToString() };
-            if (o is BindableObject b) b.BindingContext = item;
+            if (o is BindableObject b && item != null) b.BindingContext = item;
             return o;
         }
     }
