@@ -3,27 +3,20 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using FieldCustomer.General;
-using Xamarin.Forms.Platform.Text;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace FieldCustomer.Tests
 {
     [Collection("App")]
     public class CanvassTests
     {
-        readonly ITestOutputHelper o;
-        public CanvassTests(ITestOutputHelper o) { this.o = o; }
-
-        // SIACVM header (buy 6 drinks, get the biscuits free, from yesterday for a month), SIACVD sale lines A1 and A2, SIACV2 gift line B1.
-        static void Sincronizza()
+        // SIACVM header (buy 6 drinks, get the biscuits free), SIACVD sale lines A1 and A2, SIACV2 gift line B1, as fixed-width records.
+        static Action Sincronizza(int dal, int al) => () =>
         {
-            string dal = DateTime.Today.AddDays(-1).ToString("ddMMyyyy"), al = DateTime.Today.AddDays(30).ToString("ddMMyyyy");
-            Importa("SIACVM", $"{"CV1",-10}1{"Estate: 6 bevande, biscotti in omaggio",-50}{dal}{al}S{"",31}00006M{"",10}");
+            Importa("SIACVM", $"{"CV1",-10}1{"Estate: 6 bevande, biscotti in omaggio",-50}{DateTime.Today.AddDays(dal):ddMMyyyy}{DateTime.Today.AddDays(al):ddMMyyyy}S{"",31}00006M{"",10}");
             Importa("SIACVD", $"{"CV1",-10}1{1,10:D10}{"",2}{"A1",-15}{"",41}", $"{"CV1",-10}1{2,10:D10}{"",2}{"A2",-15}{"",41}");
             Importa("SIACV2", $"{"CV1",-10}100006{"",15}{1,10:D10}{"",2}{"B1",-15}{"",37}");
-        }
+        };
 
         static void Importa(string file, params string[] righe)
         {
@@ -32,11 +25,35 @@ namespace FieldCustomer.Tests
         }
 
         [Fact]
-        public void Esplora()
+        public void Canvass_soglia_omaggio_registrazione_e_cancellazione()
         {
-            var s = CatalogoTests.Apri(Sincronizza);
-            foreach (var c in new[] { "tap tabView 2", "tap Listcanvass 0", "type edtqta 4", "type #38 2", "tap #7 1", "type edtqtaoma 2", "type edtqtaoma 1", "tap \"addcarrello.png\"", "tap \"Si\"", "tap Listcanvass 0", "tap #7 1", "tap \"cestino.png\"", "tap \"Si\"", "back" })
-            { o.WriteLine("> " + c); o.WriteLine(s.Do(c)); o.WriteLine(string.Join(", ", App.MyApplication.MyOrder.MyDetailOrderTemp.Select(r => r.Codice_Articolo_ordine + " " + r.Quantita_ordine + "+" + r.Quantita_Omaggio_ordine + " " + r.IDCanvass))); }
+            var s = CatalogoTests.Apri(Sincronizza(-1, 30));
+            s.Do("tap tabView 2");
+            var cv = s.Do("tap Listcanvass 0");
+            Assert.Matches("Icon_Alert.png(.|\\n)*Acqua naturale(.|\\n)*Aranciata", cv);
+            s.Do("type edtqta 4");
+            Assert.Contains("Non sono state rispettate le condizioni del canvass", s.Do("tap \"addcarrello.png\""));
+            s.Do("tap \"Chiudi\"");
+            Assert.Contains("<img ok.png>", s.Do("type #38 2"));
+            Assert.Contains("Biscotti", s.Do("tap #7 1"));
+            Assert.Contains("<img Icon_Alert.png>", s.Do("type edtqtaoma 2"));
+            Assert.Contains("<img ok.png>", s.Do("type edtqtaoma 1"));
+            Assert.Contains("Confermi la registrazione del canvass?", s.Do("tap \"addcarrello.png\""));
+            Assert.Contains("btntot [7]", s.Do("tap \"Si\""));
+            Assert.Equal(new[] { "A1 4 0 CV1", "A2 2 0 CV1", "B1 0 1 CV1" }, App.MyApplication.MyOrder.MyDetailOrderTemp
+                .Select(r => $"{r.Codice_Articolo_ordine} {r.Quantita_ordine} {r.Quantita_Omaggio_ordine} {r.IDCanvass}").OrderBy(r => r));
+            Assert.Contains("edtqta SfNumericUpDown: 4", s.Do("tap Listcanvass 0"));
+            Assert.Contains("Confermi la cancellazione del canvass?", s.Do("tap \"cestino.png\""));
+            s.Do("tap \"Si\"");
+            Assert.Empty(App.MyApplication.MyOrder.MyDetailOrderTemp);
+            Assert.Contains("btntot [0]", s.Do("back"));
+        }
+
+        [Fact]
+        public void Canvass_scaduto_non_compare()
+        {
+            var s = CatalogoTests.Apri(Sincronizza(-30, -2));
+            Assert.Contains("Listcanvass list, 0 items", s.Do("tap tabView 2"));
         }
     }
 }
