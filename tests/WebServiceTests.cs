@@ -21,11 +21,7 @@ namespace FieldCustomer.Tests
 
         public WebServiceTests()
         {
-            string home = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
-            new App();
+            TestApp.Start();
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             porta = ((IPEndPoint)l.LocalEndpoint).Port;
@@ -42,7 +38,7 @@ namespace FieldCustomer.Tests
 
         static int Conta(string sql) => App.myDB._database.ExecuteScalarAsync<int>(sql).Result;
 
-        bool Trasmetti()
+        ManualResetEventSlim Trasmetti()
         {
             var fine = new ManualResetEventSlim();
             using (var ws = new Cl_TrasmissioneSQL())
@@ -50,7 +46,7 @@ namespace FieldCustomer.Tests
                 ws.WillUpdateSteps += (s, e) => { if ((int)s == 6) fine.Set(); };
                 ws.Trasmetti(App.MyApplication.MyParametry.INDIRIZZO_WEB_SERVER, App.MyApplication.MyParametry.TERMINALE, App.MyApplication.MyParametry.Data_Aggiornamento, "", !App.MyApplication.MyParametry.Inizializzato, App.MyApplication.s_datafiltro, true, true, -1, App.MyApplication.MyParametry.Cliente_Codice_Fittizio, new Xamarin.Forms.Editor(), new Syncfusion.XForms.ProgressBar.SfStepProgressBar());
             }
-            return fine.Wait(TimeSpan.FromSeconds(30));
+            return fine;
         }
 
         [Theory]
@@ -68,12 +64,13 @@ namespace FieldCustomer.Tests
             server.Start(porta, dati, zip);
 
             Assert.True(DependencyServiceVerifica());
-            Assert.True(Trasmetti());
+            Assert.True(Trasmetti().Wait(TimeSpan.FromSeconds(30)));
 
             var ricevuto = new DataSet();
             ricevuto.ReadXml(Directory.GetFiles(Path.Combine(dati, "orders"))[0]);
             Assert.Equal("7", ricevuto.Tables["LANLENOR_Testata_Ordini"].Rows[0]["NumeroOrdine"].ToString());
             Assert.Equal("ART1", ricevuto.Tables["LANLENOR_Righe_Ordini"].Rows[0]["Codice_Articolo_Ordine"].ToString());
+            Assert.Equal(zip, Directory.GetFiles(Path.Combine(dati, "download")).Length == 1);
             Assert.Equal("", Cl_TrasmissioneSQL.sMessageTrasmission);
             Assert.Equal(0, Conta("SELECT count(*) FROM Testata_Ordine"));
             Assert.Equal(1, Conta("SELECT count(*) FROM Testata_Ordine_Sto WHERE NumeroOrdine = 7"));
