@@ -16,7 +16,6 @@ using Syncfusion.XForms.Core;
 
 namespace FieldCustomer.Views
 {
-    [XamlFilePath("Views/OrdersHistory.xaml")]
     public partial class OrdersHistory : ContentPage
     {
         OrdersHistoryViewModel Model;
