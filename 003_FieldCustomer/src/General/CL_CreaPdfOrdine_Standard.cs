@@ -15,8 +15,8 @@ namespace FieldCustomer.General
         {
             string sTestata = Storico ? "Testata_Ordine_Sto" : "Testata_Ordine";
             string sRighe = Storico ? "Righe_Ordini_Sto" : "Righe_Ordini";
-            var testata = App.myDB.Leggi_Testata_OrdinePDF("SELECT T.*, A.Codice, A.Partiva as PartIVA, A.CodiceFatt, A.IW FROM " + sTestata + " T left join AnagraficaClienti A on A.Codice = T.Codice_Cliente where T.NumeroOrdine = " + NumOrd).Result;
-            var righe = App.myDB.Leggi_Righe_OrdinePDF("SELECT * FROM " + sRighe + " where NumeroOrdine = " + NumOrd + " order by cast(NumeroRiga as integer)").Result;
+            var testata = System.Threading.Tasks.Task.Run(() => App.myDB.Leggi_Testata_OrdinePDF("SELECT T.*, A.Codice, A.Partiva as PartIVA, A.CodiceFatt, A.IW FROM " + sTestata + " T left join AnagraficaClienti A on A.Codice = T.Codice_Cliente where T.NumeroOrdine = " + NumOrd)).Result;
+            var righe = System.Threading.Tasks.Task.Run(() => App.myDB.Leggi_Righe_OrdinePDF("SELECT * FROM " + sRighe + " where NumeroOrdine = " + NumOrd + " order by cast(NumeroRiga as integer)")).Result;
             if (testata == null || testata.Count == 0 || righe == null)
                 return "";
             TESTATA_ORDINEPDF tes = testata[0];
