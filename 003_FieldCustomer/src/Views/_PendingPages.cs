@@ -9,9 +9,7 @@ namespace FieldCustomer.Views
     public partial class Parametri : ContentPage { public Parametri() { } }
     public partial class ItemsPage : ContentPage { public ItemsPage(string scodmacro) { } }
     public partial class AboutPage : ContentPage { public AboutPage() { } }
-    public partial class OrdersHistory : ContentPage { public OrdersHistory() { } }
     public partial class AccountProfile : ContentPage { public AccountProfile() { } }
-    public partial class PdfViewer : ContentPage { public PdfViewer(string snamefile, bool asset, int _numeroOrdine) { } }
 }
 
 namespace FieldCustomer.General
