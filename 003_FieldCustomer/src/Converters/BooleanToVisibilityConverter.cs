@@ -1,4 +1,4 @@
-// Shows an order's delete button while the order is not sent (Trasmetti empty).
+// BooleanToVisibilityConverter: OrderListTemplate's delete button shows for orders not yet sent (Trasmetti is "S" in the history).
 using System;
 using System.Globalization;
 using Xamarin.Forms;
@@ -9,12 +9,12 @@ namespace FieldCustomer.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return string.IsNullOrEmpty(value as string);
+            return value as string != "S";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            throw new NotImplementedException();
         }
     }
 }

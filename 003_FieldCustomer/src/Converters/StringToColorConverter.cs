@@ -1,4 +1,4 @@
-// A colour written as text ("#RRGGBB") to a Color.
+// StringToColorConverter: a colour written as text (hex) to a Color (declared by OrderListTemplate).
 using System;
 using System.Globalization;
 using Xamarin.Forms;
@@ -14,7 +14,7 @@ namespace FieldCustomer.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            throw new NotImplementedException();
         }
     }
 }

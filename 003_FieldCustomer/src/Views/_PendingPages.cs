@@ -7,13 +7,4 @@ namespace FieldCustomer.Views
 {
     public partial class Trasmissione : ContentPage { public event EventHandler<EventArgs> RefreshMenu { add { } remove { } } public Trasmissione(bool _aggiorna) { } }
     public partial class Parametri : ContentPage { public Parametri() { } }
-    public partial class ItemsPage : ContentPage { public ItemsPage(string scodmacro) { } }
-    public partial class AboutPage : ContentPage { public AboutPage() { } }
-    public partial class AccountProfile : ContentPage { public AccountProfile() { } }
-}
-
-namespace FieldCustomer.General
-{
-    // TEMPORARY: replaced when Cl_Trasmission (FieldAgentObbligo/App_Licenze.cs, branch c) lands.
-    public class Cl_Trasmission { public static bool Verifica_Se_Da_Ricevere() { return false; } }
 }
