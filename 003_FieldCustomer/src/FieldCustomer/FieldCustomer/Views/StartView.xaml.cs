@@ -452,17 +452,17 @@ namespace FieldCustomer.Views
             t.Start();
             if (inumordapero != -1)
             {
-                App.MyApplication.MyOrder = new Cl_Order(32, inumordapero, App.MyApplication.MyParametry.Cliente_Codice_Fittizio);
+                App.MyApplication.MyOrder = await Task.Run(() => new Cl_Order(32, inumordapero, App.MyApplication.MyParametry.Cliente_Codice_Fittizio));
             }
             else
             {
-                App.MyApplication.MyOrder = new Cl_Order(31, 0, App.MyApplication.MyParametry.Cliente_Codice_Fittizio);
+                App.MyApplication.MyOrder = await Task.Run(() => new Cl_Order(31, 0, App.MyApplication.MyParametry.Cliente_Codice_Fittizio));
             }
             inumordapero = -1;
             Device.BeginInvokeOnMainThread(async () => await ((NavigationPage)Xamarin.Forms.Application.Current.MainPage).Navigation.PushAsync(new ItemsPage(""), false));
         }
 
-        private void NoRecupera_Clicked(object sender, EventArgs args)
+        private async void NoRecupera_Clicked(object sender, EventArgs args)
         {
             App.myDB.Empty_Temp();
             popupRecupera_Ordine.IsOpen = false;
@@ -470,7 +470,7 @@ namespace FieldCustomer.Views
             {
                 System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(Show_Wait));
                 t.Start();
-                App.MyApplication.MyOrder = new Cl_Order(33, 0, App.MyApplication.MyParametry.Cliente_Codice_Fittizio);
+                App.MyApplication.MyOrder = await Task.Run(() => new Cl_Order(33, 0, App.MyApplication.MyParametry.Cliente_Codice_Fittizio));
                 inumordapero = -1;
                 App.MyApplication.Filter_Detail_Order = 50;
                 Device.BeginInvokeOnMainThread(async () => await ((NavigationPage)Xamarin.Forms.Application.Current.MainPage).Navigation.PushAsync(new ItemsPage(""), false));
