@@ -5,8 +5,6 @@ using Xamarin.Forms;
 
 namespace FieldCustomer.Views
 {
-    public partial class Trasmissione : ContentPage { public event EventHandler<EventArgs> RefreshMenu { add { } remove { } } public Trasmissione(bool _aggiorna) { } }
-    public partial class Parametri : ContentPage { public Parametri() { } }
     public partial class OrdersHistory : ContentPage { public OrdersHistory() { } }
     public partial class PdfViewer : ContentPage { public PdfViewer(string snamefile, bool asset, int _numeroOrdine) { } }
 }

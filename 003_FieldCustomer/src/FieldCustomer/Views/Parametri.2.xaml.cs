@@ -15,6 +15,16 @@ namespace FieldCustomer.Views
 {
     public partial class Parametri : ContentPage
     {
+        StackLayout ParLayout;
+        BorderlessEntry CodiceEntry, CodiceClienteEntry, HostEntry, UserEntry, PasswordEntry, SottodirecotoryEntry;
+        SfCheckBox RxTx;
+        SfPopupLayout popupLayout;
+
+        private object LoadFooterTemplate()
+        {
+            return CreatePopupFooterTemplate().CreateContent();
+        }
+
         private void InitializeComponent()
         {
             var styles = new ResourceDictionary();

@@ -1,6 +1,4 @@
 using FieldCustomer.Models;
-using FieldCustomer.UserControls;
-using FieldCustomer.Utility;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
@@ -26,13 +24,6 @@ namespace FieldCustomer.Views
                 button.Text = "Ok";
                 return button;
             });
-        }
-
-        private object FindResource(string key)
-        {
-            if (Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

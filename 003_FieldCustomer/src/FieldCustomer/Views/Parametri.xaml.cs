@@ -96,7 +96,7 @@ namespace FieldCustomer.Views
                 case Device.Android:
                     break;
                 case Device.iOS:
-                    Thickness t = On<iOS>().SafeAreaInsets();
+                    Thickness t = On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
                     t.Bottom = -50;
                     Padding = t;
                     break;

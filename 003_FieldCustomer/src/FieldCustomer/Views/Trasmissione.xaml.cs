@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using FieldCustomer.General;
 
 namespace FieldCustomer.Views
 {
