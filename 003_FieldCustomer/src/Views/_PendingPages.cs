@@ -10,9 +10,3 @@ namespace FieldCustomer.Views
     public partial class OrdersHistory : ContentPage { public OrdersHistory() { } }
     public partial class PdfViewer : ContentPage { public PdfViewer(string snamefile, bool asset, int _numeroOrdine) { } }
 }
-
-namespace FieldCustomer.General
-{
-    // TEMPORARY: replaced when Cl_Trasmission (FieldAgentObbligo/App_Licenze.cs, branch c) lands.
-    public class Cl_Trasmission { public static bool Verifica_Se_Da_Ricevere() { return false; } }
-}
