@@ -13,7 +13,7 @@ namespace FieldCustomer.Tests
         static void InThread(System.Action a) { var t = new Thread(() => a()); t.Start(); t.Join(); }
 
         // A customer with price list L1 and discount group S1; three articles in two macro-categories; then the order starts from the home page.
-        static Screen Apri()
+        internal static Screen Apri(System.Action<SQLite.SQLiteAsyncConnection> dati = null)
         {
             var app = TestApp.Start();
             var db = App.myDB._database;
@@ -35,6 +35,7 @@ namespace FieldCustomer.Tests
             db.InsertAsync(new SCONTI { Tipo = "2", Gruppo = "S1", Codicearticolo = "A2", ScontoP1 = 5, DataInizio = System.DateTime.Today.AddDays(-1), DataFine = System.DateTime.Today.AddDays(30) }).Wait();
             db.InsertAsync(new STORICO { Cliente = "C1", Articolo = "A1", QtaVenduta = 5, DataAcquisto = System.DateTime.Today }).Wait();
             db.InsertAsync(new VENDITAARTICOLI { Articolo = "A2", Novita = true }).Wait();
+            dati?.Invoke(db);
             InThread(() =>
             {
                 var a = App.MyApplication;

@@ -44,7 +44,7 @@ namespace Syncfusion.XForms.Buttons
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
-        public event EventHandler Clicked;
+        public event EventHandler<EventArgs> Clicked;
 
         public override string ScreenDescribe() => $"[{(Content != null ? Content.ScreenDescribe() : Text)}]" + (IsEnabled ? "" : " (disabled)");
         public override IEnumerable<Element> ScreenChildren() => Enumerable.Empty<Element>();

@@ -1,5 +1,6 @@
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace FieldCustomer.Views
 {
@@ -50,6 +51,87 @@ namespace FieldCustomer.Views
 				return value;
 			}
 			return null;
+		}
+
+		private DataTemplate CreateTrasmissioneOkTemplate()
+		{
+			return new DataTemplate(() =>
+			{
+				var okLayout = new StackLayout
+				{
+					Orientation = StackOrientation.Horizontal,
+					Padding = new Thickness(0, 5, 0, 5)
+				};
+
+				var okButton = new SfButton
+				{
+					HorizontalOptions = LayoutOptions.CenterAndExpand,
+					CornerRadius = new Thickness(10),
+					FontFamily = (string)FindResource("Montserrat-SemiBold"),
+					Style = (Style)FindResource("SfGradientButtonStyle"),
+					Text = " Ok "
+				};
+				okButton.Clicked += Trasmissione_Ok_Clicked;
+
+				okLayout.Children.Add(okButton);
+				return okLayout;
+			});
+		}
+
+		private sealed partial class ao
+		{
+			internal FooterDocument root;
+
+			internal object LoadDataTemplate()
+			{
+				var footerLayout = new StackLayout
+				{
+					Orientation = StackOrientation.Horizontal,
+					Padding = new Thickness(0, 5, 0, 5)
+				};
+
+				var noButton = new SfButton();
+				noButton.Clicked += root.NomsgOrd_Clicked;
+				noButton.HorizontalOptions = LayoutOptions.CenterAndExpand;
+				noButton.CornerRadius = new Thickness(10);
+				noButton.FontFamily = (string)GetResource("Montserrat-SemiBold");
+				noButton.Style = (Style)GetResource("SfGradientButtonStyle");
+				noButton.Text = " No ";
+				footerLayout.Children.Add(noButton);
+
+				var keepButton = new SfButton();
+				keepButton.Clicked += root.Registra_Ord;
+				keepButton.HorizontalOptions = LayoutOptions.CenterAndExpand;
+				keepButton.CornerRadius = new Thickness(10);
+				keepButton.FontFamily = (string)GetResource("Montserrat-SemiBold");
+				keepButton.Style = (Style)GetResource("SfGradientButtonStyle");
+				keepButton.Text = "Si e lo conservo";
+				footerLayout.Children.Add(keepButton);
+
+				var btntrssmet = new SfButton { StyleId = "btntrssmet" };
+				var nameScope = new NameScope();
+				NameScope.SetNameScope(footerLayout, nameScope);
+				((INameScope)nameScope).RegisterName("btntrssmet", btntrssmet);
+				btntrssmet.Clicked += root.Registra_Ord_Trasmetti;
+				btntrssmet.HorizontalOptions = LayoutOptions.CenterAndExpand;
+				btntrssmet.CornerRadius = new Thickness(10);
+				btntrssmet.FontFamily = (string)GetResource("Montserrat-SemiBold");
+				btntrssmet.Style = (Style)GetResource("SfGradientButtonStyle");
+				btntrssmet.Text = "Si e lo trasmetto ";
+				footerLayout.Children.Add(btntrssmet);
+
+				return footerLayout;
+			}
+
+			private object GetResource(string key)
+			{
+				object value;
+				if (root.Resources != null && root.Resources.TryGetValue(key, out value))
+				{
+					return value;
+				}
+				return Application.Current.Resources[key];
+			}
 		}
 	}
 }

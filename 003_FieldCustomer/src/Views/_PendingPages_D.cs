@@ -12,8 +12,4 @@ namespace FieldCustomer.Views
         public ItemsCanvass(List<TableArticoli> listV, List<TableArticoli> listO, CANVASSM cv, List<TableArticoli> all) { }
     }
 
-    public partial class FooterDocument : ContentPage
-    {
-        public FooterDocument(List<TableArticoli> items) { }
-    }
 }

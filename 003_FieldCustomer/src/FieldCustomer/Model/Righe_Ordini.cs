@@ -8,7 +8,7 @@ namespace FieldCustomer.General
 
         [PrimaryKey]
         public int NumeroOrdine { get; set; }
-        [PrimaryKey, AutoIncrement]
+        [PrimaryKey]
         public string NumeroRiga { get; set; }
         public string Codice_Articolo_ordine { get; set; }
         public string Descrizione_Articolo_ordine { get; set; }

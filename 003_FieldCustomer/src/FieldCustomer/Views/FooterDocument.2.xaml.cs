@@ -1,20 +1,13 @@
 using System;
-using DataServiceLibrary;
 using FieldCustomer.General;
-using FieldCustomer.ModelTables;
-using FieldCustomer.Services.RebexManagement;
-using Syncfusion.SfBusyIndicator.XForms;
-using FieldCustomer.ViewModels.ViewModelPopup;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
-using Syncfusion.XForms.ListView;
 using SQLite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FieldCustomer.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FooterDocument : ContentPage
     {
         private DataTemplate CreateNoRigheFooterTemplate()
@@ -49,16 +42,6 @@ namespace FieldCustomer.Views
 
             layout.Children.Add(button);
             return layout;
-        }
-
-        private object FindResource(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
     }
 }

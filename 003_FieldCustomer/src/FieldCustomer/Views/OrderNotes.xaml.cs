@@ -1,11 +1,9 @@
 using System;
-using FieldCustomer.Controllers;
 using FieldCustomer.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.ComboBox;
-using Syncfusion.XForms.Popup;
 
 namespace FieldCustomer.Views
 {

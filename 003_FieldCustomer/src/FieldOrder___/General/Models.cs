@@ -543,7 +543,7 @@ namespace FieldCustomer.General
     {
         [PrimaryKey]
         public int NumeroOrdine { get; set; }
-        [PrimaryKey, AutoIncrement]
+        [PrimaryKey]
         public string NumeroRiga { get; set; }
      
         public string Codice_Articolo_ordine { get; set; }
@@ -640,7 +640,7 @@ namespace FieldCustomer.General
     {
         [PrimaryKey]
         public int NumeroOrdine { get; set; }
-        [PrimaryKey, AutoIncrement]
+        [PrimaryKey]
         public string NumeroRiga { get; set; }
 
         public string Codice_Articolo_ordine { get; set; }

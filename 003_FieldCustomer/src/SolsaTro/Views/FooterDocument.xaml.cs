@@ -1,12 +1,10 @@
 using FieldCustomer.Controls;
-using FieldCustomer.Service;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FieldCustomer.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FooterDocument : ContentPage
     {
         public FooterDocument()

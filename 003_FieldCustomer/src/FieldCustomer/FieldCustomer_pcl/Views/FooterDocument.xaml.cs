@@ -3,7 +3,6 @@
 using FieldCustomer.Controls;
 using FieldCustomer.General;
 using FieldCustomer.Models;
-using FieldCustomer.NotificationManager;
 using FieldCustomer.ViewModels;
 using System;
 using System.Collections.Generic;

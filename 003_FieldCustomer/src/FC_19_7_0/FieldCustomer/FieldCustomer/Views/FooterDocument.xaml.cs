@@ -1,12 +1,5 @@
-using FieldCustomer.Assets.Models;
 using FieldCustomer.General;
-using FieldCustomer.Interfacce;
-using FieldCustomer.Localizations;
 using FieldCustomer.Models;
-using FieldCustomer.Services;
-using FieldCustomer.Services.ApiServices;
-using FieldCustomer.Services.ApiServices.ReplyObjects.Firma;
-using FieldCustomer.Services.Data;
 using FieldCustomer.ViewModels;
 using Newtonsoft.Json;
 using Syncfusion.XForms.Buttons;
@@ -16,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FieldCustomer.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FooterDocument : ContentPage
 	{
 		// Footer of the confirmation popup: "No" / "Confermo".

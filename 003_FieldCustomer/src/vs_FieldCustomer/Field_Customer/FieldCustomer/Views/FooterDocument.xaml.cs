@@ -31,6 +31,14 @@ namespace FieldCustomer.Views
         public FooterDocument(List<TableArticoli> _listcurrent)
         {
             InitializeComponent();
+            Listordered.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            popupLayout.PopupView.FooterTemplate = new DataTemplate(() => new ao { root = this }.LoadDataTemplate());
+            popupLayoutAnnulla.PopupView.FooterTemplate = CreateFooterTemplate();
+            popupLayoutAzzera.PopupView.FooterTemplate = CreateNomsgFooterTemplate();
+            popupLayoutCancellaOrdine.PopupView.FooterTemplate = CancelFooterTemplate;
+            popupNoRighe.PopupView.FooterTemplate = CreateNoRigheFooterTemplate();
+            popupNoTrasmChiudi.PopupView.FooterTemplate = CreateCloseNoTrasmFooterTemplate();
+            popupLayoutTrasmissione.PopupView.FooterTemplate = CreateTrasmissioneOkTemplate();
 
             App.InTransaction = false;
             App.MyApplication.FooterCanvass = false;
