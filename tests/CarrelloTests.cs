@@ -46,5 +46,56 @@ namespace FieldCustomer.Tests
             Assert.Equal((giovedi, "S", "02"), (ordine.Data_Consegna, ordine.Differito, ordine.Numero_Consegna));
             Assert.Equal(2, Conta("SELECT count(*) FROM Righe_Ordini WHERE NumeroOrdine = " + ordine.NumeroOrdine));
         }
+
+        [Fact]
+        public void Carrello_azzera_chiede_e_svuota_vuoto_ha_il_suo_messaggio_annulla_chiede_e_scarta()
+        {
+            var s = Carrello();
+            s.Do("tap \"carrello\"");
+            Assert.Contains("Attenzione l'ordine verrà azzerato.Confermi?", s.Do("tap btnazzera"));
+            Assert.Contains("Vuoi cancellare anche l'ordine?", s.Do("tap \"Confermo\""));
+            var vuoto = s.Do("tap \" No \"");
+            Assert.Contains("btncarrello [Hai 0 prodotti nel carrello]", vuoto);
+            Assert.Contains("Listordered list, 0 items", vuoto);
+            Assert.Equal(0, Conta("SELECT count(*) FROM TEMP_Righe_Ordini"));
+            Assert.Contains("Il carrello é vuoto", s.Do("tap btnannulla"));
+            s.Do("tap \"Chiudi\"");
+            s.Do("tap btnconferma");
+            Assert.Contains("Il carrello é vuoto", s.Do("tap \"Si e lo conservo\""));
+            s.Do("tap \"Chiudi\"");
+            Assert.Contains("btntot [0]", s.Do("back"));
+            s.Do("tap ProductsListAll 2");
+            s.Do("tap btnconferma");
+            s.Do("tap \"carrello\"");
+            Assert.Contains("Attenzione l'ordine verrà chiuso senza le modifiche fatte.Confermi?", s.Do("tap btnannulla"));
+            Assert.Contains("Listordered list, 1 items", s.Do("tap \"No\""));
+            s.Do("tap btnannulla");
+            Assert.Contains("lbltotordini \"\"", s.Do("tap \"Si\""));
+            Assert.Equal(0, Conta("SELECT count(*) FROM TEMP_Righe_Ordini") + Conta("SELECT count(*) FROM Testata_Ordine"));
+        }
+
+        [Fact]
+        public void Note_mostrano_il_dettaglio_dei_totali_e_la_nota_resta_con_l_ordine()
+        {
+            var s = Carrello();
+            s.Do("tap \"carrello\"");
+            var note = s.Do("tap lblTotale");
+            Assert.Contains("lblTotaleImponibileiva \"31.11 \"", note);
+            Assert.Contains("lblTotaleSpeseFattura \"2.44 \"", note);
+            Assert.Contains("lblTotaleSpeseConsegna \"6.10 \"", note);
+            Assert.Contains("lblTotale \"39.65\"", note);
+            s.Do("back");
+            s.Do("tap chkritiro");
+            note = s.Do("tap \"NOTE\"");
+            Assert.Contains("lblTotaleSpeseConsegna \"Gratis \"", note);
+            Assert.Contains("lblTotale \"33.55\"", note);
+            s.Do("type NotesEntry Suonare al retro");
+            Assert.Contains("NotesEntry Editor: ()", s.Do("tap \"CANCELLA\""));
+            s.Do("type NotesEntry Consegnare dopo le 10");
+            Assert.Contains("== Carrello ==", s.Do("tap \"CONFERMA\""));
+            s.Do("tap btnconferma");
+            s.Do("tap \"Si e lo conservo\"");
+            Assert.Equal("Consegnare dopo le 10", App.myDB._database.QueryAsync<Testata_Ordine>("SELECT * FROM Testata_Ordine").Result.Single().Nota);
+        }
     }
 }
