@@ -13,8 +13,9 @@ namespace FieldCustomer.Tests
         // Two lines (2 x A1 at 8.00, 5 x A2 at 1.90, VAT 22%); fixed invoice charges 2.00 and delivery 5.00 (article SP); deliveries on Tuesdays and Thursdays.
         internal static Screen Carrello(Action<SQLite.SQLiteAsyncConnection> dati = null)
         {
-            var s = CatalogoTests.Apri(db =>
+            var s = CatalogoTests.Apri(() =>
             {
+                var db = App.myDB._database;
                 db.ExecuteAsync("UPDATE DRANELIO SET SPESEFISSE = 2, CODICESPESECONSEGNA = 'SP'").Wait();
                 db.InsertAsync(new LISTINO { Codice = "L1", Codicearticolo = "SP", Prezzo = 5 }).Wait();
                 db.InsertAllAsync(new[] { new GIRICONSEGNA { Cliente = "C1", Giorno = 2, NumeroGiro = "01" }, new GIRICONSEGNA { Cliente = "C1", Giorno = 4, NumeroGiro = "02" } }).Wait();
