@@ -1,13 +1,10 @@
 // Confirm and send from the cart: the order exported and uploaded to the FTP server (pyftpdlib), or held by the stock check (company server stand-in).
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using FieldCustomer.General;
 using FieldCustomer.Stubs;
-using FieldCustomer.ViewModels;
-using Xamarin.Forms;
 using Xunit;
 
 namespace FieldCustomer.Tests
@@ -58,9 +55,9 @@ namespace FieldCustomer.Tests
                 s.Do("tap \"carrello\"");
                 s.Do("tap btnconferma");
                 s.Do("tap btntrssmet");
-                Assert.Contains("L'ordine é stato bloccato controllare la disponibilità dei prodotti", s.Do("wait 2"));
-                var righe = ((HeaderOrderViewModel)Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext).OrdertItems;
-                Assert.Equal(new[] { ("A1", ""), ("A2", "Icon_Alert.png") }, righe.Select(r => (r.Codice, r.FotoAlert)).OrderBy(r => r.Codice));
+                var bloccato = s.Do("wait 2");
+                Assert.Contains("L'ordine é stato bloccato controllare la disponibilità dei prodotti", bloccato);
+                Assert.Matches("\"A1\"(.|\\n)*imgbloccato <img >(.|\\n)*\"A2\"(.|\\n)*imgbloccato <img Icon_Alert.png>", bloccato);
                 Assert.Equal("X", App.MyApplication.MyOrder.MyHeaderOrderTemp.Bloccato);
                 Assert.Equal(0, CarrelloTests.Conta("SELECT count(*) FROM Testata_Ordine") + CarrelloTests.Conta("SELECT count(*) FROM Testata_Ordine_Sto"));
             }

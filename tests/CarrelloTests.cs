@@ -35,7 +35,7 @@ namespace FieldCustomer.Tests
             var giovedi = DateTime.Today.AddDays(7 + ((int)DayOfWeek.Thursday - (int)DateTime.Today.DayOfWeek + 7) % 7);
             var carrello = s.Do("tap \"carrello\"");
             Assert.Contains("btncarrello [Hai 2 prodotti nel carrello]", carrello);
-            Assert.Contains("Listordered list, 2 items", carrello);
+            Assert.Matches("Listordered list, 2 items(.|\\n)*\"Acqua naturale\"(.|\\n)*txtimpvisualizza \"16.00\"(.|\\n)*txtqta \"2\"(.|\\n)*\"Aranciata\"(.|\\n)*txtimpvisualizza \"9.50\"(.|\\n)*txtqta \"5\"", carrello);
             Assert.Contains("lblTotale \"39.65\"", carrello);
             s.Do("type sfcalendar " + giovedi.AddDays(4).ToString("dd/MM/yyyy"));
             Assert.Contains("sfcalendar SfCalendar: " + giovedi.ToString("dd/MM/yyyy"), s.Do("type sfcalendar " + giovedi.ToString("dd/MM/yyyy")));
