@@ -46,7 +46,8 @@ namespace FieldCustomer.Tests
             Assert.Contains("Confermi la cancellazione del canvass?", s.Do("tap \"cestino.png\""));
             s.Do("tap \"Si\"");
             Assert.Empty(App.MyApplication.MyOrder.MyDetailOrderTemp);
-            Assert.Contains("btntot [0]", s.Do("back"));
+            Assert.Contains("vuoi uscire senza salvare?", s.Do("back"));
+            Assert.Contains("btntot [0]", s.Do("tap \" Si \""));
         }
 
         [Fact]

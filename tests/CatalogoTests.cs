@@ -77,7 +77,10 @@ namespace FieldCustomer.Tests
             Assert.Contains("\"10.80\"", ordine);
             var riga = App.MyApplication.MyOrder.MyDetailOrderTemp.Single();
             Assert.Equal(("B1", 3d), (riga.Codice_Articolo_ordine, riga.Quantita_ordine));
-            Assert.Contains("Do you really want to exit?", s.Do("back"));
+            Assert.Contains("andranno perse. Confermi?", s.Do("back"));
+            Assert.Contains("== Ordine ==", s.Do("tap \"No\""));
+            s.Do("back");
+            Assert.Contains("lbltotordini", s.Do("tap \"Si\""));
         }
 
         [Fact]

@@ -5,8 +5,6 @@ using System.Threading;
 
 namespace FieldCustomer.Tests
 {
-    class ScreenDisable : General.IScreenDisable { public void AbilitaDisabilitaScreen(bool disabilita) { } }
-
     static class TestApp
     {
         public static string Home;
@@ -17,7 +15,7 @@ namespace FieldCustomer.Tests
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
-            Xamarin.Forms.DependencyService.Register<General.IScreenDisable, ScreenDisable>();
+            Example.Program.Platform();
             var caller = SynchronizationContext.Current;
             var app = new App();
             SynchronizationContext.SetSynchronizationContext(caller);

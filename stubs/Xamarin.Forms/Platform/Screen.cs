@@ -178,11 +178,16 @@ namespace Xamarin.Forms.Platform.Text
             return done ? null : "cannot type into " + target;
         }
 
+        // The platform's own back handling (an Android activity's OnBackPressed), set by the host: true if it handled the back.
+        public static Func<Page, bool> BackPressed { get; set; }
+
         string Back()
         {
             string r = null;
             Settle(() =>
             {
+                var page = app.Modals.Count > 0 ? app.Modals[app.Modals.Count - 1] : app.MainPage;
+                if (BackPressed != null && BackPressed(page is NavigationPage nav ? nav.CurrentPage : page)) return;
                 if (app.Modals.Count > 0)
                 {
                     var top = app.Modals[app.Modals.Count - 1];
