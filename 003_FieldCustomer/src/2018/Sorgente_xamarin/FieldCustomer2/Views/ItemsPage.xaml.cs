@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using FieldCustomer.Controls;
 
 using Syncfusion.ListView.XForms;
+using SelectionControllerExt = FieldCustomer.Views.ListMacro.SelectionControllerExt;
 namespace FieldCustomer.Views
 {
     public partial class ItemsPage : CoolContentPage
