@@ -1,4 +1,4 @@
-// Starts App as the program does, on a fresh app folder (HOME pointed at a temp dir).
+// Starts App as the program does, on a fresh app folder (HOME pointed at a temp dir) or again on a given one.
 using System;
 using System.IO;
 using System.Threading;
@@ -11,9 +11,9 @@ namespace FieldCustomer.Tests
     {
         public static string Home;
 
-        public static App Start()
+        public static App Start(string home = null)
         {
-            Home = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
+            Home = home ?? Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
