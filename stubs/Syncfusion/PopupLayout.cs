@@ -26,15 +26,21 @@ namespace Syncfusion.XForms.PopupLayout
 
         internal SfPopupLayout Owner { get; set; }
 
-        void Rebuild() { if (Owner?.IsOpen == true) Build(); }
+        bool building;
 
+        void Rebuild() { if (Owner?.IsOpen == true && !building) Build(); }
+
+        // The templates first: the app's content template may set the header title while it is made.
         internal void Build()
         {
+            building = true;
+            var content = Bp.AsView(ContentTemplate?.CreateContent());
+            var footer = Bp.AsView(FooterTemplate?.CreateContent()) ?? AcceptButton();
+            building = false;
             var box = new StackLayout();
             box.Children.Add(new Label { Text = HeaderTitle, FontAttributes = FontAttributes.Bold });
-            var content = Bp.AsView(ContentTemplate?.CreateContent());
             if (content != null) box.Children.Add(content);
-            box.Children.Add(Bp.AsView(FooterTemplate?.CreateContent()) ?? AcceptButton());
+            box.Children.Add(footer);
             Content = box;
         }
 
