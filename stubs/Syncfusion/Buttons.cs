@@ -75,15 +75,12 @@ namespace Syncfusion.XForms.Buttons
         }
     }
 
-    public class SwitchStateChangedEventArgs : EventArgs
-    {
-        public bool? NewValue { get; internal set; }
-    }
+    public class SwitchStateChangedEventArgs : EventArgs { }
 
     public class SfSwitch : View
     {
         public static readonly BindableProperty IsOnProperty = Bp.Of<SfSwitch, bool?>("IsOn", false,
-            (s, o, n) => s.StateChanged?.Invoke(s, new SwitchStateChangedEventArgs { NewValue = (bool?)n }), BindingMode.TwoWay);
+            (s, o, n) => s.StateChanged?.Invoke(s, new SwitchStateChangedEventArgs()), BindingMode.TwoWay);
 
         public bool? IsOn { get => (bool?)GetValue(IsOnProperty); set => SetValue(IsOnProperty, value); }
 
@@ -101,7 +98,7 @@ namespace Syncfusion.XForms.Buttons
 
 namespace Syncfusion.XForms.AvatarView
 {
-    public enum ContentType { Default, Initials, Image, Custom }
+    public enum ContentType { Image, Custom }
 
     public class SfAvatarView : Syncfusion.XForms.Border.SfBorder
     {
@@ -121,7 +118,7 @@ namespace Syncfusion.XForms.BadgeView
 namespace Syncfusion.XForms.EffectsView
 {
     [Flags]
-    public enum SfEffects { None = 0, Highlight = 1, Ripple = 2, Scale = 4, Selection = 8 }
+    public enum SfEffects { Ripple = 2, Selection = 8 }
 
     public class SfEffectsView : ContentView
     {

@@ -8,20 +8,19 @@ using Xamarin.Forms;
 
 namespace Syncfusion.SfNumericUpDown.XForms
 {
-    public enum SpinButtonAlignment { Right, Left, Both }
+    public enum SpinButtonAlignment { Both }
 
     public class ValueEventArgs : EventArgs
     {
         public object Value { get; internal set; }
     }
 
-    // Holds a double within Minimum..Maximum, rounded to MaximumDecimalDigits; raises ValueChanged.
+    // Holds a double not under Minimum, rounded to MaximumDecimalDigits; raises ValueChanged.
     public class SfNumericUpDown : View
     {
         public static readonly BindableProperty ValueProperty = Bp.Of<SfNumericUpDown, object>("Value", 0d,
             (n, o, v) => n.ValueChanged?.Invoke(n, new ValueEventArgs { Value = v }), BindingMode.TwoWay, (n, v) => n.Coerce(v));
         public static readonly BindableProperty MinimumProperty = Bp.Of<SfNumericUpDown, double>("Minimum", double.MinValue);
-        public static readonly BindableProperty MaximumProperty = Bp.Of<SfNumericUpDown, double>("Maximum", double.MaxValue);
         public static readonly BindableProperty AllowNullProperty = Bp.Of<SfNumericUpDown, bool>("AllowNull", true);
         public static readonly BindableProperty MaximumDecimalDigitsProperty = Bp.Of<SfNumericUpDown, int>("MaximumDecimalDigits", 2);
         public static readonly BindableProperty FormatStringProperty = Bp.Of<SfNumericUpDown, string>("FormatString", "n");
@@ -34,7 +33,6 @@ namespace Syncfusion.SfNumericUpDown.XForms
 
         public object Value { get => GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
         public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
-        public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
         public bool AllowNull { get => (bool)GetValue(AllowNullProperty); set => SetValue(AllowNullProperty, value); }
         public int MaximumDecimalDigits { get => (int)GetValue(MaximumDecimalDigitsProperty); set => SetValue(MaximumDecimalDigitsProperty, value); }
         public string FormatString { get => (string)GetValue(FormatStringProperty); set => SetValue(FormatStringProperty, value); }
@@ -52,7 +50,7 @@ namespace Syncfusion.SfNumericUpDown.XForms
             if (value == null) return AllowNull ? null : (object)Math.Max(0d, Minimum);
             var d = Convert.ToDouble(value, CultureInfo.InvariantCulture);
             if (MaximumDecimalDigits >= 0) d = Math.Round(d, Math.Min(MaximumDecimalDigits, 15), MidpointRounding.AwayFromZero);
-            return Math.Min(Maximum, Math.Max(Minimum, d));
+            return Math.Max(Minimum, d);
         }
 
         public override string ScreenDescribe() =>
@@ -69,10 +67,7 @@ namespace Syncfusion.SfNumericUpDown.XForms
 
 namespace Syncfusion.XForms.ComboBox
 {
-    public class SelectionChangedEventArgs : EventArgs
-    {
-        public object Value { get; internal set; }
-    }
+    public class SelectionChangedEventArgs : EventArgs { }
 
     // Selects one item of DataSource (shown through DisplayMemberPath) and raises SelectionChanged.
     public class SfComboBox : View
@@ -101,7 +96,7 @@ namespace Syncfusion.XForms.ComboBox
             var items = Items();
             var item = index >= 0 && index < items.Count ? items[index] : null;
             Text = item == null ? "" : Display(item);
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Value = item });
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
         }
 
         public override string ScreenDescribe() => $"SfComboBox: {Text} {{{string.Join("|", Choices)}}}";
@@ -125,29 +120,19 @@ namespace Syncfusion.SfCalendar.XForms
         public Color HeaderBackgroundColor { get => (Color)GetValue(HeaderBackgroundColorProperty); set => SetValue(HeaderBackgroundColorProperty, value); }
     }
 
-    public class SelectionChangedEventArgs : EventArgs
-    {
-        public IList<DateTime> DateAdded { get; internal set; }
-    }
-
-    // Selects one date between MinDate and MaxDate; a blackout date is refused (the selection stays).
+    // Selects one date up to MaxDate; a blackout date is refused (the selection stays).
     public class SfCalendar : View
     {
-        public static readonly BindableProperty SelectedDateProperty = Bp.Of<SfCalendar, DateTime?>("SelectedDate", null,
-            (c, o, n) => c.SelectionChanged?.Invoke(c, new SelectionChangedEventArgs { DateAdded = n == null ? new DateTime[0] : new[] { (DateTime)n } }),
-            BindingMode.TwoWay, (c, v) => v == null || c.Selectable(((DateTime)v).Date) ? v : c.SelectedDate);
-        public static readonly BindableProperty MinDateProperty = Bp.Of<SfCalendar, DateTime>("MinDate", DateTime.MinValue);
+        public static readonly BindableProperty SelectedDateProperty = Bp.Of<SfCalendar, DateTime?>("SelectedDate",
+            mode: BindingMode.TwoWay, coerce: (c, v) => v == null || c.Selectable(((DateTime)v).Date) ? v : c.SelectedDate);
         public static readonly BindableProperty MaxDateProperty = Bp.Of<SfCalendar, DateTime>("MaxDate", DateTime.MaxValue);
         public static readonly BindableProperty BlackoutDatesProperty = Bp.Of<SfCalendar, List<DateTime>>("BlackoutDates");
         public static readonly BindableProperty MonthViewSettingsProperty = Bp.Of<SfCalendar, MonthViewSettings>("MonthViewSettings");
 
         public DateTime? SelectedDate { get => (DateTime?)GetValue(SelectedDateProperty); set => SetValue(SelectedDateProperty, value); }
-        public DateTime MinDate { get => (DateTime)GetValue(MinDateProperty); set => SetValue(MinDateProperty, value); }
         public DateTime MaxDate { get => (DateTime)GetValue(MaxDateProperty); set => SetValue(MaxDateProperty, value); }
         public List<DateTime> BlackoutDates { get => (List<DateTime>)GetValue(BlackoutDatesProperty); set => SetValue(BlackoutDatesProperty, value); }
         public MonthViewSettings MonthViewSettings { get => (MonthViewSettings)GetValue(MonthViewSettingsProperty); set => SetValue(MonthViewSettingsProperty, value); }
-
-        public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
         public override string ScreenDescribe() =>
             $"SfCalendar: {SelectedDate?.ToString("dd/MM/yyyy") ?? "no date"} (up to {MaxDate:dd/MM/yyyy}, {BlackoutDates?.Count ?? 0} blackout dates)";
@@ -161,6 +146,6 @@ namespace Syncfusion.SfCalendar.XForms
         }
 
         bool Selectable(DateTime date) =>
-            date >= MinDate.Date && date <= MaxDate.Date && BlackoutDates?.Any(b => b.Date == date) != true;
+            date <= MaxDate.Date && BlackoutDates?.Any(b => b.Date == date) != true;
     }
 }

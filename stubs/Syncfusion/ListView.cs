@@ -35,7 +35,7 @@ namespace Syncfusion
 
 namespace Syncfusion.DataSource
 {
-    public enum LiveDataUpdateMode { Default, AllowDataShaping }
+    public enum LiveDataUpdateMode { AllowDataShaping }
 
     public class DataSource
     {
@@ -77,9 +77,9 @@ namespace Syncfusion.ListView.XForms
 {
     using Syncfusion.DataSource;
 
-    public enum SelectionMode { None, Single, SingleDeselect, Multiple }
-    public enum AutoFitMode { None, Height, DynamicHeight }
-    public enum Orientation { Vertical, Horizontal }
+    public enum SelectionMode { None, Single, Multiple }
+    public enum AutoFitMode { Height, DynamicHeight }
+    public enum Orientation { Vertical }
 
     public abstract class LayoutBase : BindableObject { }
 

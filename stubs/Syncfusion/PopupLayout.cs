@@ -6,8 +6,8 @@ using Xamarin.Forms.Platform.Text;
 
 namespace Syncfusion.XForms.PopupLayout
 {
-    public enum AppearanceMode { OneButton, TwoButton }
-    public enum AnimationMode { Zoom, Fade, SlideOnLeft, SlideOnRight, SlideOnTop, SlideOnBottom, None }
+    public enum AppearanceMode { OneButton }
+    public enum AnimationMode { Zoom, SlideOnBottom }
 
     // The popup's box: while open its Content is the header, the content and the footer made from the templates.
     public class PopupView : ContentView

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace Syncfusion.XForms.TabView
 {
-    public enum TabDisplayMode { Text, Image, ImageWithText, NoHeader }
+    public enum TabDisplayMode { ImageWithText }
     public enum TabHeaderPosition { Top, Bottom }
 
     public class SelectionChangedEventArgs : EventArgs

@@ -11,10 +11,7 @@ using Xamarin.Forms.Platform.Text;
 
 namespace Syncfusion.SfCarousel.XForms
 {
-    public class SelectionChangedEventArgs : EventArgs
-    {
-        public object SelectedItem { get; internal set; }
-    }
+    public class SelectionChangedEventArgs : EventArgs { }
 
     public class SfCarousel : View
     {
@@ -23,7 +20,7 @@ namespace Syncfusion.SfCarousel.XForms
         public static readonly BindableProperty ItemsSourceProperty = Bp.Of<SfCarousel, IEnumerable>("ItemsSource");
         public static readonly BindableProperty ItemTemplateProperty = Bp.Of<SfCarousel, DataTemplate>("ItemTemplate");
         public static readonly BindableProperty SelectedIndexProperty = Bp.Of<SfCarousel, int>("SelectedIndex", 0, (c, o, n) =>
-            c.SelectionChanged?.Invoke(c, new SelectionChangedEventArgs { SelectedItem = c.ItemsSource?.Cast<object>().ElementAtOrDefault((int)n) }), BindingMode.TwoWay);
+            c.SelectionChanged?.Invoke(c, new SelectionChangedEventArgs()), BindingMode.TwoWay);
 
         public SfCarousel() { rows = new ScreenRows(this, () => ItemTemplate, i => SelectedIndex = i); }
 
@@ -79,7 +76,7 @@ namespace Syncfusion.SfRotator.XForms
 
 namespace Syncfusion.SfNavigationDrawer.XForms
 {
-    // Shows ContentView; while open, the drawer (DrawerHeaderView and DrawerContentView) is on the screen over it.
+    // Shows ContentView; while open, the drawer (DrawerContentView) is on the screen over it.
     [ContentProperty("ContentView")]
     public class SfNavigationDrawer : View
     {
@@ -89,7 +86,6 @@ namespace Syncfusion.SfNavigationDrawer.XForms
         }, mode: BindingMode.TwoWay);
         public static readonly BindableProperty ContentViewProperty = Bp.Of<SfNavigationDrawer, View>("ContentView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
         public static readonly BindableProperty DrawerContentViewProperty = Bp.Of<SfNavigationDrawer, View>("DrawerContentView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
-        public static readonly BindableProperty DrawerHeaderViewProperty = Bp.Of<SfNavigationDrawer, View>("DrawerHeaderView", changed: (d, o, n) => d.Adopt((View)o, (View)n));
 
         readonly DrawerPanel panel;
 
@@ -98,7 +94,6 @@ namespace Syncfusion.SfNavigationDrawer.XForms
         public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
         public View ContentView { get => (View)GetValue(ContentViewProperty); set => SetValue(ContentViewProperty, value); }
         public View DrawerContentView { get => (View)GetValue(DrawerContentViewProperty); set => SetValue(DrawerContentViewProperty, value); }
-        public View DrawerHeaderView { get => (View)GetValue(DrawerHeaderViewProperty); set => SetValue(DrawerHeaderViewProperty, value); }
 
         public void ToggleDrawer() => IsOpen = !IsOpen;
 
@@ -106,13 +101,13 @@ namespace Syncfusion.SfNavigationDrawer.XForms
 
         public override IEnumerable<Element> ScreenChildren() => base.ScreenChildren().Where(c => c == ContentView);
 
-        // The open drawer on the screen: its header and content; tapping it closes the drawer.
+        // The open drawer on the screen: its content; tapping it closes the drawer.
         sealed class DrawerPanel : Element
         {
             readonly SfNavigationDrawer drawer;
             public DrawerPanel(SfNavigationDrawer drawer) { this.drawer = drawer; }
             public override string ScreenDescribe() => "drawer (tap to close)";
-            public override IEnumerable<Element> ScreenChildren() => new[] { drawer.DrawerHeaderView, drawer.DrawerContentView }.Where(v => v != null);
+            public override IEnumerable<Element> ScreenChildren() => new[] { drawer.DrawerContentView }.Where(v => v != null);
             public override bool ScreenTap() { drawer.IsOpen = false; return true; }
         }
     }
@@ -120,7 +115,7 @@ namespace Syncfusion.SfNavigationDrawer.XForms
 
 namespace Syncfusion.SfPdfViewer.XForms
 {
-    public enum AnnotationMode { None, Highlight }
+    public enum AnnotationMode { None }
 
     // Holds the document stream it is given; the screen shows its size and page count.
     public class SfPdfViewer : View
@@ -152,10 +147,10 @@ namespace Syncfusion.SfPdfViewer.XForms
 
 namespace Syncfusion.XForms.ProgressBar
 {
-    public enum Orientation { Horizontal, Vertical }
+    public enum Orientation { Vertical }
     public enum StepStatus { NotStarted, InProgress, Completed }
-    public enum MarkerShapeType { Circle, Square }
-    public enum MarkerContentType { Default, Icon }
+    public enum MarkerShapeType { Circle }
+    public enum MarkerContentType { Icon }
 
     public class SfCircularProgressBar : View
     {

@@ -5,7 +5,7 @@ using Xamarin.Forms.Platform.Text;
 
 namespace Xamarin.Essentials
 {
-    public enum DisplayOrientation { Unknown, Portrait, Landscape }
+    public enum DisplayOrientation { Portrait, Landscape }
 
     public class DisplayInfo
     {
