@@ -8,7 +8,7 @@ namespace C1.C1Zip
     {
         internal ZipArchive archive;
 
-        public int Count => archive == null ? 0 : archive.Entries.Count;
+        public int Count => archive.Entries.Count;
 
         public void Add(string fileName) => archive.CreateEntryFromFile(fileName, Path.GetFileName(fileName));
 
