@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Essentials: the device services the app calls, on a text host (see README).
-using System;
 using System.Threading.Tasks;
 using Xamarin.Forms.Platform.Text;
 

@@ -2,12 +2,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
-using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Text;
 
 namespace Xamarin.Forms

@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms: pages, navigation (a real stack, modal stack), alerts, platform-specific no-ops, Shell.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms.Platform.Text;
