@@ -54,7 +54,6 @@ namespace Xamarin.Forms
         internal override ResourceDictionary OwnResources => resources;
 
         public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-        public Task SavePropertiesAsync() => Task.CompletedTask;
         public INavigation Navigation => Nav;
 
         internal Page VisiblePage => Modals.Count > 0 ? Modals[Modals.Count - 1] : mainPage;
@@ -67,11 +66,7 @@ namespace Xamarin.Forms
             VisiblePage?.SendAppearing();
         }
 
-        internal void SendSleep() => OnSleep();
-        internal void SendResume() => OnResume();
         protected virtual void OnStart() { }
-        protected virtual void OnSleep() { }
-        protected virtual void OnResume() { }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -89,7 +84,6 @@ namespace Xamarin.Forms
 
         public static void Register<TImpl>() where TImpl : class => Register(typeof(TImpl));
         public static void Register<T, TImpl>() where T : class where TImpl : class, T { lock (types) { types[typeof(T)] = typeof(TImpl); instances.Remove(typeof(T)); } }
-        public static void RegisterSingleton<T>(T instance) where T : class { lock (types) { types[typeof(T)] = instance.GetType(); instances[typeof(T)] = instance; } }
 
         static void Register(Type impl)
         {
@@ -124,7 +118,6 @@ namespace Xamarin.Forms
         public static string RuntimePlatform { get; set; } = Android;
         public static TargetIdiom Idiom { get; set; } = TargetIdiom.Phone;
         public static FlowDirection FlowDirection => FlowDirection.LeftToRight;
-        public static bool IsInvokeRequired => !MainLoop.IsMainThread;
 
         public static void BeginInvokeOnMainThread(Action action) => MainLoop.Post(action);
 
@@ -147,9 +140,6 @@ namespace Xamarin.Forms
         }
 
         public static void StartTimer(TimeSpan interval, Func<bool> callback) => MainLoop.StartTimer(interval, callback);
-
-        public static double GetNamedSize(NamedSize size, Type targetElementType) => TypeConversion.NamedSize(size);
-        public static double GetNamedSize(NamedSize size, Element targetElement) => TypeConversion.NamedSize(size);
 
         public static void OpenUri(Uri uri) => MainLoop.Log("open " + uri);
     }

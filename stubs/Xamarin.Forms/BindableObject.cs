@@ -58,16 +58,6 @@ namespace Xamarin.Forms
             return p;
         }
 
-        public static BindablePropertyKey CreateReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-        {
-            var p = Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
-            p.IsReadOnly = true;
-            return new BindablePropertyKey(p);
-        }
-
         public static BindableProperty Create<TDeclarer, TPropertyType>(string propertyName, TPropertyType defaultValue = default)
             => Create(propertyName, typeof(TPropertyType), typeof(TDeclarer), defaultValue);
 
@@ -186,8 +176,6 @@ namespace Xamarin.Forms
             bindable.ContextChanged();
         }
 
-        internal object InheritedContext => inheritedContext;
-
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             if (binding == null) throw new ArgumentNullException(nameof(binding));
@@ -203,13 +191,9 @@ namespace Xamarin.Forms
             if (slots.TryGetValue(property, out var s) && s.Binding != null) { s.Binding.Detach(); s.Binding = null; }
         }
 
-        internal BindingBase GetBinding(BindableProperty p) => GetSlot(p, false)?.Binding?.Binding;
-
-        protected void ApplyBindings() => ContextChanged();
         protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
-        public void UnapplyBindings() { foreach (var kv in Slots) kv.Value.Binding?.Detach(); }
     }
 
     public sealed class BindablePropertyKey
@@ -403,7 +387,6 @@ namespace Xamarin.Forms
         public Command(Action<object> execute, Func<object, bool> canExecute) { this.execute = execute; this.canExecute = canExecute; }
         public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
         public void Execute(object parameter) => execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class Command<T> : Command

@@ -19,9 +19,6 @@ namespace Xamarin.Forms
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
         public IReadOnlyList<Element> Children => LogicalChildren;
-        public event EventHandler LayoutChanged;
-        public void ForceLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
-        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
         public override string ScreenDescribe() => GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? "(tap)" : null;
         public override bool ScreenTap() => TapGestureRecognizer.Fire(this);
     }
@@ -41,8 +38,6 @@ namespace Xamarin.Forms
         public double Spacing { get => (double)GetValue(SpacingProperty); set => SetValue(SpacingProperty, value); }
     }
 
-    public class AbsoluteLayout : Layout<View> { }
-
     public class Grid : Layout<View>
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
@@ -61,8 +56,6 @@ namespace Xamarin.Forms
         public ColumnDefinitionCollection ColumnDefinitions { get => (ColumnDefinitionCollection)GetValue(ColumnDefinitionsProperty); set => SetValue(ColumnDefinitionsProperty, value); }
         public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
         public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
@@ -111,7 +104,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ScrollOrientation Orientation { get => (ScrollOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
-        public System.Threading.Tasks.Task ScrollToAsync(double x, double y, bool animated) => System.Threading.Tasks.Task.CompletedTask;
     }
 
     public class BoxView : View
@@ -235,10 +227,8 @@ namespace Xamarin.Forms
     {
         public static ImageSource FromFile(string file) => new FileImageSource { File = file };
         public static ImageSource FromUri(Uri uri) => new UriImageSource { Uri = uri };
-        public static ImageSource FromStream(Func<Stream> stream) => new StreamImageSource { Stream = t => System.Threading.Tasks.Task.FromResult(stream()) };
         public static implicit operator ImageSource(string source) => Uri.TryCreate(source, UriKind.Absolute, out var u) && u.Scheme != "file" ? FromUri(u) : FromFile(source);
         public static implicit operator ImageSource(Uri uri) => FromUri(uri);
-        public virtual bool IsEmpty => false;
     }
 
     public sealed class ImageSourceConverter : TypeConverter
@@ -265,12 +255,6 @@ namespace Xamarin.Forms
     {
         public Uri Uri { get; set; }
         public override string ToString() => Uri?.ToString();
-    }
-
-    public class StreamImageSource : ImageSource
-    {
-        public Func<System.Threading.CancellationToken, System.Threading.Tasks.Task<Stream>> Stream { get; set; }
-        public override string ToString() => "(stream)";
     }
 
     public class FontImageSource : ImageSource
@@ -495,7 +479,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
         public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
         public double Height { get; set; } = -1;
-        public IList<MenuItem> ContextActions { get; } = new List<MenuItem>();
         public event EventHandler Tapped, Appearing, Disappearing;
         protected internal virtual void OnTapped() => Tapped?.Invoke(this, EventArgs.Empty);
         internal void SendTapped() => OnTapped();

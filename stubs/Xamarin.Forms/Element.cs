@@ -16,8 +16,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty StyleIdProperty = BindableProperty.Create(nameof(StyleId), typeof(string), typeof(Element));
         public string StyleId { get => (string)GetValue(StyleIdProperty); set => SetValue(StyleIdProperty, value); }
-        public string AutomationId { get; set; }
-        public string ClassId { get; set; }
 
         public Element Parent
         {
@@ -122,7 +120,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement),
             propertyChanged: (b, o, n) => ((NavigableElement)b).ApplyStyle((Style)o, (Style)n));
         public Style Style { get => (Style)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
-        public IList<string> StyleClass { get; set; }
 
         public INavigation Navigation
         {
@@ -190,7 +187,6 @@ namespace Xamarin.Forms
         public double Height => HeightRequest >= 0 ? HeightRequest : 640;
         public double X => 0;
         public double Y => 0;
-        public Rectangle Bounds => new Rectangle(0, 0, Width, Height);
 
         ResourceDictionary resources;
         public ResourceDictionary Resources
@@ -278,7 +274,6 @@ namespace Xamarin.Forms
         }
 
         public ICollection<ResourceDictionary> MergedDictionaries { get; }
-        public Type MergedWith { get; set; }
 
         public Uri Source
         {
@@ -339,11 +334,8 @@ namespace Xamarin.Forms
         public Type TargetType { get; }
         public Style BasedOn { get; set; }
         public string BaseResourceKey { get; set; }
-        public bool ApplyToDerivedTypes { get; set; }
-        public bool CanCascade { get; set; }
         public string Class { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
-        public IList<TriggerBase> Triggers { get; } = new List<TriggerBase>();
 
         IEnumerable<Setter> All(BindableObject target)
         {
@@ -366,7 +358,6 @@ namespace Xamarin.Forms
     {
         public BindableProperty Property { get; set; }
         public object Value { get; set; }
-        public string TargetName { get; set; }
 
         internal void Apply(BindableObject target)
         {
@@ -385,9 +376,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty VisualStateGroupsProperty = BindableProperty.CreateAttached("VisualStateGroups", typeof(VisualStateGroupList), typeof(VisualStateManager),
             defaultValueCreator: b => new VisualStateGroupList());
-        public static IList<VisualStateGroup> GetVisualStateGroups(VisualElement visualElement) => (IList<VisualStateGroup>)visualElement.GetValue(VisualStateGroupsProperty);
-        public static void SetVisualStateGroups(VisualElement visualElement, VisualStateGroupList value) => visualElement.SetValue(VisualStateGroupsProperty, value);
-        public static bool GoToState(VisualElement visualElement, string name) => false;
     }
 
     public class VisualStateGroupList : List<VisualStateGroup> { }

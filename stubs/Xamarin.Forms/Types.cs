@@ -35,7 +35,6 @@ namespace Xamarin.Forms
         static double Clamp(double v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public bool IsDefault => !set;
         public static readonly Color Default = default;
-        public static readonly Color Accent = FromRgb(0x33, 0x99, 0xFF);
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
         public static readonly Color Black = FromRgb(0, 0, 0), White = FromRgb(255, 255, 255), Red = FromRgb(255, 0, 0),
             Green = FromRgb(0, 128, 0), Blue = FromRgb(0, 0, 255), Gray = FromRgb(128, 128, 128), LightGray = FromRgb(211, 211, 211),
@@ -55,7 +54,6 @@ namespace Xamarin.Forms
             return FromRgba((int)(v >> 16 & 255), (int)(v >> 8 & 255), (int)(v & 255), (int)(v >> 24));
         }
         public string ToHex() => IsDefault ? "Default" : $"#{(int)(A * 255):X2}{(int)(R * 255):X2}{(int)(G * 255):X2}{(int)(B * 255):X2}";
-        public Color MultiplyAlpha(double alpha) => new Color(R, G, B, A * alpha);
         public override string ToString() => ToHex();
         public static bool operator ==(Color a, Color b) => a.Equals(b);
         public static bool operator !=(Color a, Color b) => !a.Equals(b);
@@ -70,8 +68,6 @@ namespace Xamarin.Forms
         public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
         public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
         public Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public double HorizontalThickness => Left + Right;
-        public double VerticalThickness => Top + Bottom;
         public static implicit operator Thickness(double uniformSize) => new Thickness(uniformSize);
         public override string ToString() => FormattableString.Invariant($"{Left},{Top},{Right},{Bottom}");
     }
@@ -94,7 +90,6 @@ namespace Xamarin.Forms
         public GridUnitType GridUnitType { get; }
         public GridLength(double value) : this(value, GridUnitType.Absolute) { }
         public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
         public bool IsAuto => GridUnitType == GridUnitType.Auto;
         public bool IsStar => GridUnitType == GridUnitType.Star;
         public static GridLength Auto => new GridLength(1, GridUnitType.Auto);
@@ -133,11 +128,7 @@ namespace Xamarin.Forms
         public Easing(Func<double, double> easingFunc) { f = easingFunc; }
         public double Ease(double v) => f(v);
         public static readonly Easing Linear = new Easing(x => x);
-        public static readonly Easing SinIn = new Easing(x => 1 - Math.Cos(x * Math.PI / 2));
-        public static readonly Easing SinOut = new Easing(x => Math.Sin(x * Math.PI / 2));
         public static readonly Easing SinInOut = new Easing(x => -Math.Cos(Math.PI * x) / 2 + .5);
-        public static readonly Easing CubicIn = new Easing(x => x * x * x);
-        public static readonly Easing CubicOut = new Easing(x => Math.Pow(x - 1, 3) + 1);
         public static implicit operator Easing(Func<double, double> func) => new Easing(func);
     }
 
@@ -165,9 +156,5 @@ namespace Xamarin.Forms
     {
         public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null)
         { view.Opacity = opacity; return Task.FromResult(false); }
-        public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing easing = null)
-        { view.Scale = scale; return Task.FromResult(false); }
-        public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing easing = null)
-        { view.TranslationX = x; view.TranslationY = y; return Task.FromResult(false); }
     }
 }
