@@ -98,15 +98,6 @@ namespace Xamarin.Forms
         public override string ToString() => IsAuto ? "Auto" : IsStar ? FormattableString.Invariant($"{Value}*") : Value.ToString(CultureInfo.InvariantCulture);
     }
 
-    public struct Rectangle
-    {
-        public double X { get; set; }
-        public double Y { get; set; }
-        public double Width { get; set; }
-        public double Height { get; set; }
-        public Rectangle(double x, double y, double width, double height) { X = x; Y = y; Width = width; Height = height; }
-    }
-
     public class Keyboard
     {
         readonly string name;
@@ -124,9 +115,7 @@ namespace Xamarin.Forms
 
     public class Easing
     {
-        readonly Func<double, double> f;
-        public Easing(Func<double, double> easingFunc) { f = easingFunc; }
-        public double Ease(double v) => f(v);
+        public Easing(Func<double, double> easingFunc) { }
         public static readonly Easing Linear = new Easing(x => x);
         public static readonly Easing SinInOut = new Easing(x => -Math.Cos(Math.PI * x) / 2 + .5);
         public static implicit operator Easing(Func<double, double> func) => new Easing(func);

@@ -21,13 +21,6 @@ namespace Xamarin.Forms.Xaml
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class XamlFilePathAttribute : Attribute
-    {
-        public string FilePath { get; }
-        public XamlFilePathAttribute(string filePath = "") { FilePath = filePath; }
-    }
-
     public class XamlParseException : Exception
     {
         public XamlParseException(string message) : base(message) { }
