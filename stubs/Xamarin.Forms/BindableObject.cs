@@ -80,8 +80,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BindingContextProperty = BindableProperty.Create(nameof(BindingContext), typeof(object), typeof(BindableObject));
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event PropertyChangingEventHandler PropertyChanging;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -143,7 +141,6 @@ namespace Xamarin.Forms
             s.FromStyle = fromStyle;
             if (same) return;
             property.Changing?.Invoke(this, old, value);
-            OnPropertyChanging(property.PropertyName);
             s.Value = value;
             if (!fromBinding && s.Binding != null) s.Binding.PushBack(value);
             Notify(property, old, value);
@@ -191,9 +188,8 @@ namespace Xamarin.Forms
             if (slots.TryGetValue(property, out var s) && s.Binding != null) { s.Binding.Detach(); s.Binding = null; }
         }
 
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void OnBindingContextChanged() { }
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
     }
 
     public sealed class BindablePropertyKey

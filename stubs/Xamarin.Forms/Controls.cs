@@ -207,12 +207,11 @@ namespace Xamarin.Forms
         public int CornerRadius { get => (int)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
         public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public event EventHandler Clicked, Pressed, Released;
+        public event EventHandler Clicked, Pressed;
         public void SendClicked()
         {
             if (!IsEnabled) return;
             Pressed?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
             Clicked?.Invoke(this, EventArgs.Empty);
             if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
         }
@@ -344,35 +343,19 @@ namespace Xamarin.Forms
         public EditorAutoSizeOption AutoSize { get => (EditorAutoSizeOption)GetValue(AutoSizeProperty); set => SetValue(AutoSizeProperty, value); }
     }
 
-    public class ToggledEventArgs : EventArgs
-    {
-        public bool Value { get; }
-        public ToggledEventArgs(bool value) { Value = value; }
-    }
-
     public class Switch : View
     {
-        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((Switch)b).Toggled?.Invoke(b, new ToggledEventArgs((bool)n)));
+        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay);
         public bool IsToggled { get => (bool)GetValue(IsToggledProperty); set => SetValue(IsToggledProperty, value); }
-        public event EventHandler<ToggledEventArgs> Toggled;
         public override string ScreenDescribe() => IsToggled ? "Switch [x]" : "Switch [ ]";
         public override bool ScreenTap() { if (IsEnabled) IsToggled = !IsToggled; return true; }
         public override bool ScreenType(string value) { if (IsEnabled) IsToggled = value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase) || value.Equals("si", StringComparison.OrdinalIgnoreCase) || value.Equals("on", StringComparison.OrdinalIgnoreCase); return true; }
     }
 
-    public class DateChangedEventArgs : EventArgs
-    {
-        public DateTime OldDate { get; }
-        public DateTime NewDate { get; }
-        public DateChangedEventArgs(DateTime oldDate, DateTime newDate) { OldDate = oldDate; NewDate = newDate; }
-    }
-
     public class DatePicker : View
     {
         public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(DatePicker), DateTime.Today, BindingMode.TwoWay,
-            coerceValue: (b, v) => ((DateTime)v).Date,
-            propertyChanged: (b, o, n) => ((DatePicker)b).DateSelected?.Invoke(b, new DateChangedEventArgs((DateTime)o, (DateTime)n)));
+            coerceValue: (b, v) => ((DateTime)v).Date);
         public static readonly BindableProperty FormatProperty = BindableProperty.Create(nameof(Format), typeof(string), typeof(DatePicker), "d");
         public static readonly BindableProperty MinimumDateProperty = BindableProperty.Create(nameof(MinimumDate), typeof(DateTime), typeof(DatePicker), new DateTime(1900, 1, 1));
         public static readonly BindableProperty MaximumDateProperty = BindableProperty.Create(nameof(MaximumDate), typeof(DateTime), typeof(DatePicker), new DateTime(2100, 12, 31));
@@ -382,7 +365,6 @@ namespace Xamarin.Forms
         public DateTime MinimumDate { get => (DateTime)GetValue(MinimumDateProperty); set => SetValue(MinimumDateProperty, value); }
         public DateTime MaximumDate { get => (DateTime)GetValue(MaximumDateProperty); set => SetValue(MaximumDateProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        public event EventHandler<DateChangedEventArgs> DateSelected;
         public override string ScreenDescribe() => "Date: " + Date.ToString(Format, CultureInfo.CurrentCulture);
         public override bool ScreenType(string value)
         {
@@ -397,7 +379,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Picker));
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(Picker));
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(Picker), -1, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => { var p = (Picker)b; p.SetValueCore(SelectedItemProperty, p.ItemAt((int)n), false, false); p.SelectedIndexChanged?.Invoke(p, EventArgs.Empty); });
+            propertyChanged: (b, o, n) => { var p = (Picker)b; p.SetValueCore(SelectedItemProperty, p.ItemAt((int)n), false, false); });
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(Picker), null, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => { var p = (Picker)b; p.SelectedIndex = p.Options.IndexOf(p.Display(n)); });
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(Picker), Color.Default);
@@ -408,7 +390,6 @@ namespace Xamarin.Forms
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public IList<string> Items { get; } = new List<string>();
         public BindingBase ItemDisplayBinding { get; set; }
-        public event EventHandler SelectedIndexChanged;
         string Display(object o) => o == null ? null : ItemDisplayBinding is Binding b ? new Label { BindingContext = o }.With(l => l.SetBinding(Label.TextProperty, new Binding(b.Path))).Text : o.ToString();
         List<string> Options => ItemsSource != null ? ItemsSource.Cast<object>().Select(Display).ToList() : Items.ToList();
         object ItemAt(int i) => i < 0 ? null : ItemsSource != null ? (i < ItemsSource.Count ? ItemsSource[i] : null) : (i < Items.Count ? Items[i] : null);
@@ -492,33 +473,28 @@ namespace Xamarin.Forms
 
     public class ItemsView<TVisual> : View where TVisual : BindableObject
     {
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView<TVisual>),
-            propertyChanged: (b, o, n) => ((ItemsView<TVisual>)b).OnItemsSourceChanged((IEnumerable)o, (IEnumerable)n));
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView<TVisual>));
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(ItemsView<TVisual>));
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
-        protected virtual void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue) { }
     }
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public object Group { get; }
         public object Item { get; }
-        public int ItemIndex { get; }
-        public ItemTappedEventArgs(object group, object item, int itemIndex) { Group = group; Item = item; ItemIndex = itemIndex; }
+        public ItemTappedEventArgs(object item) { Item = item; }
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
         public object SelectedItem { get; }
-        public int SelectedItemIndex { get; }
-        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex) { SelectedItem = selectedItem; SelectedItemIndex = selectedItemIndex; }
+        public SelectedItemChangedEventArgs(object selectedItem) { SelectedItem = selectedItem; }
     }
 
     public class ListView : ItemsView<Cell>
     {
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null, BindingMode.OneWayToSource,
-            propertyChanged: (b, o, n) => { var l = (ListView)b; l.ItemSelected?.Invoke(l, new SelectedItemChangedEventArgs(n, l.Items.IndexOf(n))); });
+            propertyChanged: (b, o, n) => { var l = (ListView)b; l.ItemSelected?.Invoke(l, new SelectedItemChangedEventArgs(n)); });
         public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
         public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(ListViewSelectionMode), typeof(ListView), ListViewSelectionMode.Single);
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
@@ -536,7 +512,7 @@ namespace Xamarin.Forms
             var items = Items;
             if (index < 0 || index >= items.Count) return;
             if (SelectionMode != ListViewSelectionMode.None) SelectedItem = items[index];
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, items[index], index));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(items[index]));
             (rows.ViewFor(items[index]) as Cell)?.SendTapped();
         }
 

@@ -23,36 +23,28 @@ namespace Xamarin.Forms
             set
             {
                 if (parent == value) return;
-                OnPropertyChanging(nameof(Parent));
                 parent = value;
                 SetInheritedBindingContext(this, value?.BindingContext);
-                OnParentSet();
                 ApplyResources();
                 OnPropertyChanged(nameof(Parent));
             }
         }
 
         public IReadOnlyList<Element> LogicalChildren => logicalChildren;
-        public event EventHandler<ElementEventArgs> ChildAdded, ChildRemoved;
 
         protected internal void AddLogicalChild(Element child)
         {
             if (child == null || logicalChildren.Contains(child)) return;
             logicalChildren.Add(child);
             child.Parent = this;
-            OnChildAdded(child);
         }
 
         protected internal void RemoveLogicalChild(Element child)
         {
             if (child == null || !logicalChildren.Remove(child)) return;
             if (child.parent == this) child.Parent = null;
-            OnChildRemoved(child);
         }
 
-        protected virtual void OnChildAdded(Element child) => ChildAdded?.Invoke(this, new ElementEventArgs(child));
-        protected virtual void OnChildRemoved(Element child) => ChildRemoved?.Invoke(this, new ElementEventArgs(child));
-        protected virtual void OnParentSet() { }
 
         protected override void OnBindingContextChanged()
         {
@@ -107,12 +99,6 @@ namespace Xamarin.Forms
         public virtual bool ScreenTap() => false;
         public virtual bool ScreenType(string value) => false;
         public virtual bool ScreenSelect(int index) => false;
-    }
-
-    public class ElementEventArgs : EventArgs
-    {
-        public Element Element { get; }
-        public ElementEventArgs(Element element) { Element = element; }
     }
 
     public class NavigableElement : Element
@@ -196,8 +182,6 @@ namespace Xamarin.Forms
         }
         internal override ResourceDictionary OwnResources => resources;
 
-        public event EventHandler<FocusEventArgs> Focused, Unfocused;
-        public event EventHandler SizeChanged;
 
         static VisualElement focused;
         public bool Focus()
@@ -206,7 +190,6 @@ namespace Xamarin.Forms
             if (focused != this) focused?.Unfocus();
             focused = this;
             SetValueCore(IsFocusedProperty, true, true, false);
-            Focused?.Invoke(this, new FocusEventArgs(this, true));
             return true;
         }
 
@@ -214,20 +197,12 @@ namespace Xamarin.Forms
         {
             if (!IsFocused) return;
             SetValueCore(IsFocusedProperty, false, true, false);
-            Unfocused?.Invoke(this, new FocusEventArgs(this, false));
         }
 
-        internal void SendSizeAllocated(double w, double h) { OnSizeAllocated(w, h); SizeChanged?.Invoke(this, EventArgs.Empty); }
+        internal void SendSizeAllocated(double w, double h) => OnSizeAllocated(w, h);
         protected virtual void OnSizeAllocated(double width, double height) { }
         public void BatchBegin() { }
         public void BatchCommit() { }
-    }
-
-    public class FocusEventArgs : EventArgs
-    {
-        public bool IsFocused { get; }
-        public VisualElement VisualElement { get; }
-        public FocusEventArgs(VisualElement visualElement, bool isFocused) { VisualElement = visualElement; IsFocused = isFocused; }
     }
 
     public class View : VisualElement

@@ -11,8 +11,6 @@ namespace Xamarin.Forms
     public interface INavigation
     {
         IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
-        void InsertPageBefore(Page page, Page before);
         Task<Page> PopAsync();
         Task<Page> PopAsync(bool animated);
         Task<Page> PopModalAsync();
@@ -34,7 +32,6 @@ namespace Xamarin.Forms
         List<Page> Stack => owner?.Stack ?? new List<Page>();
         static Application App => Application.Current ?? throw new InvalidOperationException("No Application");
         public IReadOnlyList<Page> NavigationStack => Stack.ToList();
-        public IReadOnlyList<Page> ModalStack => App.Modals.ToList();
 
         NavigationPage Owner => owner ?? throw new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
 
@@ -48,7 +45,6 @@ namespace Xamarin.Forms
             o.AddLogicalChild(page);
             o.Changed();
             if (o.IsShown) { old?.SendDisappearing(); page.SendAppearing(); }
-            o.SendPushed(page);
             return Task.CompletedTask;
         }
 
@@ -64,7 +60,6 @@ namespace Xamarin.Forms
             // an animated pop lets go of the page after the animation: until then its Navigation still reaches this NavigationPage
             if (animated) MainLoop.Post(() => { if (!o.Stack.Contains(page)) o.RemoveLogicalChild(page); });
             else o.RemoveLogicalChild(page);
-            o.SendPopped(page);
             return Task.FromResult(page);
         }
 
@@ -82,16 +77,6 @@ namespace Xamarin.Forms
             if (page == o.CurrentPage) { PopAsync(false); return; }
             if (!o.Stack.Remove(page)) throw new ArgumentException("Page to remove must be contained on this Navigation Page");
             o.RemoveLogicalChild(page);
-            o.Changed();
-        }
-
-        public void InsertPageBefore(Page page, Page before)
-        {
-            var o = Owner;
-            var i = o.Stack.IndexOf(before);
-            if (i < 0) throw new ArgumentException("before must be a child of the NavigationPage");
-            o.Stack.Insert(i, page);
-            o.AddLogicalChild(page);
             o.Changed();
         }
 
@@ -117,12 +102,6 @@ namespace Xamarin.Forms
             page.Parent = null;
             return Task.FromResult(page);
         }
-    }
-
-    public class NavigationEventArgs : EventArgs
-    {
-        public Page Page { get; }
-        public NavigationEventArgs(Page page) { Page = page; }
     }
 
     public class Page : VisualElement
@@ -166,8 +145,6 @@ namespace Xamarin.Forms
         public Task DisplayAlert(string title, string message, string cancel) => Alert.Show(title, message, null, cancel);
         public Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
             => Alert.Show(title, message, accept, cancel).ContinueWith(t => t.Result == accept, TaskContinuationOptions.ExecuteSynchronously);
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-            => Alert.Sheet(title, cancel, destruction, buttons);
 
         public IPlatformElementConfiguration<T, Page> On<T>() where T : IConfigPlatform => new PlatformConfig<T, Page>(this);
 
@@ -196,17 +173,13 @@ namespace Xamarin.Forms
 
         internal readonly List<Page> Stack = new List<Page>();
         internal readonly NavigationImpl Nav;
-        public event EventHandler<NavigationEventArgs> Pushed, Popped;
-        internal void SendPushed(Page p) => Pushed?.Invoke(this, new NavigationEventArgs(p));
-        internal void SendPopped(Page p) => Popped?.Invoke(this, new NavigationEventArgs(p));
 
         public NavigationPage() { Nav = new NavigationImpl(this); }
         public NavigationPage(Page root) : this() { Nav.PushAsync(root); }
 
         public Page CurrentPage => Stack.LastOrDefault();
-        public Page RootPage => Stack.FirstOrDefault();
         internal bool IsShown => HasAppeared;
-        internal void Changed() { OnPropertyChanged(nameof(CurrentPage)); OnPropertyChanged(nameof(RootPage)); }
+        internal void Changed() { OnPropertyChanged(nameof(CurrentPage)); }
 
         public Task PushAsync(Page page) => Nav.PushAsync(page);
         public Task<Page> PopAsync() => Nav.PopAsync();
@@ -233,7 +206,6 @@ namespace Xamarin.Forms
         public IList<T> Children { get; }
         protected MultiPage() { var c = new ElementCollection<T>(this); c.CollectionChanged += (s, e) => { if (CurrentPage == null || !Children.Contains(CurrentPage)) CurrentPage = Children.FirstOrDefault(); }; Children = c; }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public event EventHandler CurrentPageChanged;
         public T CurrentPage
         {
             get => current;
@@ -244,7 +216,6 @@ namespace Xamarin.Forms
                 current = value;
                 if (HasAppeared) { old?.SendDisappearing(); value?.SendAppearing(); }
                 OnPropertyChanged(nameof(CurrentPage));
-                CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         internal override void SendAppearing() { base.SendAppearing(); CurrentPage?.SendAppearing(); }

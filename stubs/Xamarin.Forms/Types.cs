@@ -103,13 +103,8 @@ namespace Xamarin.Forms
         readonly string name;
         Keyboard(string name) { this.name = name; }
         public static Keyboard Default { get; } = new Keyboard("Default");
-        public static Keyboard Plain { get; } = new Keyboard("Plain");
-        public static Keyboard Chat { get; } = new Keyboard("Chat");
         public static Keyboard Email { get; } = new Keyboard("Email");
         public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-        public static Keyboard Telephone { get; } = new Keyboard("Telephone");
-        public static Keyboard Text { get; } = new Keyboard("Text");
-        public static Keyboard Url { get; } = new Keyboard("Url");
         public override string ToString() => name;
     }
 

@@ -150,7 +150,7 @@ namespace Xamarin.Forms.Platform.Text
         }
     }
 
-    // An open DisplayAlert / DisplayActionSheet, answered by the screen with one of its buttons.
+    // An open DisplayAlert, answered by the screen with one of its buttons.
     public sealed class Alert
     {
         static readonly List<Alert> open = new List<Alert>();
@@ -171,9 +171,6 @@ namespace Xamarin.Forms.Platform.Text
 
         internal static Task<string> Show(string title, string message, string accept, string cancel)
             => Open(new Alert { Title = title, Message = message, Cancel = cancel, Buttons = new[] { accept, cancel }.Where(b => b != null).ToList() });
-
-        internal static Task<string> Sheet(string title, string cancel, string destruction, string[] buttons)
-            => Open(new Alert { Title = title, Cancel = cancel, Buttons = new[] { destruction }.Concat(buttons ?? new string[0]).Append(cancel).Where(b => b != null).ToList() });
 
         // Closes the alert with the button whose text (or 1-based number) is given; false if none matches.
         public bool Answer(string text)
