@@ -329,7 +329,7 @@ namespace Xamarin.Forms
             return false;
         }
 
-        static PropertyInfo FindProperty(Type t, string name)
+        internal static PropertyInfo FindProperty(Type t, string name)
         {
             for (; t != null; t = t.BaseType)
             {

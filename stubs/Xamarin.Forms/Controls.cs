@@ -462,15 +462,6 @@ namespace Xamarin.Forms
         public View View { get => view; set { RemoveLogicalChild(view); view = value; AddLogicalChild(value); } }
     }
 
-    public class TextCell : Cell
-    {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(TextCell));
-        public static readonly BindableProperty DetailProperty = BindableProperty.Create(nameof(Detail), typeof(string), typeof(TextCell));
-        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
-        public string Detail { get => (string)GetValue(DetailProperty); set => SetValue(DetailProperty, value); }
-        public override string ScreenDescribe() => $"\"{Text}\"" + (Detail != null ? $" \"{Detail}\"" : "");
-    }
-
     public class ItemsView<TVisual> : View where TVisual : BindableObject
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView<TVisual>));
@@ -495,10 +486,8 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null, BindingMode.OneWayToSource,
             propertyChanged: (b, o, n) => { var l = (ListView)b; l.ItemSelected?.Invoke(l, new SelectedItemChangedEventArgs(n)); });
-        public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
         public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(ListViewSelectionMode), typeof(ListView), ListViewSelectionMode.Single);
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public SeparatorVisibility SeparatorVisibility { get => (SeparatorVisibility)GetValue(SeparatorVisibilityProperty); set => SetValue(SeparatorVisibilityProperty, value); }
         public ListViewSelectionMode SelectionMode { get => (ListViewSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;

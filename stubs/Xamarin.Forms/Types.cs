@@ -18,7 +18,6 @@ namespace Xamarin.Forms
     public enum LayoutAlignment { Start, Center, End, Fill }
     public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
     public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
-    public enum SeparatorVisibility { Default, None }
     public enum ListViewSelectionMode { None, Single }
     public enum DependencyFetchTarget { GlobalInstance, NewInstance }
 

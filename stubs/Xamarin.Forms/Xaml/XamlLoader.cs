@@ -258,10 +258,10 @@ namespace Xamarin.Forms.Xaml
             var owner = ResolveType(pe.Name.Namespace, parts[0]) ?? throw Error(pe, $"Type {parts[0]} not found");
             var values = pe.Elements().Select(Build).ToList();
             if (values.Count == 0 && !string.IsNullOrWhiteSpace(pe.Value)) values.Add(pe.Value.Trim());
-            if (owner.IsInstanceOfType(target) || Property(target.GetType(), parts[1]) != null)
+            if (owner.IsInstanceOfType(target) || BindingExpression.FindProperty(target.GetType(), parts[1]) != null)
             {
                 if (values.Count == 1) { SetMember(target, parts[1], values[0], pe.Elements().FirstOrDefault() ?? pe, true); return; }
-                var coll = Property(target.GetType(), parts[1])?.GetValue(target) ?? throw Error(pe, $"{parts[1]} is not a collection");
+                var coll = BindingExpression.FindProperty(target.GetType(), parts[1])?.GetValue(target) ?? throw Error(pe, $"{parts[1]} is not a collection");
                 for (int i = 0; i < values.Count; i++) AddToCollection(coll, values[i], pe.Elements().ElementAt(i));
                 return;
             }
@@ -304,16 +304,6 @@ namespace Xamarin.Forms.Xaml
                     .FirstOrDefault(x => x.Name == handler && x.GetParameters().Length == 2);
             if (m == null) throw Error(where, $"No method {handler} with correct signature found on type {root.GetType()}");
             ev.AddEventHandler(target, m.IsStatic ? Delegate.CreateDelegate(ev.EventHandlerType, m) : Delegate.CreateDelegate(ev.EventHandlerType, root, m));
-        }
-
-        static PropertyInfo Property(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var p = t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (p != null) return p;
-            }
-            return null;
         }
 
         static BindableProperty Bindable(Type t, string name)
@@ -363,7 +353,7 @@ namespace Xamarin.Forms.Xaml
                 return;
             }
             var bp = target is BindableObject ? Bindable(target.GetType(), name) : null;
-            var pi = Property(target.GetType(), name);
+            var pi = BindingExpression.FindProperty(target.GetType(), name);
             if (bp == null && pi == null) throw Error(node, $"Cannot assign property \"{name}\": Property does not exist on {target.GetType().Name}");
             if (!(value is BindingBase || value is DynamicResourceExtension))
             {
@@ -433,7 +423,7 @@ namespace Xamarin.Forms.Xaml
                 var eq = TopLevel(arg, '=');
                 string pname = eq < 0 ? ContentProperty(type) : arg.Substring(0, eq).Trim();
                 var raw = eq < 0 ? arg.Trim() : arg.Substring(eq + 1).Trim();
-                var pi = Property(type, pname) ?? throw Error(node, $"{name} has no property {pname}");
+                var pi = BindingExpression.FindProperty(type, pname) ?? throw Error(node, $"{name} has no property {pname}");
                 object v = raw.StartsWith("'") && raw.EndsWith("'") && raw.Length > 1 ? raw.Substring(1, raw.Length - 2) : IsMarkup(raw) ? Markup(raw, node, ext, pname) : raw;
                 pi.SetValue(ext, Convert(v, pi.PropertyType, pname, pi, node));
             }
