@@ -114,7 +114,7 @@ namespace Xamarin.Forms
 
     public static class Device
     {
-        public const string iOS = "iOS", Android = "Android", UWP = "UWP", macOS = "macOS", GTK = "GTK", Tizen = "Tizen", WPF = "WPF";
+        public const string iOS = "iOS", Android = "Android", UWP = "UWP";
         public static string RuntimePlatform { get; set; } = Android;
         public static TargetIdiom Idiom { get; set; } = TargetIdiom.Phone;
         public static FlowDirection FlowDirection => FlowDirection.LeftToRight;
@@ -127,15 +127,6 @@ namespace Xamarin.Forms
         {
             var tcs = new TaskCompletionSource<T>();
             MainLoop.Post(() => { try { tcs.SetResult(func()); } catch (Exception e) { tcs.SetException(e); } });
-            return tcs.Task;
-        }
-
-        public static Task InvokeOnMainThreadAsync(Func<Task> funcTask) => InvokeOnMainThreadAsync(async () => { await funcTask(); return true; });
-
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> funcTask)
-        {
-            var tcs = new TaskCompletionSource<T>();
-            MainLoop.Post(async () => { try { tcs.SetResult(await funcTask()); } catch (Exception e) { tcs.SetException(e); } });
             return tcs.Task;
         }
 

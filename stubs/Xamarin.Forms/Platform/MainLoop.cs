@@ -72,7 +72,7 @@ namespace Xamarin.Forms.Platform.Text
 
         internal static void Log(string message) { lock (Messages) Messages.Add(message); }
 
-        static void Run(Action a)
+        internal static void Run(Action a)
         {
             try { a(); }
             catch (Exception e) { lock (Errors) Errors.Add(e); }

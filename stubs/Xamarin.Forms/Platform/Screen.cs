@@ -36,8 +36,7 @@ namespace Xamarin.Forms.Platform.Text
 
         void Settle(Action action)
         {
-            try { action(); }
-            catch (Exception e) { lock (MainLoop.Errors) MainLoop.Errors.Add(e); }
+            MainLoop.Run(action);
             MainLoop.RunUntilIdle(Timeout, () => Alert.Current != null);
         }
 
@@ -186,12 +185,11 @@ namespace Xamarin.Forms.Platform.Text
             string r = null;
             Settle(() =>
             {
-                var page = app.Modals.Count > 0 ? app.Modals[app.Modals.Count - 1] : app.MainPage;
+                var page = app.VisiblePage;
                 if (BackPressed != null && BackPressed(page is NavigationPage nav ? nav.CurrentPage : page)) return;
                 if (app.Modals.Count > 0)
                 {
-                    var top = app.Modals[app.Modals.Count - 1];
-                    if (!top.SendBackButtonPressed()) app.Nav.PopModalAsync();
+                    if (!page.SendBackButtonPressed()) app.Nav.PopModalAsync();
                 }
                 else if (app.MainPage?.SendBackButtonPressed() != true) r = "(the app would close)";
             });
@@ -230,7 +228,7 @@ namespace Xamarin.Forms.Platform.Text
         readonly Element owner;
         readonly Func<DataTemplate> template;
         readonly Action<int> onTap;
-        readonly Dictionary<object, ScreenRow> rows = new Dictionary<object, ScreenRow>(ReferenceComparer.Instance);
+        readonly Dictionary<object, ScreenRow> rows = new Dictionary<object, ScreenRow>(ReferenceEqualityComparer.Instance);
 
         public ScreenRows(Element owner, Func<DataTemplate> template, Action<int> onTap) { this.owner = owner; this.template = template; this.onTap = onTap; }
 
@@ -252,12 +250,5 @@ namespace Xamarin.Forms.Platform.Text
         }
 
         public Element ViewFor(object item) => item != null && rows.TryGetValue(item, out var r) ? r.Content : null;
-
-        sealed class ReferenceComparer : IEqualityComparer<object>
-        {
-            public static readonly ReferenceComparer Instance = new ReferenceComparer();
-            public new bool Equals(object x, object y) => ReferenceEquals(x, y);
-            public int GetHashCode(object obj) => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
-        }
     }
 }

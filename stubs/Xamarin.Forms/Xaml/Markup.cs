@@ -109,10 +109,6 @@ namespace Xamarin.Forms.Xaml
         public object Android { get; set; }
         public object iOS { get; set; }
         public object UWP { get; set; }
-        public object macOS { get; set; }
-        public object GTK { get; set; }
-        public object Tizen { get; set; }
-        public object WPF { get; set; }
         public object ProvideValue(IServiceProvider serviceProvider)
         {
             var v = Device.RuntimePlatform == Device.Android ? Android : Device.RuntimePlatform == Device.iOS ? iOS : Device.RuntimePlatform == Device.UWP ? UWP : null;
@@ -126,8 +122,6 @@ namespace Xamarin.Forms.Xaml
         public object Phone { get; set; }
         public object Tablet { get; set; }
         public object Desktop { get; set; }
-        public object TV { get; set; }
-        public object Watch { get; set; }
         public object ProvideValue(IServiceProvider serviceProvider)
         {
             var v = Device.Idiom == TargetIdiom.Phone ? Phone : Device.Idiom == TargetIdiom.Tablet ? Tablet : Device.Idiom == TargetIdiom.Desktop ? Desktop : null;
@@ -189,12 +183,6 @@ namespace Xamarin.Forms.Xaml
         {
             var e = XamlResources.ForType(callingType) ?? throw new XamlParseException($"No resource found for {callingType.FullName}");
             new XamlLoader(e.Path, e.Assembly).Load(view, e.Xaml);
-            return view;
-        }
-
-        public static TXaml LoadFromXaml<TXaml>(this TXaml view, string xaml)
-        {
-            new XamlLoader(null, view.GetType().Assembly).Load(view, xaml);
             return view;
         }
     }
