@@ -92,12 +92,7 @@ namespace Xamarin.Forms.Xaml
             return t;
         }
 
-        public Type ResolveTypeName(string prefixed, XElement node)
-        {
-            var i = prefixed.IndexOf(':');
-            var ns = i < 0 ? node.GetDefaultNamespace() : node.GetNamespaceOfPrefix(prefixed.Substring(0, i));
-            return ResolveType(ns ?? XNamespace.None, i < 0 ? prefixed : prefixed.Substring(i + 1)) ?? throw Error(node, $"Type {prefixed} not found");
-        }
+        public Type ResolveTypeName(string prefixed, XElement node) => TryResolveTypeName(prefixed, node) ?? throw Error(node, $"Type {prefixed} not found");
 
         Type TryResolveTypeName(string prefixed, XElement node)
         {
