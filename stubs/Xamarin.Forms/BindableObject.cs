@@ -58,16 +58,6 @@ namespace Xamarin.Forms
             return p;
         }
 
-        public static BindablePropertyKey CreateReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-        {
-            var p = Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
-            p.IsReadOnly = true;
-            return new BindablePropertyKey(p);
-        }
-
         public static BindableProperty Create<TDeclarer, TPropertyType>(string propertyName, TPropertyType defaultValue = default)
             => Create(propertyName, typeof(TPropertyType), typeof(TDeclarer), defaultValue);
 
@@ -90,8 +80,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BindingContextProperty = BindableProperty.Create(nameof(BindingContext), typeof(object), typeof(BindableObject));
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event PropertyChangingEventHandler PropertyChanging;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -153,7 +141,6 @@ namespace Xamarin.Forms
             s.FromStyle = fromStyle;
             if (same) return;
             property.Changing?.Invoke(this, old, value);
-            OnPropertyChanging(property.PropertyName);
             s.Value = value;
             if (!fromBinding && s.Binding != null) s.Binding.PushBack(value);
             Notify(property, old, value);
@@ -186,8 +173,6 @@ namespace Xamarin.Forms
             bindable.ContextChanged();
         }
 
-        internal object InheritedContext => inheritedContext;
-
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             if (binding == null) throw new ArgumentNullException(nameof(binding));
@@ -203,13 +188,8 @@ namespace Xamarin.Forms
             if (slots.TryGetValue(property, out var s) && s.Binding != null) { s.Binding.Detach(); s.Binding = null; }
         }
 
-        internal BindingBase GetBinding(BindableProperty p) => GetSlot(p, false)?.Binding?.Binding;
-
-        protected void ApplyBindings() => ContextChanged();
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void OnBindingContextChanged() { }
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
-        public void UnapplyBindings() { foreach (var kv in Slots) kv.Value.Binding?.Detach(); }
     }
 
     public sealed class BindablePropertyKey
@@ -349,7 +329,7 @@ namespace Xamarin.Forms
             return false;
         }
 
-        static PropertyInfo FindProperty(Type t, string name)
+        internal static PropertyInfo FindProperty(Type t, string name)
         {
             for (; t != null; t = t.BaseType)
             {
@@ -403,7 +383,6 @@ namespace Xamarin.Forms
         public Command(Action<object> execute, Func<object, bool> canExecute) { this.execute = execute; this.canExecute = canExecute; }
         public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
         public void Execute(object parameter) => execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class Command<T> : Command

@@ -13,13 +13,8 @@ namespace Xamarin.Forms
     public abstract class Layout : View
     {
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout), default(Thickness));
-        public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create(nameof(IsClippedToBounds), typeof(bool), typeof(Layout), false);
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
         public IReadOnlyList<Element> Children => LogicalChildren;
-        public event EventHandler LayoutChanged;
-        public void ForceLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
-        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
         public override string ScreenDescribe() => GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? "(tap)" : null;
         public override bool ScreenTap() => TapGestureRecognizer.Fire(this);
     }
@@ -39,8 +34,6 @@ namespace Xamarin.Forms
         public double Spacing { get => (double)GetValue(SpacingProperty); set => SetValue(SpacingProperty, value); }
     }
 
-    public class AbsoluteLayout : Layout<View> { }
-
     public class Grid : Layout<View>
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
@@ -59,8 +52,6 @@ namespace Xamarin.Forms
         public ColumnDefinitionCollection ColumnDefinitions { get => (ColumnDefinitionCollection)GetValue(ColumnDefinitionsProperty); set => SetValue(ColumnDefinitionsProperty, value); }
         public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
         public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
@@ -109,7 +100,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ScrollOrientation Orientation { get => (ScrollOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
-        public System.Threading.Tasks.Task ScrollToAsync(double x, double y, bool animated) => System.Threading.Tasks.Task.CompletedTask;
     }
 
     public class BoxView : View
@@ -215,12 +205,11 @@ namespace Xamarin.Forms
         public int CornerRadius { get => (int)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
         public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public event EventHandler Clicked, Pressed, Released;
+        public event EventHandler Clicked, Pressed;
         public void SendClicked()
         {
             if (!IsEnabled) return;
             Pressed?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
             Clicked?.Invoke(this, EventArgs.Empty);
             if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
         }
@@ -233,10 +222,8 @@ namespace Xamarin.Forms
     {
         public static ImageSource FromFile(string file) => new FileImageSource { File = file };
         public static ImageSource FromUri(Uri uri) => new UriImageSource { Uri = uri };
-        public static ImageSource FromStream(Func<Stream> stream) => new StreamImageSource { Stream = t => System.Threading.Tasks.Task.FromResult(stream()) };
         public static implicit operator ImageSource(string source) => Uri.TryCreate(source, UriKind.Absolute, out var u) && u.Scheme != "file" ? FromUri(u) : FromFile(source);
         public static implicit operator ImageSource(Uri uri) => FromUri(uri);
-        public virtual bool IsEmpty => false;
     }
 
     public sealed class ImageSourceConverter : TypeConverter
@@ -265,12 +252,6 @@ namespace Xamarin.Forms
         public override string ToString() => Uri?.ToString();
     }
 
-    public class StreamImageSource : ImageSource
-    {
-        public Func<System.Threading.CancellationToken, System.Threading.Tasks.Task<Stream>> Stream { get; set; }
-        public override string ToString() => "(stream)";
-    }
-
     public class FontImageSource : ImageSource
     {
         public static readonly BindableProperty GlyphProperty = BindableProperty.Create(nameof(Glyph), typeof(string), typeof(FontImageSource));
@@ -289,10 +270,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(Image),
             propertyChanged: (b, o, n) => { ((Element)b).RemoveLogicalChild((Element)o); ((Element)b).AddLogicalChild((Element)n); });
         public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(Image), Aspect.AspectFit);
-        public static readonly BindableProperty IsOpaqueProperty = BindableProperty.Create(nameof(IsOpaque), typeof(bool), typeof(Image), false);
         public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
-        public bool IsOpaque { get => (bool)GetValue(IsOpaqueProperty); set => SetValue(IsOpaqueProperty, value); }
         public override string ScreenDescribe() => $"<img {Source}>" + (GestureRecognizers.Count > 0 ? " (tap)" : "");
         public override IEnumerable<Element> ScreenChildren() => Enumerable.Empty<Element>();
         public override bool ScreenTap() => TapGestureRecognizer.Fire(this);
@@ -311,20 +290,16 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => ((InputView)b).TextChanged?.Invoke(b, new TextChangedEventArgs((string)o, (string)n)));
         public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(InputView), Keyboard.Default);
         public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(InputView));
-        public static readonly BindableProperty PlaceholderColorProperty = BindableProperty.Create(nameof(PlaceholderColor), typeof(Color), typeof(InputView), Color.Default);
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(InputView), Color.Default);
         public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create(nameof(IsReadOnly), typeof(bool), typeof(InputView), false);
-        public static readonly BindableProperty MaxLengthProperty = BindableProperty.Create(nameof(MaxLength), typeof(int), typeof(InputView), int.MaxValue);
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(InputView), 14d);
         public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(InputView));
         public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(InputView), FontAttributes.None);
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public Keyboard Keyboard { get => (Keyboard)GetValue(KeyboardProperty); set => SetValue(KeyboardProperty, value); }
         public string Placeholder { get => (string)GetValue(PlaceholderProperty); set => SetValue(PlaceholderProperty, value); }
-        public Color PlaceholderColor { get => (Color)GetValue(PlaceholderColorProperty); set => SetValue(PlaceholderColorProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public bool IsReadOnly { get => (bool)GetValue(IsReadOnlyProperty); set => SetValue(IsReadOnlyProperty, value); }
-        public int MaxLength { get => (int)GetValue(MaxLengthProperty); set => SetValue(MaxLengthProperty, value); }
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
         public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
         public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
@@ -366,37 +341,19 @@ namespace Xamarin.Forms
         public EditorAutoSizeOption AutoSize { get => (EditorAutoSizeOption)GetValue(AutoSizeProperty); set => SetValue(AutoSizeProperty, value); }
     }
 
-    public class ToggledEventArgs : EventArgs
-    {
-        public bool Value { get; }
-        public ToggledEventArgs(bool value) { Value = value; }
-    }
-
     public class Switch : View
     {
-        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((Switch)b).Toggled?.Invoke(b, new ToggledEventArgs((bool)n)));
-        public static readonly BindableProperty OnColorProperty = BindableProperty.Create(nameof(OnColor), typeof(Color), typeof(Switch), Color.Default);
+        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay);
         public bool IsToggled { get => (bool)GetValue(IsToggledProperty); set => SetValue(IsToggledProperty, value); }
-        public Color OnColor { get => (Color)GetValue(OnColorProperty); set => SetValue(OnColorProperty, value); }
-        public event EventHandler<ToggledEventArgs> Toggled;
         public override string ScreenDescribe() => IsToggled ? "Switch [x]" : "Switch [ ]";
         public override bool ScreenTap() { if (IsEnabled) IsToggled = !IsToggled; return true; }
         public override bool ScreenType(string value) { if (IsEnabled) IsToggled = value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase) || value.Equals("si", StringComparison.OrdinalIgnoreCase) || value.Equals("on", StringComparison.OrdinalIgnoreCase); return true; }
     }
 
-    public class DateChangedEventArgs : EventArgs
-    {
-        public DateTime OldDate { get; }
-        public DateTime NewDate { get; }
-        public DateChangedEventArgs(DateTime oldDate, DateTime newDate) { OldDate = oldDate; NewDate = newDate; }
-    }
-
     public class DatePicker : View
     {
         public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(DatePicker), DateTime.Today, BindingMode.TwoWay,
-            coerceValue: (b, v) => ((DateTime)v).Date,
-            propertyChanged: (b, o, n) => ((DatePicker)b).DateSelected?.Invoke(b, new DateChangedEventArgs((DateTime)o, (DateTime)n)));
+            coerceValue: (b, v) => ((DateTime)v).Date);
         public static readonly BindableProperty FormatProperty = BindableProperty.Create(nameof(Format), typeof(string), typeof(DatePicker), "d");
         public static readonly BindableProperty MinimumDateProperty = BindableProperty.Create(nameof(MinimumDate), typeof(DateTime), typeof(DatePicker), new DateTime(1900, 1, 1));
         public static readonly BindableProperty MaximumDateProperty = BindableProperty.Create(nameof(MaximumDate), typeof(DateTime), typeof(DatePicker), new DateTime(2100, 12, 31));
@@ -406,7 +363,6 @@ namespace Xamarin.Forms
         public DateTime MinimumDate { get => (DateTime)GetValue(MinimumDateProperty); set => SetValue(MinimumDateProperty, value); }
         public DateTime MaximumDate { get => (DateTime)GetValue(MaximumDateProperty); set => SetValue(MaximumDateProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        public event EventHandler<DateChangedEventArgs> DateSelected;
         public override string ScreenDescribe() => "Date: " + Date.ToString(Format, CultureInfo.CurrentCulture);
         public override bool ScreenType(string value)
         {
@@ -421,7 +377,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Picker));
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(Picker));
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(Picker), -1, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => { var p = (Picker)b; p.SetValueCore(SelectedItemProperty, p.ItemAt((int)n), false, false); p.SelectedIndexChanged?.Invoke(p, EventArgs.Empty); });
+            propertyChanged: (b, o, n) => { var p = (Picker)b; p.SetValueCore(SelectedItemProperty, p.ItemAt((int)n), false, false); });
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(Picker), null, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => { var p = (Picker)b; p.SelectedIndex = p.Options.IndexOf(p.Display(n)); });
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(Picker), Color.Default);
@@ -432,7 +388,6 @@ namespace Xamarin.Forms
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public IList<string> Items { get; } = new List<string>();
         public BindingBase ItemDisplayBinding { get; set; }
-        public event EventHandler SelectedIndexChanged;
         string Display(object o) => o == null ? null : ItemDisplayBinding is Binding b ? new Label { BindingContext = o }.With(l => l.SetBinding(Label.TextProperty, new Binding(b.Path))).Text : o.ToString();
         List<string> Options => ItemsSource != null ? ItemsSource.Cast<object>().Select(Display).ToList() : Items.ToList();
         object ItemAt(int i) => i < 0 ? null : ItemsSource != null ? (i < ItemsSource.Count ? ItemsSource[i] : null) : (i < Items.Count ? Items[i] : null);
@@ -493,8 +448,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
         public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
         public double Height { get; set; } = -1;
-        public IList<MenuItem> ContextActions { get; } = new List<MenuItem>();
-        public event EventHandler Tapped, Appearing, Disappearing;
+        public event EventHandler Tapped;
         protected internal virtual void OnTapped() => Tapped?.Invoke(this, EventArgs.Empty);
         internal void SendTapped() => OnTapped();
     }
@@ -506,57 +460,33 @@ namespace Xamarin.Forms
         public View View { get => view; set { RemoveLogicalChild(view); view = value; AddLogicalChild(value); } }
     }
 
-    public class TextCell : Cell
-    {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(TextCell));
-        public static readonly BindableProperty DetailProperty = BindableProperty.Create(nameof(Detail), typeof(string), typeof(TextCell));
-        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
-        public string Detail { get => (string)GetValue(DetailProperty); set => SetValue(DetailProperty, value); }
-        public override string ScreenDescribe() => $"\"{Text}\"" + (Detail != null ? $" \"{Detail}\"" : "");
-    }
-
     public class ItemsView<TVisual> : View where TVisual : BindableObject
     {
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView<TVisual>),
-            propertyChanged: (b, o, n) => ((ItemsView<TVisual>)b).OnItemsSourceChanged((IEnumerable)o, (IEnumerable)n));
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ItemsView<TVisual>));
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(ItemsView<TVisual>));
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
-        protected virtual void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue) { }
     }
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public object Group { get; }
         public object Item { get; }
-        public int ItemIndex { get; }
-        public ItemTappedEventArgs(object group, object item, int itemIndex) { Group = group; Item = item; ItemIndex = itemIndex; }
+        public ItemTappedEventArgs(object item) { Item = item; }
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
         public object SelectedItem { get; }
-        public int SelectedItemIndex { get; }
-        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex) { SelectedItem = selectedItem; SelectedItemIndex = selectedItemIndex; }
+        public SelectedItemChangedEventArgs(object selectedItem) { SelectedItem = selectedItem; }
     }
 
     public class ListView : ItemsView<Cell>
     {
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null, BindingMode.OneWayToSource,
-            propertyChanged: (b, o, n) => { var l = (ListView)b; l.ItemSelected?.Invoke(l, new SelectedItemChangedEventArgs(n, l.Items.IndexOf(n))); });
-        public static readonly BindableProperty RowHeightProperty = BindableProperty.Create(nameof(RowHeight), typeof(int), typeof(ListView), -1);
-        public static readonly BindableProperty HasUnevenRowsProperty = BindableProperty.Create(nameof(HasUnevenRows), typeof(bool), typeof(ListView), false);
-        public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
-        public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ListView), Color.Default);
+            propertyChanged: (b, o, n) => { var l = (ListView)b; l.ItemSelected?.Invoke(l, new SelectedItemChangedEventArgs(n)); });
         public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(ListViewSelectionMode), typeof(ListView), ListViewSelectionMode.Single);
-        public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public int RowHeight { get => (int)GetValue(RowHeightProperty); set => SetValue(RowHeightProperty, value); }
-        public bool HasUnevenRows { get => (bool)GetValue(HasUnevenRowsProperty); set => SetValue(HasUnevenRowsProperty, value); }
-        public SeparatorVisibility SeparatorVisibility { get => (SeparatorVisibility)GetValue(SeparatorVisibilityProperty); set => SetValue(SeparatorVisibilityProperty, value); }
-        public Color SeparatorColor { get => (Color)GetValue(SeparatorColorProperty); set => SetValue(SeparatorColorProperty, value); }
         public ListViewSelectionMode SelectionMode { get => (ListViewSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
-        public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
 
@@ -569,7 +499,7 @@ namespace Xamarin.Forms
             var items = Items;
             if (index < 0 || index >= items.Count) return;
             if (SelectionMode != ListViewSelectionMode.None) SelectedItem = items[index];
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, items[index], index));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(items[index]));
             (rows.ViewFor(items[index]) as Cell)?.SendTapped();
         }
 
@@ -585,13 +515,11 @@ namespace Xamarin.Forms
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(MenuItem));
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem));
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
         public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
         public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
-        public bool IsDestructive { get => (bool)GetValue(IsDestructiveProperty); set => SetValue(IsDestructiveProperty, value); }
         public event EventHandler Clicked;
         protected virtual void OnClicked() => Clicked?.Invoke(this, EventArgs.Empty);
         public void Activate()

@@ -16,8 +16,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty StyleIdProperty = BindableProperty.Create(nameof(StyleId), typeof(string), typeof(Element));
         public string StyleId { get => (string)GetValue(StyleIdProperty); set => SetValue(StyleIdProperty, value); }
-        public string AutomationId { get; set; }
-        public string ClassId { get; set; }
 
         public Element Parent
         {
@@ -25,36 +23,28 @@ namespace Xamarin.Forms
             set
             {
                 if (parent == value) return;
-                OnPropertyChanging(nameof(Parent));
                 parent = value;
                 SetInheritedBindingContext(this, value?.BindingContext);
-                OnParentSet();
                 ApplyResources();
                 OnPropertyChanged(nameof(Parent));
             }
         }
 
         public IReadOnlyList<Element> LogicalChildren => logicalChildren;
-        public event EventHandler<ElementEventArgs> ChildAdded, ChildRemoved;
 
         protected internal void AddLogicalChild(Element child)
         {
             if (child == null || logicalChildren.Contains(child)) return;
             logicalChildren.Add(child);
             child.Parent = this;
-            OnChildAdded(child);
         }
 
         protected internal void RemoveLogicalChild(Element child)
         {
             if (child == null || !logicalChildren.Remove(child)) return;
             if (child.parent == this) child.Parent = null;
-            OnChildRemoved(child);
         }
 
-        protected virtual void OnChildAdded(Element child) => ChildAdded?.Invoke(this, new ElementEventArgs(child));
-        protected virtual void OnChildRemoved(Element child) => ChildRemoved?.Invoke(this, new ElementEventArgs(child));
-        protected virtual void OnParentSet() { }
 
         protected override void OnBindingContextChanged()
         {
@@ -111,18 +101,11 @@ namespace Xamarin.Forms
         public virtual bool ScreenSelect(int index) => false;
     }
 
-    public class ElementEventArgs : EventArgs
-    {
-        public Element Element { get; }
-        public ElementEventArgs(Element element) { Element = element; }
-    }
-
     public class NavigableElement : Element
     {
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement),
             propertyChanged: (b, o, n) => ((NavigableElement)b).ApplyStyle((Style)o, (Style)n));
         public Style Style { get => (Style)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
-        public IList<string> StyleClass { get; set; }
 
         public INavigation Navigation
         {
@@ -165,11 +148,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty IsFocusedProperty = BindableProperty.Create(nameof(IsFocused), typeof(bool), typeof(VisualElement), false);
-        public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool), typeof(VisualElement), false);
         public static readonly BindableProperty TabIndexProperty = BindableProperty.Create(nameof(TabIndex), typeof(int), typeof(VisualElement), 0);
-        public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
-        public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
-        public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
 
         public Color BackgroundColor { get => (Color)GetValue(BackgroundColorProperty); set => SetValue(BackgroundColorProperty, value); }
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
@@ -180,17 +159,12 @@ namespace Xamarin.Forms
         public double MinimumWidthRequest { get => (double)GetValue(MinimumWidthRequestProperty); set => SetValue(MinimumWidthRequestProperty, value); }
         public double MinimumHeightRequest { get => (double)GetValue(MinimumHeightRequestProperty); set => SetValue(MinimumHeightRequestProperty, value); }
         public bool IsFocused => (bool)GetValue(IsFocusedProperty);
-        public bool InputTransparent { get => (bool)GetValue(InputTransparentProperty); set => SetValue(InputTransparentProperty, value); }
         public int TabIndex { get => (int)GetValue(TabIndexProperty); set => SetValue(TabIndexProperty, value); }
-        public double Scale { get => (double)GetValue(ScaleProperty); set => SetValue(ScaleProperty, value); }
-        public double TranslationX { get => (double)GetValue(TranslationXProperty); set => SetValue(TranslationXProperty, value); }
-        public double TranslationY { get => (double)GetValue(TranslationYProperty); set => SetValue(TranslationYProperty, value); }
 
         public double Width => WidthRequest >= 0 ? WidthRequest : 360;
         public double Height => HeightRequest >= 0 ? HeightRequest : 640;
         public double X => 0;
         public double Y => 0;
-        public Rectangle Bounds => new Rectangle(0, 0, Width, Height);
 
         ResourceDictionary resources;
         public ResourceDictionary Resources
@@ -206,8 +180,6 @@ namespace Xamarin.Forms
         }
         internal override ResourceDictionary OwnResources => resources;
 
-        public event EventHandler<FocusEventArgs> Focused, Unfocused;
-        public event EventHandler SizeChanged;
 
         static VisualElement focused;
         public bool Focus()
@@ -216,7 +188,6 @@ namespace Xamarin.Forms
             if (focused != this) focused?.Unfocus();
             focused = this;
             SetValueCore(IsFocusedProperty, true, true, false);
-            Focused?.Invoke(this, new FocusEventArgs(this, true));
             return true;
         }
 
@@ -224,20 +195,12 @@ namespace Xamarin.Forms
         {
             if (!IsFocused) return;
             SetValueCore(IsFocusedProperty, false, true, false);
-            Unfocused?.Invoke(this, new FocusEventArgs(this, false));
         }
 
-        internal void SendSizeAllocated(double w, double h) { OnSizeAllocated(w, h); SizeChanged?.Invoke(this, EventArgs.Empty); }
+        internal void SendSizeAllocated(double w, double h) => OnSizeAllocated(w, h);
         protected virtual void OnSizeAllocated(double width, double height) { }
         public void BatchBegin() { }
         public void BatchCommit() { }
-    }
-
-    public class FocusEventArgs : EventArgs
-    {
-        public bool IsFocused { get; }
-        public VisualElement VisualElement { get; }
-        public FocusEventArgs(VisualElement visualElement, bool isFocused) { VisualElement = visualElement; IsFocused = isFocused; }
     }
 
     public class View : VisualElement
@@ -278,7 +241,6 @@ namespace Xamarin.Forms
         }
 
         public ICollection<ResourceDictionary> MergedDictionaries { get; }
-        public Type MergedWith { get; set; }
 
         public Uri Source
         {
@@ -339,11 +301,8 @@ namespace Xamarin.Forms
         public Type TargetType { get; }
         public Style BasedOn { get; set; }
         public string BaseResourceKey { get; set; }
-        public bool ApplyToDerivedTypes { get; set; }
-        public bool CanCascade { get; set; }
         public string Class { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
-        public IList<TriggerBase> Triggers { get; } = new List<TriggerBase>();
 
         IEnumerable<Setter> All(BindableObject target)
         {
@@ -360,13 +319,10 @@ namespace Xamarin.Forms
         }
     }
 
-    public class TriggerBase { }
-
     public sealed class Setter
     {
         public BindableProperty Property { get; set; }
         public object Value { get; set; }
-        public string TargetName { get; set; }
 
         internal void Apply(BindableObject target)
         {
@@ -385,9 +341,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty VisualStateGroupsProperty = BindableProperty.CreateAttached("VisualStateGroups", typeof(VisualStateGroupList), typeof(VisualStateManager),
             defaultValueCreator: b => new VisualStateGroupList());
-        public static IList<VisualStateGroup> GetVisualStateGroups(VisualElement visualElement) => (IList<VisualStateGroup>)visualElement.GetValue(VisualStateGroupsProperty);
-        public static void SetVisualStateGroups(VisualElement visualElement, VisualStateGroupList value) => visualElement.SetValue(VisualStateGroupsProperty, value);
-        public static bool GoToState(VisualElement visualElement, string name) => false;
     }
 
     public class VisualStateGroupList : List<VisualStateGroup> { }

@@ -10,8 +10,6 @@ namespace Xamarin.Forms
     public interface INavigation
     {
         IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
-        void InsertPageBefore(Page page, Page before);
         Task<Page> PopAsync();
         Task<Page> PopAsync(bool animated);
         Task<Page> PopModalAsync();
@@ -33,7 +31,6 @@ namespace Xamarin.Forms
         List<Page> Stack => owner?.Stack ?? new List<Page>();
         static Application App => Application.Current ?? throw new InvalidOperationException("No Application");
         public IReadOnlyList<Page> NavigationStack => Stack.ToList();
-        public IReadOnlyList<Page> ModalStack => App.Modals.ToList();
 
         NavigationPage Owner => owner ?? throw new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
 
@@ -47,7 +44,6 @@ namespace Xamarin.Forms
             o.AddLogicalChild(page);
             o.Changed();
             if (o.IsShown) { old?.SendDisappearing(); page.SendAppearing(); }
-            o.SendPushed(page);
             return Task.CompletedTask;
         }
 
@@ -63,7 +59,6 @@ namespace Xamarin.Forms
             // an animated pop lets go of the page after the animation: until then its Navigation still reaches this NavigationPage
             if (animated) MainLoop.Post(() => { if (!o.Stack.Contains(page)) o.RemoveLogicalChild(page); });
             else o.RemoveLogicalChild(page);
-            o.SendPopped(page);
             return Task.FromResult(page);
         }
 
@@ -81,16 +76,6 @@ namespace Xamarin.Forms
             if (page == o.CurrentPage) { PopAsync(false); return; }
             if (!o.Stack.Remove(page)) throw new ArgumentException("Page to remove must be contained on this Navigation Page");
             o.RemoveLogicalChild(page);
-            o.Changed();
-        }
-
-        public void InsertPageBefore(Page page, Page before)
-        {
-            var o = Owner;
-            var i = o.Stack.IndexOf(before);
-            if (i < 0) throw new ArgumentException("before must be a child of the NavigationPage");
-            o.Stack.Insert(i, page);
-            o.AddLogicalChild(page);
             o.Changed();
         }
 
@@ -118,26 +103,16 @@ namespace Xamarin.Forms
         }
     }
 
-    public class NavigationEventArgs : EventArgs
-    {
-        public Page Page { get; }
-        public NavigationEventArgs(Page page) { Page = page; }
-    }
-
     public class Page : VisualElement
     {
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page));
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(Page));
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
-        public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page));
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
         [Obsolete("Icon is obsolete as of 4.0.0. Please use IconImageSource instead.")]
         public FileImageSource Icon { get => IconImageSource as FileImageSource; set => IconImageSource = value; }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
-        public ImageSource BackgroundImageSource { get => (ImageSource)GetValue(BackgroundImageSourceProperty); set => SetValue(BackgroundImageSourceProperty, value); }
         public IList<ToolbarItem> ToolbarItems { get; }
         public event EventHandler Appearing, Disappearing;
 
@@ -169,8 +144,6 @@ namespace Xamarin.Forms
         public Task DisplayAlert(string title, string message, string cancel) => Alert.Show(title, message, null, cancel);
         public Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
             => Alert.Show(title, message, accept, cancel).ContinueWith(t => t.Result == accept, TaskContinuationOptions.ExecuteSynchronously);
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-            => Alert.Sheet(title, cancel, destruction, buttons);
 
         public IPlatformElementConfiguration<T, Page> On<T>() where T : IConfigPlatform => new PlatformConfig<T, Page>(this);
 
@@ -192,33 +165,20 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
         public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string), typeof(NavigationPage));
         public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage));
-        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(NavigationPage), Color.Default);
         public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage), Color.Default);
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
-        public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static bool GetHasBackButton(Page page) => (bool)page.GetValue(HasBackButtonProperty);
         public static void SetHasBackButton(Page page, bool value) => page.SetValue(HasBackButtonProperty, value);
-        public static string GetBackButtonTitle(BindableObject page) => (string)page.GetValue(BackButtonTitleProperty);
         public static void SetBackButtonTitle(BindableObject page, string value) => page.SetValue(BackButtonTitleProperty, value);
-        public static View GetTitleView(BindableObject bindable) => (View)bindable.GetValue(TitleViewProperty);
-        public static void SetTitleView(BindableObject bindable, View value) => bindable.SetValue(TitleViewProperty, value);
-        public Color BarBackgroundColor { get => (Color)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
         public Color BarTextColor { get => (Color)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
 
         internal readonly List<Page> Stack = new List<Page>();
         internal readonly NavigationImpl Nav;
-        public event EventHandler<NavigationEventArgs> Pushed, Popped;
-        internal void SendPushed(Page p) => Pushed?.Invoke(this, new NavigationEventArgs(p));
-        internal void SendPopped(Page p) => Popped?.Invoke(this, new NavigationEventArgs(p));
 
         public NavigationPage() { Nav = new NavigationImpl(this); }
         public NavigationPage(Page root) : this() { Nav.PushAsync(root); }
 
         public Page CurrentPage => Stack.LastOrDefault();
-        public Page RootPage => Stack.FirstOrDefault();
-        public int StackDepth => Stack.Count;
         internal bool IsShown => HasAppeared;
-        internal void Changed() { OnPropertyChanged(nameof(CurrentPage)); OnPropertyChanged(nameof(RootPage)); }
+        internal void Changed() { OnPropertyChanged(nameof(CurrentPage)); }
 
         public Task PushAsync(Page page) => Nav.PushAsync(page);
         public Task<Page> PopAsync() => Nav.PopAsync();
@@ -245,7 +205,6 @@ namespace Xamarin.Forms
         public IList<T> Children { get; }
         protected MultiPage() { var c = new ElementCollection<T>(this); c.CollectionChanged += (s, e) => { if (CurrentPage == null || !Children.Contains(CurrentPage)) CurrentPage = Children.FirstOrDefault(); }; Children = c; }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public event EventHandler CurrentPageChanged;
         public T CurrentPage
         {
             get => current;
@@ -256,7 +215,6 @@ namespace Xamarin.Forms
                 current = value;
                 if (HasAppeared) { old?.SendDisappearing(); value?.SendAppearing(); }
                 OnPropertyChanged(nameof(CurrentPage));
-                CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         internal override void SendAppearing() { base.SendAppearing(); CurrentPage?.SendAppearing(); }
@@ -270,20 +228,12 @@ namespace Xamarin.Forms
     public class TabbedPage : MultiPage<Page>
     {
         public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(TabbedPage), Color.Default);
-        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(TabbedPage), Color.Default);
-        public static readonly BindableProperty SelectedTabColorProperty = BindableProperty.Create(nameof(SelectedTabColor), typeof(Color), typeof(TabbedPage), Color.Default);
-        public static readonly BindableProperty UnselectedTabColorProperty = BindableProperty.Create(nameof(UnselectedTabColor), typeof(Color), typeof(TabbedPage), Color.Default);
         public Color BarTextColor { get => (Color)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
-        public Color BarBackgroundColor { get => (Color)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
-        public Color SelectedTabColor { get => (Color)GetValue(SelectedTabColorProperty); set => SetValue(SelectedTabColorProperty, value); }
-        public Color UnselectedTabColor { get => (Color)GetValue(UnselectedTabColorProperty); set => SetValue(UnselectedTabColorProperty, value); }
     }
 
     public class Shell : Page
     {
         public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.CreateAttached("NavBarIsVisible", typeof(bool), typeof(Shell), true);
-        public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty);
-        public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
         public static Shell Current => Application.Current?.MainPage as Shell;
         public Task GoToAsync(ShellNavigationState state) => GoToAsync(state, true);
         public Task GoToAsync(ShellNavigationState state, bool animate) => state?.Location?.OriginalString == ".." ? Navigation.PopAsync(animate) : Task.CompletedTask;
@@ -317,7 +267,6 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
     public static class Page
     {
         public static Thickness SafeAreaInsets(this IPlatformElementConfiguration<iOS, FormsElement> config) => default;
-        public static IPlatformElementConfiguration<iOS, FormsElement> SetUseSafeArea(this IPlatformElementConfiguration<iOS, FormsElement> config, bool value) => config;
     }
 }
 
@@ -329,7 +278,5 @@ namespace Xamarin.Forms.PlatformConfiguration.AndroidSpecific
         public static readonly BindableProperty ToolbarPlacementProperty = BindableProperty.CreateAttached("ToolbarPlacement", typeof(ToolbarPlacement), typeof(TabbedPage), ToolbarPlacement.Top);
         public static readonly BindableProperty BarItemColorProperty = BindableProperty.CreateAttached("BarItemColor", typeof(Color), typeof(TabbedPage), Color.Default);
         public static readonly BindableProperty BarSelectedItemColorProperty = BindableProperty.CreateAttached("BarSelectedItemColor", typeof(Color), typeof(TabbedPage), Color.Default);
-        public static void SetToolbarPlacement(BindableObject element, ToolbarPlacement value) => element.SetValue(ToolbarPlacementProperty, value);
-        public static ToolbarPlacement GetToolbarPlacement(BindableObject element) => (ToolbarPlacement)element.GetValue(ToolbarPlacementProperty);
     }
 }
