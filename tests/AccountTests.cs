@@ -1,9 +1,6 @@
 // Account (customer data, billing data, open items, installations, empties) and About, opened as StartView's drawer opens them.
-using System;
 using System.IO;
 using System.Text;
-using FieldCustomer.Views;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.Text;
 using Xunit;
 
@@ -13,11 +10,6 @@ namespace FieldCustomer.Tests
     public class AccountTests
     {
         readonly App app = TestApp.Start();
-
-        static AccountTests()
-        {
-            Xamarin.Forms.Xaml.XamlResources.Register(typeof(AccountTests).Assembly, null, "Views/Styles.xaml", "<ResourceDictionary xmlns=\"http://xamarin.com/schemas/2014/forms\" />");
-        }
 
         static string Rec(int lung, params (int pos, string val)[] campi)
         {
@@ -35,19 +27,14 @@ namespace FieldCustomer.Tests
         static string Cliente(string codice, string nome, string indirizzo, string piva, string tel, string email) =>
             Rec(1300, (0, codice), (10, nome), (80, indirizzo), (110, "Roma"), (135, piva), (207, tel), (940, email), (974, "F1"), (1160, "1"));
 
-        // test-only resources until App.xaml (issue B) lands
-        Screen Apri(string cliente, Func<Page> pagina)
+        // Account (8) or About (2) from the home page's drawer, for the given customer.
+        Screen Apri(string cliente, int voce)
         {
             App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET Cliente_Codice_Fittizio = ?", cliente).Wait();
             App.myDB.Verifica_Parametri();
-            app.Resources = new ResourceDictionary { { "PrimaryColor", Color.Blue }, { "Gray-200", Color.Gray }, { "Gray-White", Color.White }, { "Gray-100", Color.White },
-                { "Gray-600", Color.Gray }, { "Gray-700", Color.Gray }, { "Gray-900", Color.Black }, { "Dull-Red", Color.Red }, { "Deep-Purple", Color.Purple },
-                { "Montserrat-SemiBold", "Montserrat-SemiBold" }, { "Montserrat-Medium", "Montserrat-Medium" }, { "FontIcons", "UIFontIcons" }, { "AvatarIcon", "\ue72a" },
-                { "FormBorderStyle", new Style(typeof(Syncfusion.XForms.Border.SfBorder)) }, { "LabelStyleSf", new Style(typeof(Label)) },
-                { "BookNowButtonStyle", new Style(typeof(Syncfusion.XForms.Buttons.SfButton)) } };
-            app.MainPage = new NavigationPage(new ContentPage { Title = "StartView" });
             var s = new Screen(app);
-            Device.BeginInvokeOnMainThread(() => ((NavigationPage)Application.Current.MainPage).Navigation.PushAsync(pagina(), false));
+            s.Do("tap Menu");
+            s.Do("tap navigationList " + voce);
             return s;
         }
 
@@ -62,7 +49,7 @@ namespace FieldCustomer.Tests
             Importa("SIAMD3", Rec(70, (0, "C1"), (10, "P001"), (20, "A"), (60, "001")), Rec(70, (0, "C1"), (10, "P002"), (20, "B"), (60, "002")));
             Importa("SIATVUO", Rec(60, (0, "01"), (2, "Cassa birra 24x33"), (32, "024"), (35, "030000")), Rec(60, (0, "02"), (2, "Fusto 30 litri"), (32, "001"), (35, "250000")));
             Importa("SIASVUO", "C1        01000000005 000000120 ", "C1        02000000002 000000000 ");
-            var s = Apri("C1", () => new AccountProfile());
+            var s = Apri("C1", 8);
 
             var dati = s.Do("show");
             Assert.Contains("Editor: Bar Centrale", dati);
@@ -79,7 +66,7 @@ namespace FieldCustomer.Tests
         public void Account_of_a_customer_without_items_shows_empty_lists()
         {
             Importa("SIACLI", Cliente("C2", "Tabacchi Sud", "Via Napoli 3", "05555555555", "0611111111", "tab@esempio.it"));
-            var s = Apri("C2", () => new AccountProfile());
+            var s = Apri("C2", 8);
             Assert.Contains("Editor: Tabacchi Sud", s.Do("show"));
             foreach (var tab in new[] { "2", "3", "4" })
             {
@@ -93,7 +80,7 @@ namespace FieldCustomer.Tests
         public void About_shows_the_company_details()
         {
             App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET Societa = 'Pesce Fresco spa'").Wait();
-            var s = Apri("", () => new AboutPage());
+            var s = Apri("", 2);
             var schermo = s.Do("show");
             Assert.Contains("\"CUSTOMER ver. 5.2\"", schermo);
             Assert.Contains("\"Via Campione 10, 00100 Città (XX)\"", schermo);

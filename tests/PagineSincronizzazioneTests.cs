@@ -104,13 +104,16 @@ namespace FieldCustomer.Tests
         public void Catalogue_button_downloads_the_photos_listed_in_Foto_txt()
         {
             Directory.CreateDirectory(ftp.Percorso("foto"));
-            File.WriteAllText(ftp.Percorso("Foto_01022024103000.txt"), "NART001.100k.jpg\r\nNART002.jpg\r\n");
+            File.WriteAllText(ftp.Percorso("Foto_01022024103000.txt"), "NART001.100k.jpg\r\nNART002.jpg\r\nNlocandina_natale.pdf\r\n");
             File.WriteAllBytes(ftp.Percorso("foto", "ART001.100k.jpg"), new byte[] { 1, 2, 3 });
             File.WriteAllBytes(ftp.Percorso("foto", "ART002.jpg"), new byte[] { 4, 5 });
+            File.WriteAllBytes(ftp.Percorso("foto", "locandina_natale.pdf"), new byte[] { 6 });
 
             Assert.Contains("Sincronizzazione immagini terminata", Sincronizza(Impostato(FtpServer.Password), "btncatalogo", "Sincronizzazione immagini terminata"));
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART001.100k.jpg")));
             Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART002.jpg")));
+            Assert.Equal(new byte[] { 6 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirApplication, "locandine", "locandina_natale.pdf")));
+            Assert.Single(App.myDB._database.QueryAsync<LOCANDINE>("SELECT * FROM LOCANDINE").Result);
         }
     }
 }

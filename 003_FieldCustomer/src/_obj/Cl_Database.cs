@@ -285,7 +285,6 @@ namespace FieldCustomer.General
                     {
                         query = "INSERT INTO LOCANDINE( nomefile,Letto,Data_Inserimento) values (?,'0',?) ";
                         args = new object[] { SafeTrim(sfile), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
-                        _database.ExecuteAsync(query, args).Wait();
                     }
                     else
                     {

@@ -84,7 +84,7 @@ namespace Xamarin.Forms.Platform.Text
                 var byName = pool.FirstOrDefault(v => v.StyleId == target);
                 if (byName != null) return byName;
             }
-            var text = target.Trim('"');
+            var text = target.Trim('"').Trim();
             string Strip(string s) => s.Trim().Trim('[', ']', '"').Replace(" (tap)", "").Replace(" (disabled)", "").Trim().Trim('[', ']', '"').Trim();
             return pool.Where(numbered.Contains).FirstOrDefault(v => string.Equals(Strip(v.ScreenDescribe()), text, StringComparison.OrdinalIgnoreCase))
                 ?? pool.Where(numbered.Contains).FirstOrDefault(v => v.ScreenDescribe().IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
