@@ -109,11 +109,17 @@ namespace FieldCustomer.Tests
             File.WriteAllBytes(ftp.Percorso("foto", "ART002.jpg"), new byte[] { 4, 5 });
             File.WriteAllBytes(ftp.Percorso("foto", "locandina_natale.pdf"), new byte[] { 6 });
 
-            Assert.Contains("Sincronizzazione immagini terminata", Sincronizza(Impostato(FtpServer.Password), "btncatalogo", "Sincronizzazione immagini terminata"));
+            var s = Impostato(FtpServer.Password);
+            Assert.Contains("Sincronizzazione immagini terminata", Sincronizza(s, "btncatalogo", "Sincronizzazione immagini terminata"));
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART001.100k.jpg")));
             Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirPhoto, "ART002.jpg")));
             Assert.Equal(new byte[] { 6 }, File.ReadAllBytes(Path.Combine(App.MyApplication.DirApplication, "locandine", "locandina_natale.pdf")));
             Assert.Single(App.myDB._database.QueryAsync<LOCANDINE>("SELECT * FROM LOCANDINE").Result);
+
+            File.WriteAllText(ftp.Percorso("Foto_01032024103000.txt"), "Dlocandina_natale.pdf\r\n");
+            s.Do("back");
+            Assert.Contains("Sincronizzazione immagini terminata", Sincronizza(s, "btncatalogo", "Sincronizzazione immagini terminata"));
+            Assert.Empty(App.myDB._database.QueryAsync<LOCANDINE>("SELECT * FROM LOCANDINE").Result);
         }
     }
 }

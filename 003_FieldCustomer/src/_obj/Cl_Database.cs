@@ -274,7 +274,7 @@ namespace FieldCustomer.General
                     if (scodice.ToUpper().IndexOf("LOCANDINA") >= 0)
                     {
                         query = "delete from LOCANDINE where nomefile=?";
-                        _database.ExecuteAsync(query, scodice).Wait();
+                        _database.ExecuteAsync(query, SafeTrim(sfile)).Wait();
                     }
                     query = "delete from foto_articoli where codice=?"; 
                     args = new object[] { scodice };
