@@ -4,7 +4,7 @@ namespace FieldCustomer.Droid
     {
         public const string ListenConnectionString = "sb://notifications.example/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=<LISTEN_SHARED_ACCESS_KEY>";
 
-        public const string NotificationHubName = "sb://notifications.example/;SharedAccessKeyName=DefaultFullSharedAccessSignature;SharedAccessKey=<FULL_SHARED_ACCESS_KEY>";
+        public const string NotificationHubName = "<NOTIFICATION_HUB_NAME>";
 
     }
 }
