@@ -206,13 +206,14 @@ namespace FieldCustomer.Views
 
                     App.MyApplication.MyOrder.Current_art = null;
                     x = true;
+                    await Navigation.PopAsync(true);
                 }
                 else
                 {
                     x = false;
                 }
             });
-            return x && base.OnBackButtonPressed();
+            return true;
         }
        
         protected override void OnAppearing()
