@@ -234,7 +234,7 @@ namespace FieldCustomer.General
             }
             catch
             {
-                MyVar.BOTTPERCAS = 1;
+                MyVar.CAUZIONECASSA = 0;
             }
             i += 7;
             try
@@ -243,7 +243,7 @@ namespace FieldCustomer.General
             }
             catch
             {
-                MyVar.BOTTPERCAS = 1;
+                MyVar.CAUZIONEBOTTIGLIA = 0;
             }
             i += 7;
             try
@@ -304,7 +304,7 @@ namespace FieldCustomer.General
             }
             catch
             {
-                MyVar.BOTTPERCAS = 1;
+                MyVar.CAUZIONECASSA = 0;
             }
             i += 6;
             try
@@ -313,7 +313,7 @@ namespace FieldCustomer.General
             }
             catch
             {
-                MyVar.BOTTPERCAS = 1;
+                MyVar.CAUZIONEBOTTIGLIA = 0;
             }
             i += 6;
             try
@@ -386,8 +386,9 @@ namespace FieldCustomer.General
                 i += 50;
 
                 if (ss.Length > 95 && ss.Substring(i, 8).Trim() != "00000000") MyVar.DAL = Convert.ToDateTime(GetDateValue(ss.Substring(i, 8).Trim(), false));
+                i += 8;
 
-                if (ss.Length > 100 && ss.Substring(i, 8).Trim() != "00000000") MyVar.DAL = Convert.ToDateTime(GetDateValue(ss.Substring(i, 8).Trim(), false));
+                if (ss.Length > 106 && ss.Substring(i, 8).Trim() != "00000000") MyVar.AL = Convert.ToDateTime(GetDateValue(ss.Substring(i, 8).Trim(), false));
                 
 
             }
