@@ -288,7 +288,6 @@ namespace FieldCustomer.General
                         my_rec_girvis.AGENTE = App.MyApplication.MyParametry.AGENTE;
                         my_rec_girvis.CLIENTE = my_rec_giri.ClienteDestinazione;
                         my_rec_girvis.GIORNO = 3;
-                        my_rec_giri.Ora_Visita_Mercoledi = "0000";
                         if (my_rec_giri.Ora_Visita_Mercoledi == "" || my_rec_giri.Ora_Visita_Mercoledi == null)
                         {
                             my_rec_giri.Ora_Visita_Mercoledi = "0000";
@@ -1134,7 +1133,7 @@ namespace FieldCustomer.General
                                                     my_sto1.ScontoP74 = my_rec_sto.ScontoP7;
                                                     my_sto1.Listino4 = my_rec_sto.Listino;
                                                     my_sto1.QtaVenduta4 = my_rec_sto.QtaVenduta;
-                                                    my_sto1.InPromo1 = my_rec_sto.InPromo1;
+                                                    my_sto1.InPromo4 = my_rec_sto.InPromo1;
                                                     my_sto1.Listino4 = my_rec_sto.Listino;
                                                     my_sto1.Maggiorazione4 = my_rec_sto.Maggiorazione;
                                                 }
