@@ -271,7 +271,7 @@ namespace FieldCustomer.General
 			p.TERMINALE = SafeTrim(ss.Substring(inizio, 3)).Trim();
 			p.VALOREABBUONOMASSIMO=0;
 
-			if (App.MyApplication.Zalterel && ss.Length >=191)
+			if (App.MyApplication.Zalterel && ss.Length >=192)
 			{ 
 				p.MARGINE_MEDIO = Convert.ToDouble(ss.Substring(187, 5)) / 100;
 				if (ss.Length > 192 && ss.Substring(192, 1) == "-") p.MARGINE_MEDIO = -p.MARGINE_MEDIO;
@@ -291,8 +291,8 @@ namespace FieldCustomer.General
 				p.SCONTO_BASE = "00";
 				p.Filiale = "";
 				p.DATAIMPBORS = DateTime.MinValue;
-				if (App.MyApplication.Opera_Keys && ss.Length > 205) p.TELEFONO = ss.Substring(195,20);
-				if (App.MyApplication.Opera_Keys && ss.Length > 250) p.EMAIL = ss.Substring(215, 200);
+				if (App.MyApplication.Opera_Keys && ss.Length > 205) p.TELEFONO = ss.Substring(195, Math.Min(20, ss.Length - 195));
+				if (App.MyApplication.Opera_Keys && ss.Length > 250) p.EMAIL = ss.Substring(215, Math.Min(200, ss.Length - 215));
 			}
 			else { 
 
@@ -491,7 +491,7 @@ namespace FieldCustomer.General
 			p.TIPO = ss.Substring(0, 3).Trim().Trim();
 			
 	
-			p.CODICE =  SafeTrim(ss.Substring(3, 8)).Trim();
+			p.CODICE =  SafeTrim(ss.Substring(3, Math.Min(8, ss.Length - 3))).Trim();
 			if (p.TIPO == "CAT")
             {
 				if (App.MyApplication.MyParametry.TIPOAZIENDA == "" || App.MyApplication.MyParametry.TIPOAZIENDA == "STANDARD")
