@@ -227,7 +227,7 @@ namespace FieldCustomer.General
                             {
                                 prezzo_canvass = App.MyApplication.MyOrder.myList_Prodotti_Canvass.Where(
                                     ee =>
-                                    ee.Codice == myrec_ricerca.Codice &&
+                                    ee.Flag1_tes == "P" && ee.Codice == myrec_ricerca.Codice &&
                                     (ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt.Trim() ||
                                     ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Codice.Trim() || ee.Cliente_tes.Trim() == "") &&
                                     (ee.Sottocanale_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Sottocanale || ee.Sottocanale_tes.Trim() == "") &&
@@ -1429,9 +1429,9 @@ namespace FieldCustomer.General
                     if (myrec.ScontoP1 != 0 || myrec.ScontoP2 != 0 || myrec.ScontoP3 != 0 || myrec.ScontoP4 != 0)
                     {
                         if (App.MyApplication.MyParametry.TIPOSCONTO1 == "P")
-                            myrec.PrezzoSpeciale = myrec.Prezzo - (myrec.Prezzo * myrec.ScontoP1Speciale / 100);
+                            myrec.PrezzoSpeciale = myrec.Prezzo - (myrec.Prezzo * myrec.ScontoP1 / 100);
                         else
-                            myrec.PrezzoSpeciale = myrec.Prezzo - (myrec.ScontoP1Speciale);
+                            myrec.PrezzoSpeciale = myrec.Prezzo - (myrec.ScontoP1);
                         if (App.MyApplication.MyParametry.TIPOSCONTO2 == "P")
                             myrec.PrezzoSpeciale = myrec.PrezzoSpeciale - (myrec.PrezzoSpeciale * myrec.ScontoP2 / 100);
                         else
@@ -1550,7 +1550,7 @@ namespace FieldCustomer.General
                 if (App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.PagaCauzioni =="S" && !test_gamma)
                 {
                     myrec.PrezzoRiferimento = Convert.ToDouble(Decimal.Round(Convert.ToDecimal(myrec.PrezzoRiferimento / 1.03),3));
-                    myrec.PrezzoSpeciale = Convert.ToDouble(Decimal.Round(Convert.ToDecimal(myrec.PrezzoSpeciale / 1.03)));
+                    myrec.PrezzoSpeciale = Convert.ToDouble(Decimal.Round(Convert.ToDecimal(myrec.PrezzoSpeciale / 1.03),3));
                 }
             }
 
