@@ -211,9 +211,6 @@ namespace FieldCustomer.General
             try { richiesta.sconto4 = Convert.ToDouble(ss.Substring(n_ch_, 4)) / 100; }
             catch { richiesta.sconto4 = 0; }
             n_ch_ = n_ch_ + 4;
-            try { richiesta.sconto4 = Convert.ToDouble(ss.Substring(n_ch_, 4)) / 100; }
-            catch { richiesta.sconto4 = 0; }
-            n_ch_ = n_ch_ + 4;
             try { richiesta.sconto5 = Convert.ToDouble(ss.Substring(n_ch_, 4)) / 100; }
             catch { richiesta.sconto5 = 0; }
             n_ch_ = n_ch_ + 4;
@@ -290,7 +287,7 @@ namespace FieldCustomer.General
             {
                 aa = (ss.Substring(40, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(40, 2)));
                 mm = (ss.Substring(42, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(42, 2)));
-                gg = (ss.Substring(44, 4).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(44, 2)));
+                gg = (ss.Substring(44, 4).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(44, 4)));
                 ln_cliente = 6;
             }
             else if (App.MyApplication.MyParametry.TIPOAZIENDA == "" || App.MyApplication.MyParametry.TIPOAZIENDA == "STANDARD")
@@ -489,7 +486,7 @@ namespace FieldCustomer.General
             }
             n_ch_ = n_ch_ + 15;
 
-            if (ss.Substring(n_ch_, 1) == "-") richiesta.TotCauzioniU = -richiesta.TotCauzioniU;
+            if (!App.MyApplication.ELLELIX && ss.Substring(n_ch_, 1) == "-") richiesta.TotCauzioniU = -richiesta.TotCauzioniU;
             n_ch_ = n_ch_ + 1;
 
             n_ch_ = 184 + xx;
@@ -546,7 +543,7 @@ namespace FieldCustomer.General
             {
                 aa = (ss.Substring(40, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(40, 2)));
                 mm = (ss.Substring(42, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(42, 2)));
-                gg = (ss.Substring(44, 4).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(44, 2)));
+                gg = (ss.Substring(44, 4).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(44, 4)));
                 ln_cliente = 6;
             }
             else if (App.MyApplication.MyParametry.TIPOAZIENDA == "" || App.MyApplication.MyParametry.TIPOAZIENDA == "STANDARD")
