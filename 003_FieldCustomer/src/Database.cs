@@ -138,7 +138,7 @@ namespace FieldCustomer.General
             {
                 listamyvetrina = new List<SIAVART>();
             }
-            else if (snomefile.ToUpper().Trim() == "SIACLI")
+            else if (snomefile.ToUpper().Trim() == "SIACLI" || snomefile.ToUpper().Trim() == "ANAC")
             {
                 listamyclienti = new List<AnagraficaClienti>();
             }
@@ -273,7 +273,7 @@ namespace FieldCustomer.General
 
 
             }
-            else if (snomefile.ToUpper().Trim() == "SIASCO")
+            else if (snomefile.ToUpper().Trim() == "SIASCO" || ((App.MyApplication.MISAVAN == true || App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("VELLAVIA") >= 0) && snomefile.ToUpper().Trim() == "SIAPRO"))
             {
                 listamysconti = new List<SCONTI>();
                 listamysconti_key = new List<SCONTI_KEY>();
@@ -601,7 +601,7 @@ namespace FieldCustomer.General
                 else if (snomefile.ToUpper().Trim() == "GARSATO")
                 {
                     my_rec_disponibilita = F_record_Disponibilita(q);
-                    if (listamydisp.Where(p => p.MAGAZZINO == my_rec_disponibilita.MAGAZZINO && p.ARTICOLO == my_rec_disponibilita.ARTICOLO).Count() != 0)
+                    if (my_rec_disponibilita != null && listamydisp.Where(p => p.MAGAZZINO == my_rec_disponibilita.MAGAZZINO && p.ARTICOLO == my_rec_disponibilita.ARTICOLO).Count() != 0)
                     {
                         continue;
                     }
@@ -1246,7 +1246,7 @@ namespace FieldCustomer.General
                                 Codicemacro = (App.MyApplication.ValleNix == true && q.Length > 50) ? q.Substring(39, 10).Trim() : q.Substring(0, 3).Trim(),
                                 Codicereparto = (App.MyApplication.ValleNix == true && q.Length > 50) ? q.Substring(49, 10).Trim() : q.Substring(3, 3).Trim(),
                                 Codicesottoreparto = (App.MyApplication.ValleNix == true && q.Length > 50) ? q.Substring(59, 10).Trim() : q.Substring(6, 3).Trim(),
-                                Descrizione = q.Substring(9, 40).Trim(),
+                                Descrizione = q.Substring(9, Math.Min(40, q.Length - 9)).Trim(),
                                 SCONTO_MINIMO = 0,
                                 SCONTO_MASSIMO = 0
 
@@ -1256,7 +1256,7 @@ namespace FieldCustomer.General
                     }
                     if (App.MyApplication.MISAVAN == true && my_rec != null)
                     {
-                        my_rec.Descrizione = q.Substring(9, 30);
+                        my_rec.Descrizione = q.Substring(9, Math.Min(30, q.Length - 9));
                     }
                     if (my_rec == null)
                     {
@@ -1334,6 +1334,7 @@ namespace FieldCustomer.General
                         my_rec_scontikey.DataFine = my_rec_sconti.DataFine;
                         if (App.MyApplication.MISAVAN == true || (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("VELLAVIA") >= 0))
                         {
+                            my_rec_scontiqta = new SCONTIQUANTITA();
                             my_rec_scontiqta.CODICEARTGRU = my_rec_sconti.Codicearticolo;
                             my_rec_scontiqta.CODICECLICAT = my_rec_sconti.Gruppo;
                             my_rec_scontiqta.DATAINIZIO = my_rec_sconti.DataInizio;
@@ -1653,21 +1654,25 @@ namespace FieldCustomer.General
             {
                 if (App.MyApplication.MyParametry.AGGIUNTAORDINE == true)
                 {
+                    mytab = new TABELLE();
                     mytab.TIPO = "TPO";
                     mytab.CODICE = "01";
                     mytab.DESCRIZIONE = "Normale";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "TPO";
                     mytab.CODICE = "02";
                     mytab.DESCRIZIONE = "Aggiunta";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "TPO";
                     mytab.CODICE = "03";
                     mytab.DESCRIZIONE = "Ritiro da agente";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "TPO";
                     mytab.CODICE = "04";
                     mytab.DESCRIZIONE = "Conto deposito";
@@ -1675,77 +1680,92 @@ namespace FieldCustomer.General
                 }
                 if (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("VELLAVIA") >= 0)
                 {
+                    mytab = new TABELLE();
                     mytab.TIPO = "PAG";
                     mytab.CODICE = "001";
                     mytab.DESCRIZIONE = "Tassativo alla consegna";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "PAG";
                     mytab.CODICE = "002";
                     mytab.DESCRIZIONE = "Rimessa diretta";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "PAG";
                     mytab.CODICE = "003";
                     mytab.DESCRIZIONE = "Rimessa diretta 30 GG";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "PAG";
                     mytab.CODICE = "004";
                     mytab.DESCRIZIONE = "Ricevuta bancaria 30";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "PAG";
                     mytab.CODICE = "005";
                     mytab.DESCRIZIONE = "R.D.F.M";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "1";
                     mytab.DESCRIZIONE = "Lunedì";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "2";
                     mytab.DESCRIZIONE = "Martedì";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "3";
                     mytab.DESCRIZIONE = "Mercoledì";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "4";
                     mytab.DESCRIZIONE = "Giovedì";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "5";
                     mytab.DESCRIZIONE = "Venerdì";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "6";
                     mytab.DESCRIZIONE = "Sabato";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "CCC";
                     mytab.CODICE = "7";
                     mytab.DESCRIZIONE = "Domenica";
                     listamytabelle.Add(mytab);
 
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "MET";
                     mytab.CODICE = "001";
                     mytab.DESCRIZIONE = "Zona Pedonale";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "MET";
                     mytab.CODICE = "002";
                     mytab.DESCRIZIONE = "Traffico limitato";
                     listamytabelle.Add(mytab);
 
+                    mytab = new TABELLE();
                     mytab.TIPO = "MET";
                     mytab.CODICE = "003";
                     mytab.DESCRIZIONE = "Fascia oraria";
@@ -1834,7 +1854,7 @@ namespace FieldCustomer.General
                 listamyvetrina.Clear();
                 listamyvetrina = null;
             }
-            else if (snomefile == "SIACLI")
+            else if (snomefile == "SIACLI" || snomefile.ToUpper().Trim() == "ANAC")
             {
                 _database.ExecuteScalarAsync<int>("DELETE FROM AnagraficaClienti").Wait();
                 _database.InsertAllAsync(listamyclienti).Wait();
