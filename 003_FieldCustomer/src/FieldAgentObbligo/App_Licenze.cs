@@ -768,7 +768,7 @@ namespace FieldCustomer.General {
 
             sMessageTrasmission = "Errore";
 
-            if (snumeroord == "" && Test_Trasm() == false) return false;
+            if (snumeroord == "" && !wifi && Test_Trasm() == false) return false;
 
             if (wifi)
                 shost = App.MyApplication.MyParametry.Host_wifi;
@@ -984,7 +984,7 @@ namespace FieldCustomer.General {
         private static string f_str_file(string ssfile) {
             string sresult = ssfile;
             if (sresult.Length > 14) {
-                sresult = sresult.Substring(0, 5) + sresult.Substring(9, 4) + sresult.Substring(7, 2) + ssfile.Substring(5, 2) + ssfile.Substring(13, 10);
+                sresult = sresult.Substring(0, 5) + sresult.Substring(9, 4) + sresult.Substring(7, 2) + ssfile.Substring(5, 2) + ssfile.Substring(13, Math.Min(10, ssfile.Length - 13));
             }
             return sresult;
         }
