@@ -115,7 +115,7 @@ namespace FieldCustomer.Views
                }
             }
             System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
-            System.Diagnostics.Process.GetCurrentProcess().Close();
+            System.Diagnostics.Process.GetCurrentProcess().Kill();
         }
 
     }
