@@ -312,7 +312,7 @@ namespace FieldCustomer.General
                 drordini["NumeroOrdine"] = testata_cli.NumeroOrdine;
                 drordini["Data_Ordine"] = testata_cli.Data_Ordine;
                 drordini["Data_Consegna"] = testata_cli.Data_Consegna;
-                drordini["Data_Registrazione"] = Convert.ToDateTime(testata_cli.Data_Registrazione.ToString("dd/MM/yyyy HH:mm"));
+                drordini["Data_Registrazione"] = DateTime.ParseExact(testata_cli.Data_Registrazione.ToString("dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture), "dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 drordini["Codice_Terminale"] = testata_cli.Codice_Terminale;
                 drordini["Tipo_Documento"] = testata_cli.Tipo_Documento;
                 if (App.MyApplication.Cartaria)
