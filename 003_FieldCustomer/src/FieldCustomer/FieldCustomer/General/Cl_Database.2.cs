@@ -458,6 +458,9 @@ namespace FieldCustomer.General
                 LetturaAgente = true;
             }
 
+            if (App.MyApplication.Lorbedor_Lek && LetturaAgente == false)
+                App.MyApplication.MyParametry.LISTINO_BASE = "A";
+
             if (App.MyApplication.MARCHISPA)
                 App.MyApplication.MyParametry.LISTINO_BASE = "MA";
 
