@@ -622,7 +622,7 @@ namespace FieldCustomer.General
 
         public async void Aggiorna_Numeratore_Clienti(string sinum)
         {
-            await _database.ExecuteAsync("UPDATE NumeratoreAgenti SET valore = " + Convert.ToInt64(sinum));
+            await _database.ExecuteAsync("UPDATE NumeratoreAgenti SET valore = " + Convert.ToInt64(sinum) + " where Tipo <> 'ORD' ");
         }
 
         public async void Aggiorna_Numeratore(long inum)
