@@ -194,6 +194,7 @@ namespace FieldCustomer.Views
             if (mytimer == null)
             {
                 mytimer = new System.Timers.Timer(100);
+                mytimer.AutoReset = false;
                 mytimer.Elapsed += Mytimer_Elapsed;
             }
             mytimer.Enabled = true;
