@@ -74,7 +74,7 @@ namespace FieldCustomer.General
             {
                 try
                 {
-                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(38, 5));
+                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(App.MyApplication.Opera_Keys == true ? 48 : 38, 5));
                 }
                 catch
                 {
@@ -84,7 +84,7 @@ namespace FieldCustomer.General
             e = e + 5;
             try
             {
-                my_rec.sconto = Convert.ToDouble(ss.Substring(43, 5)) / 100;
+                my_rec.sconto = Convert.ToDouble(ss.Substring(App.MyApplication.Opera_Keys == true ? 53 : 43, 5)) / 100;
             }
             catch
             {
@@ -175,7 +175,7 @@ namespace FieldCustomer.General
             }
             e = e + 5;
 
-            my_rec.FlagTiposco = ss.Substring(78, 1);
+            my_rec.FlagTiposco = ss.Substring(App.MyApplication.Opera_Keys == true ? 88 : 78, 1);
             my_rec.Ok = "";
             if (App.MyApplication.Zalterel == true)
             {
@@ -198,7 +198,6 @@ namespace FieldCustomer.General
             my_rec.Flag7 = "";
             my_rec.Flag8 = "";
             my_rec.Descrizionegruppo = "";
-            my_rec.Sottolinea = "";
             my_rec.qtaord = 0;
             my_rec.qtaordkg = 0;
 
