@@ -271,13 +271,13 @@ namespace FieldCustomer.General
       cliente.DataAcquisto2 = DateTime.MinValue;
       cliente.DataAcquisto3 = DateTime.MinValue;
       cliente.DataAcquisto4 = DateTime.MinValue;
-      cliente.DataAcquisto     = (dtrow["Data01"] == null) ? DateTime.MinValue :
+      cliente.DataAcquisto     = (dtrow["Data01"] == DBNull.Value) ? DateTime.MinValue :
       ((dtrow["Data01"].ToString() == "00/00/0000" ) ? DateTime.MinValue : Convert.ToDateTime(dtrow["Data01"].ToString())); 
-      cliente.DataAcquisto2    = (dtrow["Data02"] == null) ? DateTime.MinValue : 
+      cliente.DataAcquisto2    = (dtrow["Data02"] == DBNull.Value) ? DateTime.MinValue : 
       (  (dtrow["Data02"].ToString() == "00/00/0000") ? DateTime.MinValue : Convert.ToDateTime(dtrow["Data02"].ToString()));
-      cliente.DataAcquisto3    = (dtrow["Data03"] == null) ? DateTime.MinValue : 
+      cliente.DataAcquisto3    = (dtrow["Data03"] == DBNull.Value) ? DateTime.MinValue : 
       ((dtrow["Data03"].ToString() == "00/00/0000") ? DateTime.MinValue : Convert.ToDateTime(dtrow["Data03"].ToString()));
-      cliente.DataAcquisto4    = (dtrow["Data04"] == null) ? DateTime.MinValue :
+      cliente.DataAcquisto4    = (dtrow["Data04"] == DBNull.Value) ? DateTime.MinValue :
        ((dtrow["Data04"].ToString() == "00/00/0000") ? DateTime.MinValue : Convert.ToDateTime(dtrow["Data04"].ToString()));
       cliente.Costo1 = 0;
       cliente.Costo2 = 0;
@@ -345,7 +345,7 @@ namespace FieldCustomer.General
             cliente.QtaVenduta2 = 0;
           }
           cliente.ScontoP2 = (dtrow["PE2129"] == DBNull.Value) ? 0 : Convert.ToDouble(dtrow["PE2129"].ToString().Trim());
-          cliente.ScontoP22 = (dtrow["PE2129"] == DBNull.Value) ? 0 : Convert.ToDouble(dtrow["PE2129"].ToString().Trim());
+          cliente.ScontoP22 = (dtrow["PE2229"] == DBNull.Value) ? 0 : Convert.ToDouble(dtrow["PE2229"].ToString().Trim());
           cliente.Listino2 = (dtrow["CDL229"] == DBNull.Value) ? "" : dtrow["CDL229"].ToString().Trim();
           cliente.InPromo2 = (dtrow["CDO229"] == DBNull.Value) ? "" : dtrow["CDO229"].ToString().Trim();
         }
