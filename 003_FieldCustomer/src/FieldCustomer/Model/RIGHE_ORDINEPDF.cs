@@ -6,9 +6,8 @@ namespace FieldCustomer.General
     public class RIGHE_ORDINEPDF
     {
 
-        [PrimaryKey]
         public int NumeroOrdine { get; set; }
-        [PrimaryKey, AutoIncrement]
+        [PrimaryKey]
         public string NumeroRiga { get; set; }
         public string Codice_Articolo_ordine { get; set; }
         public string Descrizione_Articolo_ordine { get; set; }
