@@ -459,17 +459,17 @@ namespace FieldCustomer.ViewModels
                         else
                             art.PrNetto = art.PrezzoApplicato - art.ScontoP1Applicato;
                         if (App.MyApplication.MyParametry.TIPOSCONTO2 == "P")
-                            art.PrNetto = art.PrezzoApplicato - art.PrezzoApplicato * art.ScontoP2Applicato / 100;
+                            art.PrNetto = art.PrNetto - art.PrNetto * art.ScontoP2Applicato / 100;
                         else
-                            art.PrNetto = art.PrezzoApplicato - art.ScontoP2Applicato;
+                            art.PrNetto = art.PrNetto - art.ScontoP2Applicato;
                         if (App.MyApplication.MyParametry.TIPOSCONTO3 == "P")
-                            art.PrNetto = art.PrezzoApplicato - art.PrezzoApplicato * art.ScontoP3Applicato / 100;
+                            art.PrNetto = art.PrNetto - art.PrNetto * art.ScontoP3Applicato / 100;
                         else
-                            art.PrNetto = art.PrezzoApplicato - art.ScontoP3Applicato;
+                            art.PrNetto = art.PrNetto - art.ScontoP3Applicato;
                         if (App.MyApplication.MyParametry.TIPOSCONTO4 == "P")
-                            art.PrNetto = art.PrezzoApplicato - art.PrezzoApplicato * art.ScontoP4Applicato / 100;
+                            art.PrNetto = art.PrNetto - art.PrNetto * art.ScontoP4Applicato / 100;
                         else
-                            art.PrNetto = art.PrezzoApplicato - art.ScontoP4Applicato;
+                            art.PrNetto = art.PrNetto - art.ScontoP4Applicato;
                         if (art.QxP > 0)
                             art.PrNetto = art.QxP;
                         if (art.UVOrdinata == "C")
@@ -755,13 +755,13 @@ namespace FieldCustomer.ViewModels
             child.segnomeno = master.segnomeno;
             child.MinORd = master.MinORd;
             child.UM = master.UM;
-            child.Tipo_Sconto1 = master.Codice;
-            child.Tipo_Sconto2 = master.Codice;
-            child.Tipo_Sconto3 = master.Codice;
-            child.Tipo_Sconto4 = master.Codice;
-            child.PREZZIIW = master.Codice;
-            child.Escludi_Sconto_Quantita = master.Codice;
-            child.Escludi_Sconto_Logistico = master.Codice;
+            child.Tipo_Sconto1 = master.Tipo_Sconto1;
+            child.Tipo_Sconto2 = master.Tipo_Sconto2;
+            child.Tipo_Sconto3 = master.Tipo_Sconto3;
+            child.Tipo_Sconto4 = master.Tipo_Sconto4;
+            child.PREZZIIW = master.PREZZIIW;
+            child.Escludi_Sconto_Quantita = master.Escludi_Sconto_Quantita;
+            child.Escludi_Sconto_Logistico = master.Escludi_Sconto_Logistico;
             child.Totale_Pallet = master.Totale_Pallet;
             child.Tot_Peso = master.Tot_Peso;
             child.margine_minimo = master.margine_minimo;
@@ -818,19 +818,19 @@ namespace FieldCustomer.ViewModels
             child.PUNTEGGIOFIOCCO = master.PUNTEGGIOFIOCCO;
             child.Tipo_Canvass_Ord = master.Tipo_Canvass_Ord;
             child.PRMINIMO_ORD = master.PRMINIMO_ORD;
-            child.LisSto = master.Codice;
-            child.LisSto2 = master.Codice;
-            child.LisSto3 = master.Codice;
-            child.LisSto4 = master.Codice;
+            child.LisSto = master.LisSto;
+            child.LisSto2 = master.LisSto2;
+            child.LisSto3 = master.LisSto3;
+            child.LisSto4 = master.LisSto4;
             child.PREZZO_MINIMO_PRENOT = master.PREZZO_MINIMO_PRENOT;
             child.Maggiorazione = master.Maggiorazione;
             child.Maggiorazione_ordine = master.Maggiorazione_ordine;
-            child.Formato_ordine = master.Codice;
+            child.Formato_ordine = master.Formato_ordine;
             child.Venduto_ev = master.Venduto_ev;
             child.TotAccisa = master.TotAccisa;
-            child.NOVENDIBILE = master.Codice;
-            child.Flag_Canvass_Bloc = master.Codice;
-            child.Visionata = master.Codice;
+            child.NOVENDIBILE = master.NOVENDIBILE;
+            child.Flag_Canvass_Bloc = master.Flag_Canvass_Bloc;
+            child.Visionata = master.Visionata;
             child.iriga = master.iriga;
             child.MaggiorazioneSto1 = master.MaggiorazioneSto1;
             child.MaggiorazioneSto2 = master.MaggiorazioneSto2;
@@ -910,7 +910,7 @@ namespace FieldCustomer.ViewModels
         }
         void UpdateSelectedTextMacro()
         {
-            MacroLisSearchTextMacro = searchText;
+            MacroLisSearchTextMacro = searchTextMacro;
 
             switch (selectedIndex)
 			{
@@ -922,9 +922,9 @@ namespace FieldCustomer.ViewModels
                     break;
                 case 2:
                     if (App.MyApplication.Type_Canvass == 100)
-                        CanvassListSearchText = searchTextMacro;
+                        CanvassListSearchTextMacro = searchTextMacro;
                     else
-                        promoListSearchTextMacro = searchTextMacro;
+                        PromoListSearchTextMacro = searchTextMacro;
                     break;
 				case 3:
 					UpcomingListSearchTextMacro = searchTextMacro;
