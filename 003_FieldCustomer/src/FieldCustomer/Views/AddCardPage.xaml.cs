@@ -137,7 +137,10 @@ namespace FieldCustomer.Views
             if (r.IndexOf("ERROR") >= 0)
             {
                 Show_Wait(false);
-                Navigation.PushAsync(new PaymentTransactionFailed());
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Navigation.PushAsync(new PaymentTransactionFailed());
+                });
                 return;
             }
 
@@ -175,7 +178,12 @@ namespace FieldCustomer.Views
             }
             catch
             {
-                App.myDB.Empty_Temp();
+                Show_Wait(false);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Message_Popup("Pagamento eseguito, ma l'ordine non è stato registrato o trasmesso. Riprovare la trasmissione.");
+                });
+                return;
             }
 
            
