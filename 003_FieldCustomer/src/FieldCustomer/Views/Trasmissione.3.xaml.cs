@@ -191,7 +191,9 @@ namespace FieldCustomer.Views
             {
                 await DisplayAlert("ERRORE#", ex.ToString(), "Cancel");
 
-                throw;
+                progressbar.Progress = 0;
+                grdimportazione.IsVisible = true;
+                progressbar.IsVisible = false;
             }
 
 
@@ -339,7 +341,11 @@ namespace FieldCustomer.Views
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert(senddata[0].ToString(), senddata[1].ToString(), senddata[2].ToString());
-                        break;
+                        progressbar.Progress = 0;
+                        btncatalogo.IsEnabled = fbtncatalogtoenabled;
+                        progressbar.IsVisible = false;
+                        GlobalSettings.fAinserimentoDBVendu = false;
+                        return;
                     }
 
                 }
