@@ -179,7 +179,7 @@ namespace FieldCustomer.Views
                     Apdate_Stand_by(false);
                 }
             }
-            SetState((int)Sender, Syncfusion.XForms.ProgressBar.StepStatus.Completed).Wait();
+            if ((int)Sender >= 0) SetState((int)Sender, Syncfusion.XForms.ProgressBar.StepStatus.Completed).Wait();
 
         }
         void StartTrasmission_Catalogo()
@@ -202,7 +202,7 @@ namespace FieldCustomer.Views
             Int32 icIndice = 0;
 
             Apdate_Stand_by(true);
-            if (ftp.IsAuthenticated == false)
+            if (ftp == null || ftp.IsAuthenticated == false)
             {
                 SetTextLog("Impossibile connettersi al server\n", false).Wait();
             }
