@@ -1431,6 +1431,7 @@ namespace FieldCustomer.General
             }
             catch
             {
+                throw;
             }
             try
             {
@@ -1438,6 +1439,7 @@ namespace FieldCustomer.General
             }
             catch
             {
+                throw;
             }
             if (App.MyApplication.Opera_Keys)
             {
@@ -1447,6 +1449,7 @@ namespace FieldCustomer.General
                 }
                 catch
                 {
+                    throw;
                 }
             }
             if (App.MyApplication.Rossetto)
@@ -1528,6 +1531,7 @@ namespace FieldCustomer.General
                     }
                     var contaRecord = myrsordini1.Count;
                     var conta2 = 0;
+                    EXPORT_ORDINI myRowPrec = null;
 
                     if (myrsordini1.Count > 0 && outFile1 != null && outFile2 != null)
                     {
@@ -1536,24 +1540,24 @@ namespace FieldCustomer.General
                             conta2++;
                             if (mynumordprec != myRow.NumeroOrdine.ToString().Trim())
                             {
-                                if (mynumordprec != "" && myRow.Differito != "S" && App.MyApplication.SpeseSpedizione > 0 && App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA != "" && App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA != null)
+                                if (mynumordprec != "" && myRowPrec != null && myRowPrec.Differito != "S" && App.MyApplication.SpeseSpedizione > 0 && App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA != "" && App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA != null)
                                 {
-                                    myRow.Prezzo_Unitario_ordine = App.MyApplication.SpeseSpedizione;
-                                    myRow.Codice_Articolo_ordine = App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA;
-                                    myRow.Quantita_ordine = 1;
-                                    myRow.Quantita_Omaggio_ordine = 0;
-                                    myRow.scontoP1_ordine = 0;
-                                    myRow.scontoP2_ordine = 0;
-                                    myRow.scontoP3_ordine = 0;
-                                    myRow.scontoP4_ordine = 0;
-                                    myRow.scontoP5_ordine = 0;
-                                    myRow.scontoP6_ordine = 0;
-                                    myRow.PrezzoListino = 0;
-                                    myRow.ScontoListino1 = 0;
-                                    myRow.ScontoListino2 = 0;
-                                    myRow.ScontoListino3 = 0;
-                                    myRow.ScontoListino4 = 0;
-                                    Lastringa = Scrivi_riga(myRow, ref miastringa1, false, App.MyApplication.Zalterel || App.MyApplication.Opera_Keys, primariga, ref miastringa, i, conta);
+                                    myRowPrec.Prezzo_Unitario_ordine = App.MyApplication.SpeseSpedizione;
+                                    myRowPrec.Codice_Articolo_ordine = App.MyApplication.MyParametryCustomer.CODICESPESECONSEGNA;
+                                    myRowPrec.Quantita_ordine = 1;
+                                    myRowPrec.Quantita_Omaggio_ordine = 0;
+                                    myRowPrec.scontoP1_ordine = 0;
+                                    myRowPrec.scontoP2_ordine = 0;
+                                    myRowPrec.scontoP3_ordine = 0;
+                                    myRowPrec.scontoP4_ordine = 0;
+                                    myRowPrec.scontoP5_ordine = 0;
+                                    myRowPrec.scontoP6_ordine = 0;
+                                    myRowPrec.PrezzoListino = 0;
+                                    myRowPrec.ScontoListino1 = 0;
+                                    myRowPrec.ScontoListino2 = 0;
+                                    myRowPrec.ScontoListino3 = 0;
+                                    myRowPrec.ScontoListino4 = 0;
+                                    Lastringa = Scrivi_riga(myRowPrec, ref miastringa1, false, App.MyApplication.Zalterel || App.MyApplication.Opera_Keys, primariga, ref miastringa, i, conta);
                                     if (Lastringa != "")
                                     {
                                         outFile1.WriteLine(Lastringa);
@@ -1809,6 +1813,7 @@ namespace FieldCustomer.General
                                 }
                             }
                             mynumordprec = myRow.NumeroOrdine.ToString().Trim();
+                            myRowPrec = myRow;
                             if (App.MyApplication.Cartaria)
                             {
                                 App.myDB.Esegui_Query("delete from Testata_Ordine_Sto where numeroordine=" + mynumordprec + " AND data_ordine like '%" + myRow.Data_Ordine.ToString("yyyy-MM-dd") + "%'");
@@ -1870,6 +1875,7 @@ namespace FieldCustomer.General
                             }
                             catch
                             {
+                                throw;
                             }
                             try
                             {
@@ -1877,6 +1883,7 @@ namespace FieldCustomer.General
                             }
                             catch
                             {
+                                throw;
                             }
                             if (App.MyApplication.Opera_Keys)
                             {
