@@ -95,6 +95,7 @@ namespace FieldCustomer.General
                 gg = ss.Substring(32, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(32, 2));
                 mm = ss.Substring(34, 2).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(34, 2));
                 yy = ss.Substring(36, 4).Trim() == "" ? 0 : Convert.ToInt32(ss.Substring(36, 4));
+                x.DataAcquisto = new DateTime(yy, mm, gg);
             }
             else if (App.MyApplication.Galtedex == true)
             {
