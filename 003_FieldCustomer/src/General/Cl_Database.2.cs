@@ -92,7 +92,7 @@ namespace FieldCustomer.General
             {
                 try
                 {
-                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(58, 5));
+                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(App.MyApplication.Opera_Keys ? 68 : 58, 5));
                 }
                 catch { }
             }
