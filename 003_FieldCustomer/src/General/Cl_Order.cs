@@ -114,8 +114,9 @@ namespace FieldCustomer.General
             int i = 1;
             foreach(TEMP_Righe_Ordini r in App.MyApplication.MyOrder.MyDetailOrderTemp)
             {
-                f_insert_iva(mytes, r.IVA.ToString(), r.Totale_Riga , i, (decimal)r.IVA, r.IVA.ToString() );
-                i++;
+                string siva = r.IVA.ToString();
+                int slot = siva == mytes.CIVA1 ? 1 : siva == mytes.CIVA2 ? 2 : siva == mytes.CIVA3 ? 3 : siva == mytes.CIVA4 ? 4 : siva == mytes.CIVA5 ? 5 : i++;
+                f_insert_iva(mytes, siva, r.Totale_Riga , slot, (decimal)r.IVA, siva );
             }
         }
         private void f_ReadFromStoTes(TEMP_Testata_Ordine newtesord , Testata_Ordine_Sto mytesord)
@@ -1007,11 +1008,11 @@ namespace FieldCustomer.General
             newtesord.NOTA = mytesord.Nota;
             newtesord.NumeroOrdine = NumeroOrdine;
             newtesord.Omaggiborsellino = mytesord.Omaggiborsellino;
+            newtesord.ProgCanvass = mytesord.ProgCanvassArticolo;
             newtesord.IDCanvass = mytesord.IDCanvass_ordine;
             newtesord.ProgCanvass = mytesord.ProgCanvass_ordine;
             newtesord.Prezzo_consigliato = mytesord.Prezzo_Consigliato;
             newtesord.PrMinimoOrdine = mytesord.Prminimo;
-            newtesord.ProgCanvass = mytesord.ProgCanvassArticolo;
             newtesord.Provvigione = mytesord.Provvigione;
             newtesord.Punteggio_Fiocco = mytesord.PUNTEGGIOFIOCCO;
             newtesord.QtaMinimaCanvass = Convert.ToInt32(mytesord.qtaminima_canvass);
@@ -1359,12 +1360,14 @@ namespace FieldCustomer.General
         {
             foreach (TEMP_Righe_Ordini ittemp in MyDetailOrderTemp)
             {
-                if (App.MyApplication.List_Tuttiprodotti.FirstOrDefault(ee => ee.Codice == ittemp.Codice_Articolo_ordine) != null)
+                QUERY_RICERCA_PRODOTTI itt = App.MyApplication.List_Tuttiprodotti.FirstOrDefault(ee => ee.Codice == ittemp.Codice_Articolo_ordine);
+                if (itt != null)
                 {
                     ittemp.Quantita_Omaggio_ordine = 0;
                     ittemp.Quantita_ordine = 0;
                     ittemp.TotCauzioni = 0;
                     ittemp.Totale_Riga = 0;
+                    f_UpdateItemOrd(itt, ittemp);
                 }
             }
             App.MyApplication.MyOrder.MyDetailOrderTemp.Clear();
