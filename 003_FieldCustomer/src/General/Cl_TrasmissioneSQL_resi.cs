@@ -74,13 +74,13 @@ namespace FieldCustomer.General
                         {
                             App.myDB._database.ExecuteScalarAsync<int>("insert into Testata_Ordine_Sto select * from Testata_Ordine where  trasmetti <>'N'  AND BLOCCATO <>'X' AND (NOTA_ORDINE_PADRE='' or NOTA_ORDINE_PADRE is null)").Wait();
                         }
-                        catch {}
+                        catch { continue; }
 
                         try
                         {
                             App.myDB._database.ExecuteScalarAsync<int>("insert into Righe_Ordini_Sto select * from Righe_Ordini where  NumeroOrdine in ( select NumeroOrdine from Testata_Ordine where trasmetti <>'N'  AND BLOCCATO <>'X' AND (NOTA_ORDINE_PADRE='' or NOTA_ORDINE_PADRE is null))").Wait();
                         }
-                        catch { }
+                        catch { continue; }
 
                         try
                         {
