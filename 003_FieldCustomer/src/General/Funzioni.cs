@@ -252,7 +252,7 @@ namespace FieldCustomer.General
                 tot = tot - (tot * item_articolo.ScontoP5Applicato / 100);
             }
             tot = tot - (tot * item_articolo.Scontoborsellino / 100);
-            if (App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.IW != "")
+            if (App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.IW != "1")
             {
                 if (item_articolo.Tipo_Sconto6 == "P")
                 {
