@@ -49,9 +49,24 @@ namespace FieldCustomer.General
             {
                 risposta.EnsureSuccessStatusCode();
                 DataSet ds = new DataSet();
-                ds.ReadXml(new StringReader(risposta.Content.ReadAsStringAsync().Result), XmlReadMode.ReadSchema);
+                string xml = risposta.Content.ReadAsStringAsync().Result;
+                ds.ReadXmlSchema(new StringReader(xml));
+                VerificaTipiColonne(ds);
+                ds.ReadXml(new StringReader(xml), XmlReadMode.IgnoreSchema);
                 return ds;
             }
+        }
+
+        private static void VerificaTipiColonne(DataSet ds)
+        {
+            foreach (DataTable tabella in ds.Tables)
+                foreach (DataColumn colonna in tabella.Columns)
+                {
+                    Type t = colonna.DataType;
+                    if (!(t.IsPrimitive || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime)
+                        || t == typeof(DateTimeOffset) || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(byte[])))
+                        throw new InvalidDataException("Tipo di colonna non consentito: " + t.FullName);
+                }
         }
 
         public bool ReadFileFromServer(Uri fileUri, string fileName, string localDir)
