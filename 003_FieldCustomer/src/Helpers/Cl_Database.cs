@@ -7,7 +7,7 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {
-        public async void AggiornaINumeroOrdinatore(long inum)
+        public void AggiornaINumeroOrdinatore(long inum)
         {
             try
             {
@@ -16,9 +16,10 @@ namespace FieldCustomer.General
             catch (Exception ex)
             {
                 String a = ex.Message;
+                throw;
             }
         }
-        public async void Aggiorna_REcord(string squery)
+        public void Aggiorna_REcord(string squery)
         {
             try
             {
@@ -27,6 +28,7 @@ namespace FieldCustomer.General
             catch (Exception ex)
             {
                 String a = ex.Message;
+                throw;
             }
         }
     }
