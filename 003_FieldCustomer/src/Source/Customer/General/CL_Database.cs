@@ -88,10 +88,10 @@ namespace FieldCustomer.General
                 " B.OMAGGIQ AS OmaggiQSPECIALE_RICERCA , B.OMAGGIV AS OmaggiVSPECIALE_RICERCA, " +
 
                 "  C.CODICE as CODICE_LIS_RIF, C.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF, C.PREZZO as PREZZORIFERIMENTO_RICERCA, C.Flagscontomerce as FlagscontomerceRIFERIMENTO_RICERCA, C.SCONTOP1 as SCONTOP1RIFERIMENTO_RICERCA, C.SCONTOP2 as SCONTOP2RIFERIMENTO_RICERCA, C.SCONTOP3 as SCONTOP3RIFERIMENTO_RICERCA, C.SCONTOP4 as SCONTOP4RIFERIMENTO_RICERCA, " +
-                " B.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , B.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, " +
+                " C.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , C.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, " +
 
                 "  BA.CODICE as CODICE_LIS_RIF_BA, BA.Flagscontomerce as FlagscontomerceRIFERIMENTO_BA ,BA.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF_BA, BA.PREZZO as PREZZORIFERIMENTO_BA, BA.SCONTOP1 as SCONTOP1RIFERIMENTO_BA, BA.SCONTOP2 as SCONTOP2RIFERIMENTO_BA, BA.SCONTOP3 as SCONTOP3RIFERIMENTO_BA, BA.SCONTOP4 as SCONTOP4RIFERIMENTO_BA, " +
-                " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , B.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, " +
+                " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , BA.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, " +
                 "    TEMP_Righe_Ordini.Codice_Articolo_ordine,TEMP_Righe_Ordini.Quantita_ordine, TEMP_Righe_Ordini.QxC_ordine, TEMP_Righe_Ordini.UV_ordine,TEMP_Righe_Ordini.Prezzo_Unitario_ordine, TEMP_Righe_Ordini.Quantita_Omaggio_ordine , TEMP_Righe_Ordini.scontoP1_ordine , TEMP_Righe_Ordini.scontoP2_ordine, TEMP_Righe_Ordini.scontoP3_ordine, TEMP_Righe_Ordini.scontoP4_ordine, TEMP_Righe_Ordini.scontoP5_ordine  , TEMP_Righe_Ordini.flagprovvigione1_ordine , TEMP_Righe_Ordini.Nota  " +
                 "  , TEMP_Righe_Ordini.IDCanvass, " +
 
@@ -208,10 +208,10 @@ namespace FieldCustomer.General
                 " B.OMAGGIQ AS OmaggiQSPECIALE_RICERCA , B.OMAGGIV AS OmaggiVSPECIALE_RICERCA, " +
 
                 "  C.CODICE as CODICE_LIS_RIF, C.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF, C.PREZZO as PREZZORIFERIMENTO_RICERCA, C.Flagscontomerce as FlagscontomerceRIFERIMENTO_RICERCA, C.SCONTOP1 as SCONTOP1RIFERIMENTO_RICERCA, C.SCONTOP2 as SCONTOP2RIFERIMENTO_RICERCA, C.SCONTOP3 as SCONTOP3RIFERIMENTO_RICERCA, C.SCONTOP4 as SCONTOP4RIFERIMENTO_RICERCA, " +
-                " B.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , B.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, " +
+                " C.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , C.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, " +
 
                 "  BA.CODICE as CODICE_LIS_RIF_BA, BA.Flagscontomerce as FlagscontomerceRIFERIMENTO_BA ,BA.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF_BA, BA.PREZZO as PREZZORIFERIMENTO_BA, BA.SCONTOP1 as SCONTOP1RIFERIMENTO_BA, BA.SCONTOP2 as SCONTOP2RIFERIMENTO_BA, BA.SCONTOP3 as SCONTOP3RIFERIMENTO_BA, BA.SCONTOP4 as SCONTOP4RIFERIMENTO_BA, " +
-                " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , B.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, " +
+                " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , BA.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, " +
 				"    TEMP_Righe_Ordini.Codice_Articolo_ordine,TEMP_Righe_Ordini.Quantita_ordine, TEMP_Righe_Ordini.QxC_ordine, TEMP_Righe_Ordini.UV_ordine,TEMP_Righe_Ordini.Prezzo_Unitario_ordine, TEMP_Righe_Ordini.Quantita_Omaggio_ordine , TEMP_Righe_Ordini.scontoP1_ordine , TEMP_Righe_Ordini.scontoP2_ordine, TEMP_Righe_Ordini.scontoP3_ordine, TEMP_Righe_Ordini.scontoP4_ordine, TEMP_Righe_Ordini.scontoP5_ordine  , TEMP_Righe_Ordini.flagprovvigione1_ordine , TEMP_Righe_Ordini.Nota  " +
                 "  , TEMP_Righe_Ordini.IDCanvass, " +
 
@@ -307,7 +307,7 @@ namespace FieldCustomer.General
                     App.MyApplication.MyParametry.SCONTO_BASE,
                     mycustomer.MyCustomerDestination.CodiceSconto,
                     App.MyApplication.MyParametry.SCONTO_BASE,
-                    App.MyApplication.MyParametry.Filiale_Agente
+                    App.MyApplication.MyParametry.AGENTE
                 };
 
 
