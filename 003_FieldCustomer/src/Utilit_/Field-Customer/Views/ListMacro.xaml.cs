@@ -26,7 +26,7 @@ namespace FieldCustomer.Views
         {
             MyMacroList.DataSource.DisplayItems.IndexOf((MyMacroList.SelectedItem));
             MyMacroList.SelectedItems.Clear();
-            MyMacroList.IsVisible = false;
+            MyMacroList.IsVisible = true;
         }
 
         protected override void OnSizeAllocated(double width, double height)
