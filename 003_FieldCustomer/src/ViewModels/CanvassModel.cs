@@ -86,7 +86,7 @@ namespace FieldCustomer.ViewModels
                 golden_unit_ven = 1;
                 golden_qta_ord = itc.QtaOrdinata;
                 golden_qta_ord = F_qta_in_standard(itc.QtaOrdinata, itc.UnitaDefault, itc.UVOrdinata,(int) itc.QxcC);
-                if (itc.QtaOrdinata * golden_unit_ven < itc.QtaMinCanvass && itc.QtaMinCanvass > 0 && itc.Codice != ""
+                if (golden_qta_ord * golden_unit_ven < itc.QtaMinCanvass && itc.QtaMinCanvass > 0 && itc.Codice != ""
                     && (itc.QtaOrdinata > 0 || (itc.QtaOrdinata == 0 && sFisse != "N")))
                 {
                     f_return = false;
@@ -107,11 +107,11 @@ namespace FieldCustomer.ViewModels
                     iqtatuttiAMinimi = iqtatuttiAMinimi + golden_qta_ord;
                 }
 
-                if( (App.MyApplication.Raltadex && sFisse=="F" ) && golden_qta_ord > 0 && (minimoOmaggioNome!=iqta))
-                {
-                    f_return = false;
-                    break;
-                }
+            }
+
+            if( (App.MyApplication.Raltadex && sFisse=="F" ) && iqta > 0 && (minimoOmaggioNome!=iqta))
+            {
+                f_return = false;
             }
 
             if (iqta == 0 && CVM.Soglia > 0)
@@ -365,11 +365,11 @@ namespace FieldCustomer.ViewModels
                     iqtatuttiAMinimi = iqtatuttiAMinimi + golden_qta_ord;
                 }
 
-                if ((App.MyApplication.Raltadex && sFisse == "F") && golden_qta_ord > 0 && (minimoOmaggioNome != iqta))
-                {
-                    f_return = false;
-                    break;
-                }
+            }
+
+            if ((App.MyApplication.Raltadex && sFisse == "F") && iqta > 0 && (minimoOmaggioNome != iqta))
+            {
+                f_return = false;
             }
 
             if (iqta == 0 && CVM.Soglia > 0)
