@@ -148,7 +148,7 @@ namespace FieldCustomer.Views
 
         async void ListView_SelectionChanging(object sender, Syncfusion.ListView.XForms.ItemSelectionChangingEventArgs e)
         {
-            Refresh_Confirm_Button(true);
+            Verifica_Canvass_Raggiunto();
         }
 
         void Refresh_Confirm_Button(bool ok)
