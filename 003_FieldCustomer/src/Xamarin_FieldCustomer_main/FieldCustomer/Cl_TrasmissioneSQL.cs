@@ -189,7 +189,8 @@ namespace FieldCustomer.General
 
                 my_old_rec.Listino4 = my_old_rec.Listino3;
                 my_old_rec.Listino3 = my_old_rec.Listino2;
-                my_old_rec.Listino2 = my_old_rec.Listino3;
+                my_old_rec.Listino2 = my_old_rec.Listino;
+                my_old_rec.Listino = my_rec_cli.Listino;
 
                 my_old_rec.Costo4 = my_old_rec.Costo3;
                 my_old_rec.Costo3 = my_old_rec.Costo2;
