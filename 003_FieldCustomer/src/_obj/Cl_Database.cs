@@ -206,6 +206,7 @@ namespace FieldCustomer.General
             System.Threading.Tasks.Task rowDetailEdited = null;
 
             rowDetailEdited = _database.InsertAllAsync(App.MyApplication.MyOrder.MyDetailOrder, true);
+            rowDetailEdited.Wait();
 
 
 
