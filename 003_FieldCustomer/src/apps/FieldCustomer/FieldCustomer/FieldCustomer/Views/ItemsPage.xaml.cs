@@ -107,13 +107,16 @@ namespace FieldCustomer.Views
              == "1")
             {
 				var sqliteFilenames = Directory.GetFiles(MainPage.ConfigFolder, "*.db");
+				bool hasHeadersFile = false;
 				foreach (String aSqliteFilename in sqliteFilenames)
 				{
 					if (aSqliteFilename.Contains("HEADERS_" + item.IdGruppo))
-						nav.PushModalAsync(new PdfViewerControl(new MemoryStream(MainPage.systemConfigStore.FindGlobalFile(("TchichePDF_" + item.Id + ".pdf"))), "Tchiche", MainPage.identityToken, MainPage.configLoader.rsaDec, item, MainPage.configStore.FindHeaderColors(item.IdGruppo), noImageString));
-					else
-						nav.PushModalAsync(new PdfViewerControl(new MemoryStream(MainPage.systemConfigStore.FindGlobalFile((item.Id + ".pdf"))), "Tchiche", MainPage.identityToken, MainPage.configLoader.rsaDec, item, MainPage.configStore.FindHeaderColors(item.IdGruppo), noImageString));
+						hasHeadersFile = true;
 				}
+				if (hasHeadersFile)
+					nav.PushModalAsync(new PdfViewerControl(new MemoryStream(MainPage.systemConfigStore.FindGlobalFile(("TchichePDF_" + item.Id + ".pdf"))), "Tchiche", MainPage.identityToken, MainPage.configLoader.rsaDec, item, MainPage.configStore.FindHeaderColors(item.IdGruppo), noImageString));
+				else
+					nav.PushModalAsync(new PdfViewerControl(new MemoryStream(MainPage.systemConfigStore.FindGlobalFile((item.Id + ".pdf"))), "Tchiche", MainPage.identityToken, MainPage.configLoader.rsaDec, item, MainPage.configStore.FindHeaderColors(item.IdGruppo), noImageString));
 			}
 			else
             {
@@ -245,7 +248,10 @@ namespace FieldCustomer.Views
             {
                 this.Title.GetType().GetProperty("Name").SetValue(Title, "TitleMacro");
                 nameBtn = (String)senderbutton.GetType().GetProperty("Text").GetValue(senderbutton);
-                Label lb = (Label)TitleView.GetType().GetProperty("Children").GetValue(TitleView);
+                Label lb = null;
+                foreach (var child in (System.Collections.IEnumerable)TitleView.GetType().GetProperty("Children").GetValue(TitleView))
+                    if (lb == null && child is Label)
+                        lb = (Label)child;
                 lb.GetType().GetProperty("Text").SetValue(lb, nameBtn);
                 imgGreyNameNormal = "sfButton" + nameBtn + ".png";
                 imgColoredName = "sfButton" + nameBtn + "2.png";
