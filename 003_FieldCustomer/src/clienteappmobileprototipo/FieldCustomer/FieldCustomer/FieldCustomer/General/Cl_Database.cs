@@ -293,7 +293,7 @@ namespace FieldCustomer.General
                   { cc = "update parametri set Tipo_Nota=1"; }
                   else
                   {
-                      if (ss.IndexOf("2") >= 0)
+                      if (ss.IndexOf("2") >= 0 && ss.IndexOf("3") < 0)
                       { cc = "update parametri set Tipo_Nota=2"; }
                       else
                       {
@@ -772,7 +772,7 @@ namespace FieldCustomer.General
           else
                     if (ss.ToUpper().IndexOf("NUMERO_RESO_MAG") >= 0)
           { try
-              { NumDoc = ss.Substring(ss.ToUpper().IndexOf("NUMERO_RESO_MAG") + 19, ss.Length - ss.ToUpper().IndexOf("NUMERO_RESO_MAG") - 19);
+              { NumDoc = ss.Substring(ss.ToUpper().IndexOf("NUMERO_RESO_MAG") + 15, ss.Length - ss.ToUpper().IndexOf("NUMERO_RESO_MAG") - 15);
                   NumDoc = NumDoc.Replace("=", "").Trim();
               }
               catch
