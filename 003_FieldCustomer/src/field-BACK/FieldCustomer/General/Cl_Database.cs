@@ -181,7 +181,7 @@ namespace FieldCustomer.General
                 Dati.Canale = SafeTrim(ss.Substring(pos, 4)).Trim();
                 pos = pos + 4;
                 Dati.PagaCauzioni = "S";
-                if (ss.Substring(201, 1).Trim() == "9" || ss.Substring(201, 1).Trim() == "N" || ss.Substring(201, 1).Trim() == " ")
+                if (ss.Substring(201, 1).Trim() == "9" || ss.Substring(201, 1).Trim() == "N" || ss.Substring(201, 1).Trim() == "")
                     Dati.PagaCauzioni = "N";
                 if (App.MyApplication.MARCHISPA == true)
                 {
@@ -786,7 +786,7 @@ namespace FieldCustomer.General
             {
                 try
                 {
-                    Dati.MARGINE_MEDIO = Convert.ToDouble(ss.ToString().Substring(1227, 5).Trim()) / 100;
+                    Dati.MARGINE_MEDIO = Convert.ToDouble(ss.ToString().Substring(1227, 5).Trim().TrimEnd('-')) / 100;
                     if (ss.Substring(1231, 1) == "-")
                         Dati.MARGINE_MEDIO = -Dati.MARGINE_MEDIO;
                     Dati.saldo_insoluti = Convert.ToDouble(GetDecimalValue(ss.ToString().Substring(400, 18), 4, true)) / 10000;
