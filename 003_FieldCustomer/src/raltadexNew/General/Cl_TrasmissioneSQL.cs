@@ -104,32 +104,32 @@ namespace FieldCustomer.General
                                          ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First() != null)
                 {
 
-                    my_rec.Agente_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Agente;
-                    my_rec.Dal_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Dal;
-                    my_rec.Al_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Al;
-                    my_rec.Canale_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Canale;
-                    my_rec.Cliente_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Cliente;
-                    my_rec.Descrizionecanale_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Descrizionecanale;
+                    my_rec.Agente_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Agente;
+                    my_rec.Dal_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Dal;
+                    my_rec.Al_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Al;
+                    my_rec.Canale_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Canale;
+                    my_rec.Cliente_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Cliente;
+                    my_rec.Descrizionecanale_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Descrizionecanale;
 
                     my_rec.Descrizionecanale_tes = "";
 
-                    my_rec.Filiale_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Filiale;
-                    my_rec.Filiale2_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Filiale2;
-                    my_rec.Flag1_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag1;
-                    my_rec.Flag2_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag2;
-                    my_rec.Flag3_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag3;
-                    my_rec.Flag4_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag4;
-                    my_rec.Flag5_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag5;
-                    my_rec.Flag6_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag6;
-                    my_rec.Flag7_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag7;
-                    my_rec.Flag8_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Flag8;
-                    my_rec.Listino_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Listino;
-                    my_rec.Nomeagente_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Nomeagente;
-                    my_rec.Nomecliente_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Nomecliente;
-                    my_rec.Obbligatorio_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Obbligatorio;
+                    my_rec.Filiale_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Filiale;
+                    my_rec.Filiale2_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Filiale2;
+                    my_rec.Flag1_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag1;
+                    my_rec.Flag2_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag2;
+                    my_rec.Flag3_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag3;
+                    my_rec.Flag4_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag4;
+                    my_rec.Flag5_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag5;
+                    my_rec.Flag6_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag6;
+                    my_rec.Flag7_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag7;
+                    my_rec.Flag8_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Flag8;
+                    my_rec.Listino_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Listino;
+                    my_rec.Nomeagente_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Nomeagente;
+                    my_rec.Nomecliente_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Nomecliente;
+                    my_rec.Obbligatorio_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Obbligatorio;
                     my_rec.Sottocanale_tes = "";
-                    my_rec.Tipocliente_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Tipocliente;
-                    my_rec.Tipologia_tes = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().Tiposconto;
+                    my_rec.Tipocliente_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Tipocliente;
+                    my_rec.Tipologia_tes = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().Tiposconto;
 
                     if (my_rec.Flag == "O")
                     {
@@ -138,7 +138,7 @@ namespace FieldCustomer.General
                             my_rec.qtaminima = 0;
                     }
                     if (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("SERRA") >= 0)
-                            smarchio = lstescanvass.Where(ee => ee.ID == my_rec.ID && ee.PROGRESSIVO == my_rec.PROGRESSIVO).First().NOTA_CANVASS;
+                            smarchio = lstescanvass.Where(ee => ee.ID.Trim() == my_rec.ID.Trim() && ee.PROGRESSIVO.Trim() == my_rec.PROGRESSIVO.Trim()).First().NOTA_CANVASS;
                 }
 
             my_rec.AZZERA_SC1 = "S";
