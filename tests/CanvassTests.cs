@@ -31,6 +31,7 @@ namespace FieldCustomer.Tests
             s.Do("tap tabView 2");
             var cv = s.Do("tap Listcanvass 0");
             Assert.Matches("Icon_Alert.png(.|\\n)*Acqua naturale(.|\\n)*Aranciata", cv);
+            Assert.Contains("<img Icon_Alert.png>", s.Do("tap #8 0"));
             s.Do("type edtqta 4");
             Assert.Contains("Non sono state rispettate le condizioni del canvass", s.Do("tap \"addcarrello.png\""));
             s.Do("tap \"Chiudi\"");

@@ -69,7 +69,7 @@ namespace FieldCustomer.Tests
             SyncData.Zip(ftp.Percorso("txcustomer.T07"), new Dictionary<string, string[]>
             {
                 ["SIAART.T07"] = new[] { SyncData.Articolo("ART001", "Acqua minerale 1,5 l") },
-                ["SIAGRU.T07"] = new[] { SyncData.Gruppo("M01", "", "", "Bevande"), SyncData.Gruppo("M02", "", "", "Alimentari") },
+                ["SIAGRU.T07"] = new[] { SyncData.Gruppo("M01", "", "", "Bevande"), SyncData.Gruppo("M02", "", "", "Alimentari"), "M03      Snack" },
                 ["SIACLI.T07"] = new[] { SyncData.Cliente("C001", "Bar Centrale") },
                 ["SIAGCONS.T07"] = new[] { SyncData.Giro("C001", 3, "07") },
             });
@@ -80,7 +80,7 @@ namespace FieldCustomer.Tests
             while (canvass == App.MyApplication.Lstestatacanvass) s.Do("wait 0.2");
             string home = s.Do("back");
 
-            Assert.Contains("listamarchi list, 2 items", home);
+            Assert.Contains("listamarchi list, 3 items", home);
             Assert.Contains("\"Bevande\"", home);
             DateTime consegna = DateTime.ParseExact(home.Substring(home.IndexOf("txtdataprox \"") + 13, 10), "dd/MM/yyyy", null);
             Assert.Equal(DayOfWeek.Wednesday, consegna.DayOfWeek);

@@ -123,12 +123,13 @@ namespace FieldCustomer.Tests
         {
             Directory.CreateDirectory(ftp.Percorso("rx"));
             App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET RXTXFTP = 1").Wait();
-            App.myDB.Verifica_Parametri();
             foreach (string sql in new[] { "INSERT INTO AnagraficaClienti (Codice, RagioneSociale1) VALUES ('C001', 'Bar Centrale')",
-                "INSERT INTO ARTICOLI (Codice, Descrizione) VALUES ('ART001', 'Acqua minerale')",
-                "INSERT INTO Testata_Ordine (NumeroOrdine, Data_Ordine, Data_Consegna, Codice_Cliente, Trasmetti) VALUES (101, date('now'), date('now', '+1 day'), 'C001', 'S')",
-                "INSERT INTO Righe_Ordini (NumeroOrdine, NumeroRiga, Codice_Articolo_ordine, Quantita_ordine, UV_ordine) VALUES (101, '1', 'ART001', 3, 'PZ')" })
+                "INSERT INTO ARTICOLI (Codice, Descrizione) VALUES ('ART001', 'Acqua minerale'), ('ART002', 'Aranciata')",
+                "INSERT INTO DRANELIO (CLIENTE, CODICESPESECONSEGNA) VALUES ('C001', 'SP')", "INSERT INTO LISTINO (Codice, Codicearticolo, Prezzo) VALUES ('L1', 'SP', 5)",
+                "INSERT INTO Testata_Ordine (NumeroOrdine, Data_Ordine, Data_Consegna, Codice_Cliente, Trasmetti) VALUES (101, date('now'), date('now', '+1 day'), 'C001', 'S'), (102, date('now'), date('now', '+1 day'), 'C001', 'S')",
+                "INSERT INTO Righe_Ordini (NumeroOrdine, NumeroRiga, Codice_Articolo_ordine, Quantita_ordine, UV_ordine) VALUES (101, '1', 'ART001', 3, 'PZ'), (102, '1', 'ART002', 2, 'PZ')" })
                 App.myDB._database.ExecuteAsync(sql).Wait();
+            App.myDB.Verifica_Parametri();
 
             string msg = "";
             Assert.True(SulThread(() => Cl_Trasmission.Trasmetti(ref msg, false, false, false, false, true, "")), msg);
@@ -140,6 +141,7 @@ namespace FieldCustomer.Tests
             Assert.StartsWith("010T01", riga);
             Assert.Contains("C001      ART001", riga);
             Assert.Contains("Bar Centrale", riga);
+            Assert.Equal(new[] { "ART001", "SP", "ART002", "SP" }, files["ordini.C001"].Split("\r\n", StringSplitOptions.RemoveEmptyEntries).Select(r => r.Substring(r.IndexOf("C001      ") + 10, 15).Trim()));
             Assert.False(File.Exists(ftp.Percorso("rx", "UPLOAD.C001")));
             Assert.Empty(Directory.GetFiles(Path.Combine(Dir, "tx"), "rxappcust_*"));
         }
