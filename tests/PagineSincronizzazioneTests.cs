@@ -3,8 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using FieldCustomer.General;
+using FieldCustomer.Stubs;
 using Xamarin.Forms.Platform.Text;
 using Xunit;
 
@@ -98,6 +101,27 @@ namespace FieldCustomer.Tests
             Assert.True(fermo.Wait(30000));
             Cl_Trasmission.WillStopEvent -= fine;
             Assert.Equal("", App.MyApplication.MyParametry.TERMINALE);
+        }
+
+        [Fact]
+        public void Sync_through_the_company_web_service_shows_its_steps_without_errors()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            var server = new CompanyServer();
+            server.Start(porta, Directory.CreateTempSubdirectory("fc-ws-").FullName);
+            try
+            {
+                File.WriteAllText(ftp.Percorso("appcustomer_C001.000"), SyncData.Configurazione("C001", "AG1", "T07"));
+                var s = Impostato(FtpServer.Password);
+                App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET INDIRIZZO_WEB_SERVER = ?", "http://127.0.0.1:" + porta + "/").Wait();
+                string schermo = Sincronizza(s, "btnconferma", "Operazione terminata");
+                Assert.Contains("Ricevuti dati dal web service", schermo);
+                Assert.DoesNotContain("!!", schermo);
+            }
+            finally { server.Stop(); }
         }
 
         [Fact]
