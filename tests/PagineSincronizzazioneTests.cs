@@ -3,8 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using FieldCustomer.General;
+using FieldCustomer.Stubs;
 using Xamarin.Forms.Platform.Text;
 using Xunit;
 
@@ -69,7 +72,7 @@ namespace FieldCustomer.Tests
             SyncData.Zip(ftp.Percorso("txcustomer.T07"), new Dictionary<string, string[]>
             {
                 ["SIAART.T07"] = new[] { SyncData.Articolo("ART001", "Acqua minerale 1,5 l") },
-                ["SIAGRU.T07"] = new[] { SyncData.Gruppo("M01", "", "", "Bevande"), SyncData.Gruppo("M02", "", "", "Alimentari") },
+                ["SIAGRU.T07"] = new[] { SyncData.Gruppo("M01", "", "", "Bevande"), SyncData.Gruppo("M02", "", "", "Alimentari"), "M03      Snack" },
                 ["SIACLI.T07"] = new[] { SyncData.Cliente("C001", "Bar Centrale") },
                 ["SIAGCONS.T07"] = new[] { SyncData.Giro("C001", 3, "07") },
             });
@@ -80,7 +83,7 @@ namespace FieldCustomer.Tests
             while (canvass == App.MyApplication.Lstestatacanvass) s.Do("wait 0.2");
             string home = s.Do("back");
 
-            Assert.Contains("listamarchi list, 2 items", home);
+            Assert.Contains("listamarchi list, 3 items", home);
             Assert.Contains("\"Bevande\"", home);
             DateTime consegna = DateTime.ParseExact(home.Substring(home.IndexOf("txtdataprox \"") + 13, 10), "dd/MM/yyyy", null);
             Assert.Equal(DayOfWeek.Wednesday, consegna.DayOfWeek);
@@ -98,6 +101,27 @@ namespace FieldCustomer.Tests
             Assert.True(fermo.Wait(30000));
             Cl_Trasmission.WillStopEvent -= fine;
             Assert.Equal("", App.MyApplication.MyParametry.TERMINALE);
+        }
+
+        [Fact]
+        public void Sync_through_the_company_web_service_shows_its_steps_without_errors()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            var server = new CompanyServer();
+            server.Start(porta, Directory.CreateTempSubdirectory("fc-ws-").FullName);
+            try
+            {
+                File.WriteAllText(ftp.Percorso("appcustomer_C001.000"), SyncData.Configurazione("C001", "AG1", "T07"));
+                var s = Impostato(FtpServer.Password);
+                App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET INDIRIZZO_WEB_SERVER = ?", "http://127.0.0.1:" + porta + "/").Wait();
+                string schermo = Sincronizza(s, "btnconferma", "Operazione terminata");
+                Assert.Contains("Ricevuti dati dal web service", schermo);
+                Assert.DoesNotContain("!!", schermo);
+            }
+            finally { server.Stop(); }
         }
 
         [Fact]
