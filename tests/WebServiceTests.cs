@@ -1,4 +1,4 @@
-// The web-service synchronisation (job 18) through Cl_TrasmissioneSQL.Trasmetti, as the Trasmissione page calls it, against the company server stand-in on 127.0.0.1.
+// The web-service synchronisation through Cl_TrasmissioneSQL.Trasmetti, as the Trasmissione page calls it, against the company server stand-in on 127.0.0.1.
 using System;
 using System.Data;
 using System.IO;
