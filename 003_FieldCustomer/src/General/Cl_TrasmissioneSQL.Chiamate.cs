@@ -1,4 +1,4 @@
-// Cl_TrasmissioneSQL: the call forms its callers use (SetSteps(int) in General/Cl_TrasmissioneSQL_resi.cs, the 10-argument Trasmetti in FieldAgentObbligo/App_Licenze.cs).
+// Cl_TrasmissioneSQL: the call forms its callers use (SetSteps(int) in Cl_TrasmissioneSQL.Acquisizione.cs, the 10-argument Trasmetti in Cl_Trasmission.cs).
 using System;
 
 namespace FieldCustomer.General

@@ -1,316 +1,452 @@
 using System;
-using System.Net.Sockets;
-using System.IO.Compression;
+using System.Timers;
+using System.Data;
 using Xamarin.Forms;
-using Xamarin.Essentials;
-using FieldCustomer;
-using System.Net.NetworkInformation;
-using FieldCustomer.ViewModels;
+using SQLite;
+using Newtonsoft.Json;
+using System.IO ;
+using FieldCustomer.Models;
+using Syncfusion.XForms.ProgressBar;
+
+using System.Security.Cryptography.X509Certificates;
+using Rebex.Net;
+using System.Net.Security;
+using System.Security.Authentication;
+
+using Rebex;
+
 namespace FieldCustomer.General
 {
     public partial class Cl_TrasmissioneSQL : IDisposable
     {
-        private static AnagraficaClienti F_record_Row_Clienti(System.Data.DataRow dtrow)
+
+        public string swebservice;
+
+        bool acquisito_canvass;
+
+        bool ricevuto_ordine;
+
+        DataSet dt_ret = null;
+
+        System.Data.DataSet Ds_Comunication;
+
+        bool singolo_Ordine;
+
+        bool Trasmetti_incassi;
+
+        bool Ricevi_Aggiornamenti;
+
+        Editor edt;
+
+        int bystep;
+
+        SfStepProgressBar timelineimport;
+
+        public EventHandler<EventArgs> WillUpdateSteps;
+        public event EventHandler<EventArgs> WillStopEvent;
+
+        public void Dispose()
         {
-            AnagraficaClienti objrecord = new AnagraficaClienti();
-            objrecord.CODICE_AZIENDA = "";
-            objrecord.IW = "1";
-            objrecord.SCONTOIMPIANTI = "";
-            objrecord.SCONTOQTA = "";
-            objrecord.MinimoOrdine = 0;
-            objrecord.MassimoOrdine = 0;
-            objrecord.Codice = dtrow["Codice"].ToString().Trim();
-            objrecord.RagioneSociale1 = (dtrow["RagioneSociale1"] == DBNull.Value ? "" : dtrow["RagioneSociale1"].ToString().Trim());
-            objrecord.RagioneSociale2 = (dtrow["RagioneSociale2"] == DBNull.Value ? "" : dtrow["RagioneSociale2"].ToString().Trim());
-            objrecord.Indirizzo = (dtrow["Indirizzo"] == DBNull.Value ? "" : dtrow["Indirizzo"].ToString().Trim());
-            objrecord.Citta = (dtrow["Citta"] == DBNull.Value ? "" : dtrow["Citta"].ToString().Trim());
-            objrecord.Provincia = (dtrow["Provincia"] == DBNull.Value ? "" : dtrow["Provincia"].ToString().Trim());
-            objrecord.Cap = (dtrow["Cap"] == DBNull.Value ? "" : dtrow["Cap"].ToString().Trim());
-            objrecord.flagscaduto = "N";
-            objrecord.flagfuorifido = dtrow["flagfuorifido"] == DBNull.Value ? "" : dtrow["flagfuorifido"].ToString().Trim();
-            if (objrecord.flagfuorifido == "S")
-            {
-                objrecord.flagfuorifido = "F";
-            }
-            objrecord.Partiva = (dtrow["Partiva"] == DBNull.Value ? "" : dtrow["Partiva"].ToString().Trim());
-            objrecord.Pagamento = (dtrow["Pagamento"] == DBNull.Value ? "" : dtrow["Pagamento"].ToString().Trim());
-            objrecord.CodiceListino = (dtrow["CodiceListino"] == DBNull.Value ? "" : dtrow["CodiceListino"].ToString().Trim());
-            objrecord.CodiceListinoSpeciale = (dtrow["CodiceListinoSpeciale"] == DBNull.Value ? "" : dtrow["CodiceListinoSpeciale"].ToString().Trim());
-            objrecord.CODICEZONACONS = dtrow["CODICEZONACONS"] == DBNull.Value ? "" : dtrow["CODICEZONACONS"].ToString().Trim();
-            if (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("SERRA") >= 0)
-            {
-                objrecord.CodiceListinoSpeciale = objrecord.Codice;
-            }
-            else
-            {
-                if (App.MyApplication.Prinorio == true && App.MyApplication.Boma_Lek == false)
-                {
-                    objrecord.CodiceListinoSpeciale = objrecord.CodiceListino;
-                    objrecord.CodiceListino = "";
-                }
-                if (App.MyApplication.Boma_Lek == true)
-                {
-                    objrecord.CODICEZONACONS = "";
-                    objrecord.CodiceListinoSpeciale = dtrow["CodiceZonacons"] == DBNull.Value ? "" : dtrow["CodiceZonacons"].ToString().Trim();
-                }
-            }
-            objrecord.CodiceSconto = dtrow["CodiceSconto"] == DBNull.Value ? "" : dtrow["CodiceSconto"].ToString().Trim();
-            objrecord.CodiceScontoSpeciale = dtrow["CodiceScontoSpeciale"] == DBNull.Value ? "" : dtrow["CodiceScontoSpeciale"].ToString().Trim();
-            objrecord.ListinoCauzioni = dtrow["ListinoCauzioni"] == DBNull.Value ? "" : dtrow["ListinoCauzioni"].ToString().Trim();
-            objrecord.Chiusura = (dtrow["Chiusura"] == DBNull.Value ? "" : dtrow["Chiusura"].ToString().Trim());
-            objrecord.FlagPromo = (dtrow["FlagPromo"] == DBNull.Value ? "S" : dtrow["FlagPromo"].ToString().Trim());
-            objrecord.NumeroCons = (dtrow["NumeroCons"] == DBNull.Value ? "" : dtrow["NumeroCons"].ToString().Trim());
-            objrecord.Telefono = (dtrow["Telefono"] == DBNull.Value ? "" : dtrow["Telefono"].ToString().Trim());
-            objrecord.Fax = (dtrow["Fax"] == DBNull.Value ? "" : dtrow["Fax"].ToString());
-            objrecord.FidoImporto = (dtrow["FidoImporto"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FidoImporto"].ToString().Trim()));
-            objrecord.FidoGiorni = (dtrow["FidoGiorni"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["FidoGiorni"].ToString().Trim()));
-            objrecord.FidoScoperti = (dtrow["FidoScoperti"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["FidoScoperti"].ToString().Trim()));
-            objrecord.ScopertiGiorno = (dtrow["ScopertiGiorno"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["ScopertiGiorno"].ToString().Trim()));
-            objrecord.Scaduto = (dtrow["Scaduto"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Scaduto"].ToString().Trim()));
-            if (objrecord.Scaduto != 0)
-            {
-                objrecord.flagscaduto = Convert.ToDouble(dtrow["Scaduto"].ToString()) != 0 ? "S" : "N";
-            }
-            objrecord.InScadenza = (dtrow["InScadenza"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["InScadenza"].ToString().Trim()));
-            objrecord.Scadere = (dtrow["Scadere"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Scadere"].ToString().Trim()));
-            objrecord.Rischio = (dtrow["Rischio"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Rischio"].ToString().Trim()));
-            objrecord.NumPartite = (dtrow["NumPartite"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["NumPartite"].ToString().Trim()));
-            objrecord.GiorniPartite = (dtrow["GiorniPartite"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["GiorniPartite"].ToString().Trim()));
-            objrecord.Saldo = (dtrow["Saldo"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Saldo"].ToString().Trim()));
-            objrecord.SaldoDoc = (dtrow["SaldoDoc"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["SaldoDoc"].ToString().Trim()));
-            objrecord.FlagFidoImporto = (dtrow["FlagFidoImporto"] == DBNull.Value ? "" : dtrow["FlagFidoImporto"].ToString().Trim());
-            objrecord.FlagFidoGiorni = (dtrow["FlagFidoGiorni"] == DBNull.Value ? "" : dtrow["FlagFidoGiorni"].ToString().Trim());
-            objrecord.FlagFidoPartite = (dtrow["FlagFidoPartite"] == DBNull.Value ? "" : dtrow["FlagFidoPartite"].ToString().Trim());
-            objrecord.FILIALE = (dtrow["FILIALE"] == DBNull.Value ? "" : dtrow["FILIALE"].ToString().Trim());
-            objrecord.HMS1 = dtrow["HMS1"] == DBNull.Value ? "" : dtrow["HMS1"].ToString().Trim();
-            objrecord.HMS2 = (dtrow["HMS2"] == DBNull.Value ? "" : dtrow["HMS2"].ToString().Trim());
-            objrecord.GCONSEGNA = (dtrow["GCONSEGNA"] == DBNull.Value ? "" : dtrow["GCONSEGNA"].ToString().Trim());
-            objrecord.NUMGIRO = (dtrow["NUMGIRO"] == DBNull.Value ? "" : dtrow["NUMGIRO"].ToString().Trim());
-            objrecord.Zona = (dtrow["Zona"] == DBNull.Value ? "" : dtrow["Zona"].ToString().Trim());
-            objrecord.Banca = (dtrow["Banca"] == DBNull.Value ? "" : dtrow["Banca"].ToString().Trim());
-            objrecord.CC = (dtrow["CC"] == DBNull.Value ? "" : dtrow["CC"].ToString().Trim());
-            objrecord.ABI = (dtrow["ABI"] == DBNull.Value ? "" : dtrow["ABI"].ToString().Trim());
-            objrecord.CAB = (dtrow["CAB"] == DBNull.Value ? "" : dtrow["CAB"].ToString().Trim());
-            objrecord.FlagStop = (dtrow["FlagStop"] == DBNull.Value ? "" : dtrow["FlagStop"].ToString().Trim());
-            objrecord.Trasporto = (dtrow["Trasporto"] == DBNull.Value ? "" : dtrow["Trasporto"].ToString().Trim());
-            objrecord.Email = (dtrow["Email"] == DBNull.Value ? "" : dtrow["Email"].ToString().Trim());
-            objrecord.TipoCliente = (dtrow["TipoCliente"] == DBNull.Value ? "" : dtrow["TipoCliente"].ToString());
-            objrecord.CodiceFatt = (dtrow["CodiceFatt"] == DBNull.Value ? "" : dtrow["CodiceFatt"].ToString().Trim());
-            if (objrecord.CodiceFatt.Trim() == "")
-            {
-                objrecord.CodiceFatt = objrecord.Codice;
-            }
-            objrecord.Tipologia = (dtrow["Tipologia"] == DBNull.Value ? "" : dtrow["Tipologia"].ToString().Trim()); ;
-            objrecord.ExtraFido = (dtrow["ExtraFido"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ExtraFido"].ToString()));
-            objrecord.TipoDocumento = (dtrow["TipoDocumento"] == DBNull.Value ? "" : dtrow["TipoDocumento"].ToString().Trim());
-            objrecord.ValorizzaBolla = (dtrow["ValorizzaBolla"] == DBNull.Value ? "" : dtrow["ValorizzaBolla"].ToString().Trim());
-            objrecord.Agente = (dtrow["Agente"] == DBNull.Value ? "" : dtrow["Agente"].ToString().Trim());
-            objrecord.Vettore = (dtrow["Vettore"] == DBNull.Value ? "" : dtrow["Vettore"].ToString().Trim());
-            objrecord.FlagFisica = (dtrow["FlagFisica"] == DBNull.Value ? "" : dtrow["FlagFisica"].ToString().Trim());
-            objrecord.CodiceFiscale = (dtrow["CodiceFiscale"] == DBNull.Value ? "" : dtrow["CodiceFiscale"].ToString().Trim());
-            objrecord.Cellulare = (dtrow["Cellulare"] == DBNull.Value ? "" : dtrow["Cellulare"].ToString().Trim());
-            objrecord.CategoriaBorsellino = (dtrow["CategoriaBorsellino"] == DBNull.Value ? "" : dtrow["CategoriaBorsellino"].ToString().Trim());
-            objrecord.FatturatoTrimestre = (dtrow["FatturatoTrimestre"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoTrimestre"].ToString().Trim()));
-            objrecord.FatturatoTrimestrePrec = (dtrow["FatturatoTrimestrePrec"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoTrimestrePrec"].ToString()));
-            objrecord.VariazioneFatturato = (dtrow["VariazioneFatturato"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["VariazioneFatturato"].ToString()));
-            objrecord.FatturatoTotPrec = (dtrow["FatturatoTotPrec"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoTotPrec"].ToString()));
-            objrecord.FatturatoTotPrecNow = (dtrow["FatturatoTotPrecNow"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoTotPrecNow"].ToString()));
-            objrecord.FatturatoTotPrec = (dtrow["FatturatoTotPrec"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoTotPrec"].ToString()));
-            objrecord.FatturatoAnnoincorso = (dtrow["FatturatoAnnoincorso"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FatturatoAnnoincorso"].ToString()));
-            objrecord.Gamma = (dtrow["Gamma"] == DBNull.Value ? "" : dtrow["Gamma"].ToString().Trim());
-            objrecord.Sottocanale = (dtrow["Sottocanale"] == DBNull.Value ? "" : dtrow["Sottocanale"].ToString().Trim());
-            objrecord.Stato = (dtrow["Stato"] == DBNull.Value ? "" : dtrow["Stato"].ToString().Trim());
-            objrecord.Stato2 = (dtrow["Stato2"] == DBNull.Value ? "" : dtrow["Stato2"].ToString().Trim());
-
-            objrecord.Stato2 = "";
-            objrecord.PagaCauzioni = (dtrow["PagaCauzioni"] == DBNull.Value ? "" : dtrow["PagaCauzioni"].ToString());
-            objrecord.Corrispettivo = (dtrow["Corrispettivo"] == DBNull.Value ? "" : dtrow["Corrispettivo"].ToString());
-
-            objrecord.CODICE_AZIENDA = (dtrow["CODICE_AZIENDA"] == DBNull.Value ? "" : dtrow["CODICE_AZIENDA"].ToString().Trim());
-            objrecord.Codice_Abbinato = "";
-            objrecord.saldo_assegni = (dtrow["saldo_assegni"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldo_assegni"].ToString()));
-            objrecord.saldo_insoluti = (dtrow["saldo_insoluti"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldo_insoluti"].ToString()));
-            objrecord.saldo_effetti = (dtrow["saldo_effetti"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldo_effetti"].ToString()));
-            objrecord.saldo_legale = (dtrow["saldo_legale"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldo_legale"].ToString()));
-            objrecord.saldoextra = (dtrow["saldoextra"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldoextra"].ToString()));
-            if (App.MyApplication.Cartaria == true)
-            {
-                objrecord.saldoextra = (dtrow["saldodoc"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["saldodoc"].ToString()));
-            }
-            objrecord.ScontoFisso2 = 0;
-            if (App.MyApplication.Prinorio == false && App.MyApplication.Diametro == false && App.MyApplication.Cartaria == false && App.MyApplication.Raltadex == false)
-            {
-                objrecord.ScontoFisso2 = (dtrow["ScontoFisso2"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoFisso2"].ToString()));
-            }
-            objrecord.longitudine = (dtrow["longitudine"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["longitudine"].ToString()));
-            objrecord.Canale = (dtrow["Canale"] == DBNull.Value ? "" : dtrow["Canale"].ToString());
-            objrecord.FFIDO = (dtrow["FFIDO"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["FFIDO"].ToString()));
-            objrecord.MARGINE_MEDIO = 0;
-
-            objrecord.IBAN = "";
-            objrecord.OrdiniBloccati = (dtrow["OrdiniBloccati"] == DBNull.Value ? "" : dtrow["OrdiniBloccati"].ToString().Trim());
-            if (objrecord.OrdiniBloccati == "S")
-            {
-                objrecord.FlagStop = "S";
-            }
-            objrecord.NoteFattura = (dtrow["NoteFattura"] == DBNull.Value ? "" : dtrow["NoteFattura"].ToString().Trim());
-            objrecord.NotaCodifica = (dtrow["NotaCodifica"] == DBNull.Value ? "" : dtrow["NotaCodifica"].ToString().Trim());
-            objrecord.NoteFisseTestata1 = (dtrow["NoteFisseTestata1"] == DBNull.Value ? "" : dtrow["NoteFisseTestata1"].ToString().Trim());
-            objrecord.NoteFisseTestata2 = (dtrow["NoteFisseTestata2"] == DBNull.Value ? "" : dtrow["NoteFisseTestata2"].ToString().Trim());
-            objrecord.TipoVisita = (dtrow["TipoVisita"] == DBNull.Value ? "" : dtrow["TipoVisita"].ToString().Trim());
-            objrecord.GiornoVisita = (dtrow["GiornoVisita"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["GiornoVisita"].ToString()));
-            objrecord.OraVisita = (dtrow["OraVisita"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["OraVisita"].ToString().Trim()));
-            objrecord.GGVisita = (dtrow["GGVisita"] == DBNull.Value ? "" : dtrow["GGVisita"].ToString().Trim());
-            objrecord.CategoriaBorsellino = "01";
-            if (objrecord.RagioneSociale1.Length >= 10)
-            {
-                objrecord.InizDestinazione = objrecord.RagioneSociale1.Substring(0, 10);
-            }
-            objrecord.TipoAnagrafica = (dtrow["TipoAnagrafica"] == DBNull.Value ? "D" : dtrow["TipoAnagrafica"].ToString());
-
-
-            objrecord.ScontoFisso1 = (dtrow["Scontocassa"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Scontocassa"].ToString()));
-            objrecord.ScontoCassa = (dtrow["ScontoFinanziario"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoFinanziario"].ToString().Trim()));
-            if (App.MyApplication.Cartaria == true || App.MyApplication.Raltadex == true)
-            {
-                objrecord.ScontoCassa = (dtrow["Scontocassa"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Scontocassa"].ToString()));
-            }
-            objrecord.ListinoFisso = "";
-            objrecord.HMS1 = "";
-            if (App.MyApplication.Boma_Lek == true)
-            {
-                objrecord.ListinoFisso = (dtrow["ListinoFisso"] == DBNull.Value ? "" : dtrow["ListinoFisso"].ToString().Trim());
-                objrecord.GGVisita = objrecord.TipoVisita;
-                try
-                {
-                    objrecord.EMAIL_PEC = (dtrow["MAIP12"] == DBNull.Value ? "" : dtrow["MAIP12"].ToString().Trim());
-                }
-                catch
-                {
-
-                }
-            }
-            else
-                if (!( App.MyApplication.Cartaria == true))
-            {
-                objrecord.HMS1 = (dtrow["ISO"] == DBNull.Value ? "IT" : dtrow["ISO"].ToString());
-            }
-
-            if (App.MyApplication.Cartaria == true)
-            {
-                try
-                {
-                    objrecord.FlagGestisceFido = (dtrow["ESCLUSIONE_FIDO"] == DBNull.Value ? "" : dtrow["ESCLUSIONE_FIDO"].ToString().Trim());
-
-                }
-                catch
-                {
-                }
-
-            }
-            if (App.MyApplication.Prinorio == true && App.MyApplication.Boma_Lek == false)
-            {
-                objrecord.ListinoAbilitato1 = (dtrow["LISTINOABILITATO1"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO1"].ToString().Trim());
-                objrecord.ListinoAbilitato2 = (dtrow["LISTINOABILITATO2"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO2"].ToString().Trim());
-                objrecord.ListinoAbilitato3 = (dtrow["LISTINOABILITATO3"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO3"].ToString().Trim());
-                objrecord.ListinoAbilitato4 = (dtrow["LISTINOABILITATO4"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO4"].ToString().Trim());
-                objrecord.ListinoAbilitato5 = (dtrow["LISTINOABILITATO5"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO5"].ToString().Trim());
-                objrecord.ListinoAbilitato6 = (dtrow["LISTINOABILITATO6"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO6"].ToString().Trim());
-                objrecord.ListinoAbilitato7 = (dtrow["LISTINOABILITATO7"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO7"].ToString().Trim());
-                objrecord.ListinoAbilitato8 = (dtrow["LISTINOABILITATO8"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO8"].ToString().Trim());
-                objrecord.ListinoAbilitato9 = (dtrow["LISTINOABILITATO9"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO9"].ToString().Trim());
-                objrecord.ListinoAbilitato10 = (dtrow["LISTINOABILITATO10"] == DBNull.Value ? "" : dtrow["LISTINOABILITATO10"].ToString().Trim());
-                objrecord.EMAIL_PEC = (dtrow["EMAIL_PEC"] == DBNull.Value ? "" : dtrow["EMAIL_PEC"].ToString().Trim());
-            }
-            if (App.MyApplication.Boma_Lek == true)
-            {
-                try
-                {
-                    objrecord.ExCodiceGestione = (dtrow["CIPA12"] == DBNull.Value ? "" : dtrow["CIPA12"].ToString().Trim());
-
-                }
-                catch
-                {
-                }
-            }
-            if (App.MyApplication.Briravan == true)
-            {
-                objrecord.FidoGiorni = App.MyApplication.Giorni_Tolleranza_Fido;
-                objrecord.ScontoFisso1 = (dtrow["ScontoFisso"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoFisso"].ToString()));
-                objrecord.ScontoFisso2 = (dtrow["ScontoFisso2"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoFisso2"].ToString()));
-                objrecord.ScontoCassa = (dtrow["ScontoCassa"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoCassa"].ToString()));
-            }
-            if (App.MyApplication.Diametro == true)
-            {
-                objrecord.ScontoFisso1 = (dtrow["ScontoFisso"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["ScontoFisso"].ToString()));
-                objrecord.NoteFisseTestata1 = (objrecord.NoteFisseTestata1.Length > 200 ? objrecord.NoteFisseTestata1.Substring(0, 200) : objrecord.NoteFisseTestata1);
-                objrecord.NoteFisseTestata2 = (objrecord.NoteFisseTestata2.Length > 200 ? objrecord.NoteFisseTestata2.Substring(0, 200) : objrecord.NoteFisseTestata2);
-            }
-            objrecord.BUSINESS_UNIT = "";
-            objrecord.ABILITA_SCONTOMIX = "";
-            if (App.MyApplication.Raltadex == true)
-            {
-                objrecord.Tipologia = (dtrow["Tipologia"] == DBNull.Value ? "" : dtrow["Tipologia"].ToString());
-
-                objrecord.MinimoOrdine = (dtrow["MinimoOrdine"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["MinimoOrdine"].ToString()));
-                objrecord.MassimoOrdine = (dtrow["MassimoOrdine"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["MassimoOrdine"].ToString()));
-                objrecord.ListinoAbilitato10 = (dtrow["NOSCONTI"] == DBNull.Value ? "" : dtrow["NOSCONTI"].ToString().Trim());
-                objrecord.ListinoAbilitato9 = (dtrow["NOSPTRASPORTO"] == DBNull.Value ? "" : dtrow["NOSPTRASPORTO"].ToString().Trim());
-                objrecord.BUSINESS_UNIT = (dtrow["BUSINESS_UNIT"] == DBNull.Value ? "" : dtrow["BUSINESS_UNIT"].ToString().Trim());
-                objrecord.ABILITA_SCONTOMIX = (dtrow["ABILITA_SCONTOMIX"] == DBNull.Value ? "" : dtrow["ABILITA_SCONTOMIX"].ToString().Trim());
-            }
-
-            objrecord.PagaCauzioni = "N";
-            if (App.MyApplication.Boma_Lek == true)
-            {
-                try
-                {
-                    objrecord.PagaCauzioni = (dtrow["SPTS12"] == DBNull.Value ? "" : dtrow["SPTS12"].ToString());
-                    objrecord.TipoCliente = (dtrow["TPCL12"] == DBNull.Value ? "" : dtrow["TPCL12"].ToString());
-                    objrecord.Sottocanale = (dtrow["GRAC12"] == DBNull.Value ? "" : dtrow["GRAC12"].ToString());
-                    objrecord.Canale = (dtrow["TMEP12"] == DBNull.Value ? "" : dtrow["TMEP12"].ToString());
-                    objrecord.Valore_Metratura = (dtrow["MQVE12"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["MQVE12"].ToString()));
-                }
-
-
-                catch
-            {
-                }
-
-
-            }
-
-            objrecord.Codice_Abbinato = "";
-            if (App.MyApplication.Serra == true)
-            {
-                if (objrecord.CodiceListino == "TT")
-                {
-                    objrecord.CodiceListino = "01";
-                }
-                try
-                {
-                    objrecord.Codice_Abbinato = (dtrow["stato2"] == DBNull.Value ? "" : dtrow["stato2"].ToString());
-                }
-                catch
-                {
-
-                }
-            }
-            return objrecord;
         }
-        private static LISTINIABILITATI F_record_Row_ListiniAbilitati(System.Data.DataRow dtrow)
+
+        public Cl_TrasmissioneSQL()
         {
-            LISTINIABILITATI objrecord = new LISTINIABILITATI();
-            objrecord.Agente = (dtrow[0] == DBNull.Value ? "" : dtrow[0].ToString().Trim());
-            objrecord.Codice = (dtrow[1] == DBNull.Value ? "" : dtrow[1].ToString().Trim());
-            return objrecord;
+        }
+
+        private void SetSteps(object Sender, EventArgs evt)
+        {
+            if (WillUpdateSteps != null)
+            {
+                WillUpdateSteps(bystep, new EventArgs());
+            }
+        }
+
+        public bool Verifica_Web_Service()
+        {
+            IVerifica_Internet_Web_Service dp = DependencyService.Get<IVerifica_Internet_Web_Service>();
+            return dp.Verifica_Internet_Web_Service(swebservice);
+        }
+
+        /// <summary>
+        /// Download dei files degli ordini dal webservice
+        /// </summary>
+        /// <param name="dordini"></param>
+        /// <returns></returns>
+        public DataSet DownloadOrdini(DataSet dordini)
+        {
+            IDownloadOrdini dp = DependencyService.Get<IDownloadOrdini>();
+            return dp.DownloadOrdini(dordini, swebservice, System.IO.Path.Combine(App.MyApplication.DirApplication, "rx"));
+        }
+
+        public DataSet ReadAggiornamenti(DataSet dsret)
+        {
+            // Aggiornamento dei files del dataset
+            return ReadFileFromServer(dsret, System.IO.Path.Combine(App.MyApplication.DirApplication, "rx")) ;
+        }
+
+        static LANLENOR_SCOCAR F_record_Row_LANLENOR_SCOCAR(DataRow dtrow)
+        {
+            LANLENOR_SCOCAR dporg = new LANLENOR_SCOCAR()
+            {
+
+                Codice = dtrow["Codice"] == DBNull.Value ? "" : dtrow["Codice"].ToString().Trim(),
+                Descrizione = dtrow["Descrizione"] == DBNull.Value ? "" : dtrow["Descrizione"].ToString().Trim(),
+                Macroreparto = dtrow["Macroreparto"] == DBNull.Value ? "" : dtrow["Macroreparto"].ToString().Trim(),
+                SOGLIA_PALLET = dtrow["SOGLIA_PALLET"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["SOGLIA_PALLET"].ToString()),
+                SCONTO_PERC = dtrow["SCONTO_PERC"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["SCONTO_PERC"].ToString())
+            };
+
+            return dporg;
 
         }
-        private static TERMINALIAGENTI F_record_Row_Terminaliagenti(System.Data.DataRow dtrow)
+
+        static SIAPROVVIGIONI F_record_Row_LANLENOR_PROVVIGIONI(DataRow dtrow)
         {
-            TERMINALIAGENTI objrecord = new TERMINALIAGENTI();
-            objrecord.Codice_agente = (dtrow["Codice"] == DBNull.Value ? "000" : dtrow["Codice"].ToString());
-            return objrecord;
+            SIAPROVVIGIONI dporg = new SIAPROVVIGIONI()
+            {
+                CodiceAgente = App.MyApplication.MyParametry.TERMINALE,
+                CLIENTE = dtrow["CodiceListino"] == DBNull.Value ? "" : dtrow["CodiceListino"].ToString().Trim(),
+                ARTICOLO = dtrow["CodiceMacroreparto"] == DBNull.Value ? "" : dtrow["CodiceMacroreparto"].ToString().Trim(),
+                SCONTO = dtrow["Margine"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Margine"].ToString()),
+                PROVVIGIONE = dtrow["PROVVIGIONE"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["PROVVIGIONE"].ToString())
+            };
+
+            return dporg;
+
         }
+        static REGIONI F_record_Row_REGIONI(DataRow dtrow)
+        {
+            REGIONI dporg = new REGIONI()
+            {
+
+                Codice = dtrow["Codice"] == DBNull.Value ? "" : dtrow["Codice"].ToString().Trim(),
+                Regione = dtrow["Regione"] == DBNull.Value ? "" : dtrow["Regione"].ToString().Trim(),
+                CodProv = dtrow["CodProv"] == DBNull.Value ? "" : dtrow["CodProv"].ToString().Trim(),
+                Zona = dtrow["Zona"] == DBNull.Value ? "" : dtrow["Zona"].ToString().Trim()
+            };
+
+            return dporg;
+
+        }
+        static SIALISCAU F_record_Row_SIALISCAU(DataRow dtrow)
+        {
+            SIALISCAU dporg = new SIALISCAU()
+            {
+
+                CODICELISTINO = dtrow["CODICELISTINO"] == DBNull.Value ? "" : dtrow["CODICELISTINO"].ToString().Trim(),
+
+                DESCRIZIONE = dtrow["Descrizione"] == DBNull.Value ? "" : dtrow["Descrizione"].ToString().Trim(),
+
+                BOTTPERCAS = Convert.ToInt32(1),
+
+                CAUZIONEBOTTIGLIA = Convert.ToDouble(0),
+
+                CODICEVUOTO = dtrow["CODICEVUOTO"] == DBNull.Value ? "" : dtrow["CODICEVUOTO"].ToString().Trim(),
+
+                MERCURIALEBOTTIGLIA = Convert.ToDouble(0),
+
+                MERCURIALECASSA = Convert.ToDouble(0),
+
+                CAUZIONECASSA = dtrow["CAUZIONECASSA"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["CAUZIONECASSA"].ToString()),
+
+            };
+
+            return dporg;
+
+        }
+
+        static SIAGIRI_CHIUSURE F_record_Row_SIAGIRI_CHIUSURE(DataRow dtrow)
+        {
+            SIAGIRI_CHIUSURE dporg = new SIAGIRI_CHIUSURE()
+            {
+                ClienteFatturazione = dtrow["CDFA04"] == DBNull.Value ? "" : dtrow["CDFA04"].ToString().Trim(),
+                ClienteDestinazione = dtrow["CDCL04"] == DBNull.Value ? "" : dtrow["CDCL04"].ToString().Trim(),
+                TipoVisita = dtrow["TIVI04"] == DBNull.Value ? "" : dtrow["TIVI04"].ToString().Trim(),
+                Lunedi = dtrow["GIV104"] == DBNull.Value ? "" : dtrow["GIV104"].ToString(),
+                Martedi = dtrow["GIV204"] == DBNull.Value ? "" : dtrow["GIV204"].ToString(),
+                Mercoledi = dtrow["GIV304"] == DBNull.Value ? "" : dtrow["GIV304"].ToString(),
+                Giovedi = dtrow["GIV404"] == DBNull.Value ? "" : dtrow["GIV404"].ToString(),
+                Venerdi = dtrow["GIV504"] == DBNull.Value ? "" : dtrow["GIV504"].ToString(),
+                Sabato = dtrow["GIV604"] == DBNull.Value ? "" : dtrow["GIV604"].ToString(),
+                Domenica = dtrow["GIV704"] == DBNull.Value ? "" : dtrow["GIV704"].ToString(),
+                OraVisita_Lunedi = dtrow["ORV104"] == DBNull.Value ? "" : dtrow["ORV104"].ToString(),
+                OraVisita_Martedi = dtrow["ORV204"] == DBNull.Value ? "" : dtrow["ORV204"].ToString(),
+                Ora_Visita_Mercoledi = dtrow["ORV304"] == DBNull.Value ? "" : dtrow["ORV304"].ToString(),
+                Ora_Visita_Giovedi = dtrow["ORV404"] == DBNull.Value ? "" : dtrow["ORV404"].ToString(),
+                Ora_Visita_Venerdi = dtrow["ORV504"] == DBNull.Value ? "" : dtrow["ORV504"].ToString(),
+                Ora_Visita_Sabato = dtrow["ORV604"] == DBNull.Value ? "" : dtrow["ORV604"].ToString(),
+                Ora_Visita_Domenica = dtrow["ORV704"] == DBNull.Value ? "" : dtrow["ORV704"].ToString(),
+
+                Chiusura_Lunedi = dtrow["GIC104"] == DBNull.Value ? "" : dtrow["GIC104"].ToString(),
+                Chiusura_Martedi = dtrow["GIC204"] == DBNull.Value ? "" : dtrow["GIC204"].ToString(),
+                Chiusura_Mercoledi = dtrow["GIC304"] == DBNull.Value ? "" : dtrow["GIC304"].ToString(),
+                Chiusura_Giovedi = dtrow["GIC404"] == DBNull.Value ? "" : dtrow["GIC404"].ToString(),
+                Chiusura_Venerdi = dtrow["GIC504"] == DBNull.Value ? "" : dtrow["GIC504"].ToString(),
+                Chiusura_Sabato = dtrow["GIC604"] == DBNull.Value ? "" : dtrow["GIC604"].ToString(),
+                Chiusura_Domenica = dtrow["GIC704"] == DBNull.Value ? "" : dtrow["GIC704"].ToString()
+            };
+
+            return dporg;
+            
+
+        }
+
+        static LANLENOR_CFGGRP F_record_Row_LANLENOR_CFGGRP(DataRow dtrow)
+        {
+            LANLENOR_CFGGRP dporg = new LANLENOR_CFGGRP()
+            {
+
+                Codice = dtrow["Codice"] == DBNull.Value ? "" : dtrow["Codice"].ToString().Trim(),
+                Descrizione = dtrow["Descrizione"] == DBNull.Value ? "" : dtrow["Descrizione"].ToString().Trim(),
+                Macroreparto = dtrow["Macroreparto"] == DBNull.Value ? "" : dtrow["Macroreparto"].ToString().Trim()
+            };
+
+            return dporg;
+
+        }
+
+        static COSTITrasporto F_record_Row_COSTITrasporto(DataRow dtrow)
+        {
+            COSTITrasporto dporg = new COSTITrasporto()
+            {
+                Codice = dtrow["Codice"] == DBNull.Value ? "" : dtrow["Codice"].ToString().Trim(),
+                Regione = dtrow["Regione"] == DBNull.Value ? "" : dtrow["Regione"].ToString().Trim(),
+                LitriDa = dtrow["LitriDa"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["LitriDa"].ToString().Trim()),
+                LitriA =  dtrow["LitriA"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["LitriA"].ToString().Trim()),
+                Costo = dtrow["Costo"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Costo"].ToString().Trim())
+            };
+
+            return dporg;
+
+        }
+
+        static SIABORS F_record_Row_BORSELLINO_AGENTE(DataRow dtrow)
+        {
+            SIABORS dporg = new SIABORS();
+            dporg.AGENTE = dtrow["CodAge"] == DBNull.Value ? "" : dtrow["CodAge"].ToString().Trim();
+            dporg.CATCLIENTE = dtrow["CodBors"] == DBNull.Value ? "" : dtrow["CodBors"].ToString().Trim();
+            dporg.ANNO = dtrow["Anno"] == DBNull.Value ? "" : dtrow["Anno"].ToString().Trim();
+            dporg.MESE = dtrow["Mese"] == DBNull.Value ? "" : dtrow["Mese"].ToString().Trim();
+            dporg.FATTURATO = dtrow["Saldo"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Saldo"].ToString().Trim());
+            dporg.CONSFATTURATO = 0 ;
+            dporg.CONSOMAGGI = 0;
+            dporg.ABILITA_SC = "S";
+            if (dporg.CATCLIENTE == "POS")
+            {
+                dporg.ABILITA_SC = "N";
+            }
+            dporg.ABILITA_OMA = "S";
+            dporg.MESE = dporg.MESE.PadLeft(2, '0');
+            dporg.CATPRODOTTO = "01";
+            return dporg;
+            
+
+        }
+
+        static BORSELLINO_REPARTO F_record_Row_BORSELLINO_REPARTO(DataRow dtrow)
+        {
+            BORSELLINO_REPARTO dporg = new BORSELLINO_REPARTO()
+            {
+                
+                CodBors = dtrow["CodBors"] == DBNull.Value ? "" : dtrow["CodBors"].ToString().Trim(),
+                DscBors = dtrow["DscBors"] == DBNull.Value ? "" : dtrow["DscBors"].ToString().Trim(),
+                Macroreparto = dtrow["Macroreparto"] == DBNull.Value ? "" : dtrow["Macroreparto"].ToString().Trim(),
+                StarterKit = dtrow["StarterKit"] == DBNull.Value ? "" : dtrow["StarterKit"].ToString().Trim(),
+                Reso = dtrow["Reso"] == DBNull.Value ? "" : dtrow["Reso"].ToString().Trim(),
+                Massimale = dtrow["Massimale"] == DBNull.Value ? 0 : Convert.ToDouble(dtrow["Massimale"].ToString().Trim()),
+                CausaleSconto = dtrow["CausaleSconto"] == DBNull.Value ? "" : dtrow["CausaleSconto"].ToString(),
+
+            };
+            return dporg;
+
+        }
+
+
+        static CALCOLO_DATE_AXD F_record_Row_CALCOLO_DATE_AXD(DataRow dtrow)
+        {
+            CALCOLO_DATE_AXD dporg = new CALCOLO_DATE_AXD()
+            {
+                BUSINESS_UNIT = "",
+                Codice = dtrow["Codice"] == DBNull.Value ? "" : dtrow["Codice"].ToString().Trim(),
+                Ora_Dal = dtrow["OraDal"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(dtrow["OraDal"].ToString().Trim()),
+                Ora_Al = dtrow["OraAl"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(dtrow["OraAl"].ToString().Trim()),
+                GiornoAdd1 =   dtrow["GiornoAdd1"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["GiornoAdd1"].ToString().Trim()),
+                GiornoAdd2 = dtrow["GiornoAdd2"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["GiornoAdd2"].ToString().Trim()),
+            };
+            return dporg;
+
+        }
+
+        static GIRICONSEGNA F_record_Row_GIRICONSEGNA_STandard(DataRow dtrow)
+        {
+            GIRICONSEGNA dporg = new GIRICONSEGNA()
+            {
+
+                Cliente = dtrow["Cliente"] == DBNull.Value ? "" : dtrow["Cliente"].ToString().Trim(),
+                Consegnatario = dtrow["Consegnatario"] == DBNull.Value ? "" : dtrow["Consegnatario"].ToString().Trim(),
+                NumeroGiro = dtrow["Giorno"] == DBNull.Value ? "" : dtrow["Giorno"].ToString().Trim(),
+                NumSeq = "",
+                Giorno = dtrow["Giorno"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["Giorno"].ToString().Trim())
+            };
+
+            return dporg;
+
+        }
+
+        static GIRICONSEGNA F_record_Row_GIRICONSEGNA(DataRow dtrow)
+        {
+            GIRICONSEGNA dporg = new GIRICONSEGNA();
+            dporg.Cliente = dtrow["IDClifor"] == DBNull.Value ? "" : dtrow["IDClifor"].ToString().Trim();
+            dporg.Consegnatario = dtrow["IDGiro"] == DBNull.Value ? "" : dtrow["IDGiro"].ToString().Trim();
+            dporg.NumeroGiro = dtrow["IDGiro"] == DBNull.Value ? "" : dtrow["IDGiro"].ToString().Trim();
+            dporg.NumSeq = dtrow["Posiz"] == DBNull.Value ? "" : dtrow["Posiz"].ToString().Trim();
+            dporg.Giorno = dtrow["GiornoSett"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["GiornoSett"].ToString().Trim());
+            if (App.MyApplication.Briravan)
+            {
+                if (dporg.Giorno >= 2)
+                {
+                    dporg.Giorno = dporg.Giorno - 1;
+                }
+            }
+
+            return dporg;
+
+        }
+
+        static GIRVIS F_record_Row_GIRVIS_Briravan(DataRow dtrow)
+        {
+            GIRVIS dporg = new GIRVIS();
+            dporg.AGENTE = App.MyApplication.MyParametry.AGENTE;
+            dporg.CLIENTE = dtrow["IDClifor"] == DBNull.Value ? "" : dtrow["IDClifor"].ToString().Trim();
+            dporg.GIORNO = dtrow["GiornoSett"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["GiornoSett"].ToString().Trim());
+            dporg.PROGRESSIVO = dtrow["posiz"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["posiz"].ToString().Trim());
+            dporg.SETTIMANA = 1;
+            if (dporg.GIORNO >= 2)
+            {
+                dporg.GIORNO = dporg.GIORNO - 1;
+            }
+
+            return dporg;
+
+        }
+
+        static CANVASSM_MAX_QTA F_record_Row_LANLENOR_MAX_QTA(DataRow dtrow)
+        {
+            CANVASSM_MAX_QTA dporg = new CANVASSM_MAX_QTA()
+            {
+                ID = dtrow["ID"] == DBNull.Value ? "" : dtrow["ID"].ToString().Trim(),
+                PROGRESSIVO = dtrow["PROGRESSIVO"] == DBNull.Value ? "" : dtrow["PROGRESSIVO"].ToString().Trim(),
+                CODICE_GRUPPO = dtrow["CODICE_GRUPPO"] == DBNull.Value ? "" : dtrow["CODICE_GRUPPO"].ToString().Trim(),
+                QTA_MAX = dtrow["QTA_MAX"] == DBNull.Value ? 0 : Convert.ToInt32(dtrow["QTA_MAX"].ToString())
+            };
+
+            return dporg;
+
+        }
+
+        static CANVASSM F_record_Row_Canvassm(DataRow dtrow)
+        {
+            CANVASSM dporg = new CANVASSM();
+            dporg.ID = dtrow["ID"] == DBNull.Value ? "" : dtrow["ID"].ToString().Trim();
+            dporg.PROGRESSIVO = dtrow["PROGRESSIVO"] == DBNull.Value ? "" : dtrow["PROGRESSIVO"].ToString().Trim();
+            dporg.DESCRIZIONE = dtrow["DESCRIZIONE"] == DBNull.Value ? "" : dtrow["DESCRIZIONE"].ToString().Trim();
+            dporg.Dal = dtrow["Dal"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(dtrow["Dal"].ToString());
+            dporg.Al = dtrow["Al"] == DBNull.Value ? DateTime.MaxValue : Convert.ToDateTime(dtrow["Al"].ToString());
+            dporg.Tutti = dtrow["Tutti"] == DBNull.Value ? "" : dtrow["Tutti"].ToString().Trim();
+            dporg.Canale = dtrow["Canale"] == DBNull.Value ? "" : dtrow["Canale"].ToString().Trim();
+            dporg.Filiale = dtrow["Filiale"] == DBNull.Value ? "" : dtrow["Filiale"].ToString().Trim();
+            dporg.Agente = dtrow["Agente"] == DBNull.Value ? "" : dtrow["Agente"].ToString().Trim();
+            dporg.Tipocliente = dtrow["Tipocliente"] == DBNull.Value ? "" : dtrow["Tipocliente"].ToString().Trim();
+            dporg.Cliente = dtrow["Cliente"] == DBNull.Value ? "" : dtrow["Cliente"].ToString().Trim();
+            dporg.Soglia = dtrow["Soglia"] == DBNull.Value ? 1 : Convert.ToDouble(dtrow["Soglia"].ToString());
+            dporg.Tiposconto = dtrow["Tiposconto"] == DBNull.Value ? "" : dtrow["Tiposconto"].ToString().Trim() ;
+            dporg.Ok = "";
+            dporg.Obbligatorio = dtrow["Obbligatorio"] == DBNull.Value ? "" : dtrow["Obbligatorio"].ToString().Trim();
+            dporg.Sottocanale = dtrow["Sottocanale"] == DBNull.Value ? "" : dtrow["Sottocanale"].ToString().Trim();
+            dporg.Tipologia = dtrow["Tipologia"] == DBNull.Value ? "" : dtrow["Tipologia"].ToString().Trim();
+            dporg.Flag1 = dtrow["Flag1"] == DBNull.Value ? "": dtrow["Flag1"].ToString().Trim();
+            dporg.Flag2 = dtrow["Flag2"] == DBNull.Value ? "" : dtrow["Flag2"].ToString().Trim();
+            dporg.Flag3 = dtrow["Flag3"] == DBNull.Value ? "" : dtrow["Flag3"].ToString().Trim();
+            dporg.Flag4 = dtrow["Flag4"] == DBNull.Value ? "" : dtrow["Flag4"].ToString().Trim();
+            dporg.Flag5 = dtrow["Flag5"] == DBNull.Value ? "" : dtrow["Flag5"].ToString().Trim();
+            dporg.Flag6 = dtrow["Flag6"] == DBNull.Value ? "" : dtrow["Flag6"].ToString().Trim();
+            dporg.Flag7 = dtrow["Flag7"] == DBNull.Value ? "" : dtrow["Flag7"].ToString().Trim();
+            dporg.Flag8 = dtrow["Flag8"] == DBNull.Value ? "" : dtrow["Flag8"].ToString().Trim();
+
+            dporg.Filiale2 = dtrow["Filiale2"] == DBNull.Value ? "" : dtrow["Filiale2"].ToString().Trim();
+            if (App.MyApplication.Prinorio)
+            {
+                dporg.Filiale2 = dtrow["ID_PRENOTAZIONE"] == DBNull.Value ? "" : dtrow["ID_PRENOTAZIONE"].ToString().Trim();
+            }
+
+            dporg.Listino = dtrow["Listino"] == DBNull.Value ? "" : dtrow["Listino"].ToString().Trim();
+            if (dporg.Listino == "TT" && App.MyApplication.Lorbedor_Lek || App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("SERRA") >= 0)
+            {
+                // codice listino TT 
+                dporg.Listino = "";
+
+            }
+
+            dporg.NOTA_CANVASS = dtrow["NOTA_CANVASS"] == DBNull.Value ? "" : dtrow["NOTA_CANVASS"].ToString().Trim();
+            dporg.PREZZIIW = "";
+            dporg.Escludi_Sconto_Logistico = "";
+            dporg.Escludi_Sconto_Quantita = "";
+            dporg.Sconto = dtrow["Sconto"] == DBNull.Value ? 1 : Convert.ToDouble(dtrow["Sconto"].ToString());
+            dporg.Omaggi = dtrow["Omaggi"] == DBNull.Value ? 1 : Convert.ToDouble(dtrow["Omaggi"].ToString());
+            dporg.Descrizionecanale = "";
+            dporg.Nomeagente = "";
+            dporg.Nomecliente = "";
+            dporg.BUSINESS_UNIT = "";
+            if (App.MyApplication.Cartaria)
+            {
+                dporg.Cliente = "";
+                dporg.Agente = "";
+            }
+
+            if (dporg.Filiale2.Trim() != "")
+            {
+                dporg.Filiale2 = dporg.Filiale2;
+            }
+
+            if (App.MyApplication.Raltadex)
+            {
+                dporg.Flag8 = dtrow["MonoCodVen"] == DBNull.Value ? "" : dtrow["MonoCodVen"].ToString() == "Y" ? "F" : "";
+                dporg.Flag5 = dtrow["MonoCodQta"] == DBNull.Value ? "" : dtrow["MonoCodQta"].ToString() == "Y" ? "F" : "";
+            }
+
+            dporg.AZZERA_SC1 = "S";
+            dporg.AZZERA_SC2 = "S";
+            dporg.AZZERA_SC3 = "S";
+            dporg.AZZERA_SC4 = "S";
+            dporg.AZZERA_SC5 = "S";
+
+            if (App.MyApplication.Raltadex)
+            {
+                dporg.AZZERA_SC1 = dtrow["AZZERA_SC_1"] == DBNull.Value ? "" : dtrow["AZZERA_SC_1"].ToString();
+                dporg.AZZERA_SC2 = dtrow["AZZERA_SC_2"] == DBNull.Value ? "" : dtrow["AZZERA_SC_2"].ToString();
+                dporg.AZZERA_SC3 = dtrow["AZZERA_SC_3"] == DBNull.Value ? "" : dtrow["AZZERA_SC_3"].ToString();
+                dporg.AZZERA_SC4 = dtrow["AZZERA_SC_4"] == DBNull.Value ? "" : dtrow["AZZERA_SC_4"].ToString();
+                dporg.AZZERA_SC5 = dtrow["AZZERA_SC_5"] == DBNull.Value ? "" : dtrow["AZZERA_SC_5"].ToString();
+                dporg.BUSINESS_UNIT = dtrow["BUSINESS_UNIT"] == DBNull.Value ? "" : dtrow["BUSINESS_UNIT"].ToString().Trim();
+            }
+
+            if (App.MyApplication.Serra)
+            {
+                if (dporg.Tiposconto.Trim() == "")
+                {
+                    dporg.Tiposconto = "T" ;   // solo con sconti su testata 
+                }
+
+            }
+
+            if (App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("DIAMETRO") >= 0)
+            {
+                dporg.Flag7 = "S";
+            }
+            return dporg;
+
+        }
+
+
     }
 }
