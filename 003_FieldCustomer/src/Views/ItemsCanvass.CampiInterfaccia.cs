@@ -1,4 +1,4 @@
-// ItemsCanvass: the fields Quavenor's code-built InitializeComponent assigns, and the item and footer views it asks for, from the page's own template builders.
+// ItemsCanvass: the fields the code-built InitializeComponent (ItemsCanvass.Interfaccia.xaml.cs) assigns, and the item and footer views it asks for, from the page's own template builders.
 using Xamarin.Forms;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.TabView;
