@@ -4,7 +4,7 @@ namespace FieldCustomer.Views
 {
     public partial class DetailProduct : ContentPage
     {
-        private sealed partial class j
+        private sealed partial class ModelloServizi
         {
             internal object LoadDataTemplate()
             {

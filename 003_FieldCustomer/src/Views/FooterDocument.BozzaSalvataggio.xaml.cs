@@ -33,7 +33,7 @@ namespace FieldCustomer.Views
             whatIsdone = "OrderSend";
         }
 
-        private sealed partial class ao
+        private sealed partial class PiedeConferma
         {
             internal object LoadDataTemplate()
             {

@@ -78,7 +78,7 @@ namespace FieldCustomer.Views
 			});
 		}
 
-		private sealed partial class ao
+		private sealed partial class PiedeConferma
 		{
 			internal FooterDocument root;
 

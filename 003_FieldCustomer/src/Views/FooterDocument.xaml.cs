@@ -32,7 +32,7 @@ namespace FieldCustomer.Views
         {
             InitializeComponent();
             Listordered.ItemTemplate = new DataTemplate(LoadDataTemplate);
-            popupLayout.PopupView.FooterTemplate = new DataTemplate(() => new ao { root = this }.LoadDataTemplate());
+            popupLayout.PopupView.FooterTemplate = new DataTemplate(() => new PiedeConferma { root = this }.LoadDataTemplate());
             popupLayoutAnnulla.PopupView.FooterTemplate = CreateFooterTemplate();
             popupLayoutAzzera.PopupView.FooterTemplate = CreateNomsgFooterTemplate();
             popupLayoutCancellaOrdine.PopupView.FooterTemplate = CancelFooterTemplate;

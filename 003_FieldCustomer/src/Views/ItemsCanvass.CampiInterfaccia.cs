@@ -22,9 +22,9 @@ namespace FieldCustomer.Views
         object CreateCloseFooterView() { return LoadConfirmTemplate(); }
         object CreateBlockFooterView() { return LoadCloseTemplate(); }
         object CreateRegisterFooterView() { return CreateConfirmFooterTemplate().CreateContent(); }
-        object CreateDeleteFooterView() { return new bo { root = this }.LoadDataTemplate(); }
+        object CreateDeleteFooterView() { return new PiedeCancella { root = this }.LoadDataTemplate(); }
 
-        private sealed partial class bo
+        private sealed partial class PiedeCancella
         {
             internal ItemsCanvass root;
             internal object[] parentValues;

@@ -6,7 +6,7 @@ namespace FieldCustomer.Views {
     
     public partial class ItemsCanvass : FieldCustomer.General.CoolContentPage {
         
-        private sealed partial class bo {
+        private sealed partial class PiedeCancella {
             
             internal object LoadDataTemplate() {
                 object FindResource(string key) {
