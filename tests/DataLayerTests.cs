@@ -49,6 +49,23 @@ namespace FieldCustomer.Tests
         }
 
         [Fact]
+        public void Import_of_parameter_lines_combines_the_over_credit_settings()
+        {
+            int irec = 0;
+            App.myDB.Importa_File_(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("update parametri set FORZAFUORIFIDO='0'\nupdate parametri set SBLOCCOFUORIFIDO='1'\n"))), "Siaparametri2", "", ref irec);
+            Assert.Equal("2", App.myDB._database.ExecuteScalarAsync<string>("SELECT SbloccoFuoriFido FROM PARAMETRI").Result);
+        }
+
+        [Fact]
+        public void Import_of_promotion_discounts_lands_in_SCONTI_for_the_company_that_reads_them()
+        {
+            App.MyApplication.MyParametry.Societa = "Vellavia srl";
+            int irec = 0;
+            Assert.True(App.myDB.Importa_File_(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("2S1        A2             010125311299" + new string('0', 100) + "\n"))), "SIAPRO", "", ref irec));
+            Assert.Equal("A2", App.myDB._database.ExecuteScalarAsync<string>("SELECT Codicearticolo FROM SCONTI").Result);
+        }
+
+        [Fact]
         public void Prossimo_Ordine_follows_the_order_counter()
         {
             App.myDB._database.ExecuteAsync("UPDATE PARAMETRI SET Numero_Ordine = 41").Wait();

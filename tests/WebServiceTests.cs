@@ -2,6 +2,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -58,6 +59,10 @@ namespace FieldCustomer.Tests
             var t = tabelle.Tables.Add("LANLENOR_TABELLE");
             foreach (var c in new[] { "TIPO", "CODICE", "DESCRIZIONE", "VALORE" }) t.Columns.Add(c);
             t.Rows.Add("PAG", "001", "Rimessa diretta", "0");
+            var partite = tabelle.Tables.Add("LANLENOR_PARTITE");
+            foreach (var c in new[] { "Agente", "Cliente", "Tipo", "DataScadenza", "DataDoc", "NumeroDoc", "Prog", "DataFattRiepilogo", "DataScadRed", "GiorniRitardo", "Importo", "TotaleDoc", "NumeroFattRiepilogo", "Pagamento", "Rischio", "banca1", "banca2" }) partite.Columns.Add(c);
+            partite.Rows.Add("A1", "C1", "0", "2025-01-31", "2025-01-01", "FT100", "1", "2025-01-01", "2025-01-31", "0", "120", "120", "", "001", "", "", "");
+            partite.Rows.Add("A1", "C1", "0", "2025-02-28", "2025-01-15", "FT130", "1", "2025-01-15", "2025-02-28", "0", "300", "300", "", "001", "", "", "");
             Directory.CreateDirectory(Path.Combine(dati, "tables"));
             tabelle.WriteXml(Path.Combine(dati, "tables", "tabelle.xml"), XmlWriteMode.WriteSchema);
             server = new CompanyServer();
@@ -75,6 +80,7 @@ namespace FieldCustomer.Tests
             Assert.Equal(0, Conta("SELECT count(*) FROM Testata_Ordine"));
             Assert.Equal(1, Conta("SELECT count(*) FROM Testata_Ordine_Sto WHERE NumeroOrdine = 7"));
             Assert.Equal(1, Conta("SELECT count(*) FROM TABELLE WHERE TIPO = 'PAG' AND CODICE = '001' AND DESCRIZIONE = 'Rimessa diretta'"));
+            Assert.Equal(new[] { "C1 FT100 120", "C1 FT130 300" }, App.myDB._database.QueryAsync<PARTITE>("SELECT * FROM PARTITE ORDER BY NumeroDoc").Result.Select(r => $"{r.Cliente} {r.NumeroDoc} {r.Importo}"));
         }
 
         [Fact]

@@ -1892,7 +1892,7 @@ namespace FieldCustomer.General
 
                 if (listamysconti.Count > 0)
                 {
-                    if (snomefile.ToUpper().Trim() != "SIAPRO" || (snomefile.ToUpper().Trim() == "SIAPRO" && App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("VELLAVIA") < 0))
+                    if (snomefile.ToUpper().Trim() != "SIAPRO" || (snomefile.ToUpper().Trim() == "SIAPRO" && App.MyApplication.MyParametry.Societa.ToUpper().IndexOf("VELLAVIA") >= 0 || App.MyApplication.MISAVAN == true))
                     {
                         _database.InsertAllAsync(listamysconti).Wait();
                         _database.InsertAllAsync(listamyscontiqta).Wait();

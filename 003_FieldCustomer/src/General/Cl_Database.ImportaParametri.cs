@@ -12,9 +12,9 @@ namespace FieldCustomer.General
 {
     public partial class Cl_Database
     {   
+        string FORZAFUORIFIDO = "";
         private void f_Update_Parametri(string ss)
         { string NumDoc;
-          string FORZAFUORIFIDO = "";
           string SBLOCCOFUORIFIDO = "";
           string cc = "";
 

@@ -953,6 +953,7 @@ namespace FieldCustomer.General
 
                 foreach (var row in tb.Rows)
                 {
+                    my_fc = F_record_Row_Partite(row as DataRow);
                     my.Add(my_fc);
                 }
 

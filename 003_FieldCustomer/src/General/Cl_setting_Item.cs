@@ -249,7 +249,7 @@ namespace FieldCustomer.General
                                     ).Count() > 0 && App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.ListinoFisso != "S")
                             {
                                 prezzo_canvass = App.MyApplication.MyOrder.myList_Prodotti_Canvass.Where(
-                                ee => ee.Codice == myrec_ricerca.Codice &&
+                                ee => ee.Flag1_tes != "P" && ee.Codice == myrec_ricerca.Codice &&
                                 (ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt.Trim() ||
                                 ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Codice.Trim() || ee.Cliente_tes.Trim() == "") &&
                                 (ee.Sottocanale_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Sottocanale || ee.Sottocanale_tes.Trim() == "") &&
@@ -275,7 +275,7 @@ namespace FieldCustomer.General
                                     ).Count() > 0 && App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.ListinoFisso != "S")
                             {
                                 prezzo_canvass = App.MyApplication.MyOrder.myList_Prodotti_Canvass.Where(
-                                  ee => ee.Codice == myrec_ricerca.Codice &&
+                                  ee => ee.Flag1_tes == "P" && ee.Codice == myrec_ricerca.Codice &&
                                   (ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt.Trim() ||
                                   ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Codice.Trim() || ee.Cliente_tes.Trim() == "") &&
                                   (ee.Sottocanale_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Sottocanale || ee.Sottocanale_tes.Trim() == "") &&
@@ -298,7 +298,7 @@ namespace FieldCustomer.General
                                     ).Count() > 0 && App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.ListinoFisso != "S")
                             {
                                 prezzo_canvass = App.MyApplication.MyOrder.myList_Prodotti_Canvass.Where(
-                                 ee => ee.Codice == myrec_ricerca.Codice &&
+                                 ee => ee.Flag1_tes != "P" && ee.Codice == myrec_ricerca.Codice &&
                                  (ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.CodiceFatt.Trim() ||
                                  ee.Cliente_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Codice.Trim() || ee.Cliente_tes.Trim() == "") &&
                                  (ee.Sottocanale_tes.Trim() == App.MyApplication.MyOrder.MyCustomer.MyCustomerDestination.Sottocanale || ee.Sottocanale_tes.Trim() == "") &&

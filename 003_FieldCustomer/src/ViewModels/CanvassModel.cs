@@ -439,7 +439,7 @@ namespace FieldCustomer.ViewModels
 
             foreach (var itc in canvassOItems)
             {
-                golden_qta_ord = F_qta_in_standard(itc.QtaOmaggio, itc.UnitaDefault, itc.UVOrdinata, 1);
+                golden_qta_ord = F_qta_in_standard(itc.QtaOmaggio, itc.UnitaDefault, itc.UVOrdinata, (int)itc.QxcC);
                 if (itc.qtaminima_canvass > 0 && itc.Codice != "")
                 {
                     canvassMinimi = true;

@@ -471,7 +471,7 @@ namespace FieldCustomer.ViewModels
                         else
                             art.PrNetto = art.PrNetto - art.ScontoP4Applicato;
                         if (art.QxP > 0)
-                            art.PrNetto = art.QxP;
+                            art.PrNetto = art.PrNetto / art.QxP;
                         if (art.UVOrdinata == "C")
                             art.PrNetto = art.PrNetto * art.QxcC;
                         else if (art.UVOrdinata == "K")
